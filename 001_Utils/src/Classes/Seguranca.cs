@@ -1,0 +1,476 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.Security;
+using Utils.Controls;
+using Utils.Struct;
+
+namespace Utils.Classes
+{
+    public class Seguranca
+    {
+        /// <summary>Obtém o cookie de autenticação pelo seu nome</summary>
+        /// <param name="pagina">Página atual</param>
+        /// <returns>Se o ticket de autenticação é válido ou não</returns>
+        public static bool ObterCookieAutenticacao(Page pagina)
+        {
+            string cookieName = FormsAuthentication.FormsCookieName;
+            HttpCookie authCookie = pagina.Request.Cookies[cookieName];
+            // With no cookie, the session is left untouched.
+            if (authCookie == null)
+            {
+                return false;
+            }
+
+            FormsAuthenticationTicket authTicket = null;
+            try
+            {
+                // Decrypt can throw on a malformed cookie value; that is treated as not
+                // authenticated.
+                authTicket = FormsAuthentication.Decrypt(authCookie.Value);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            if (authTicket == null)
+            {
+                return false;
+            }
+            try
+            {
+                // The login name is stored before UserData is parsed, so it is set even if parsing
+                // fails.
+                pagina.Session["LoginUsuario_Logado"] = authTicket.Name;
+                // UserData is read by position: module, user id, full name, password-change flag,
+                // company id, company name and logon time, in that order and split on '&'. If
+                // there are fewer than seven parts, the catch below returns false, and any session
+                // values already written stay set.
+                string[] perfil = authTicket.UserData.Split('&');
+                string valor; //varíavel que contém os dados a serem atribuídos a session.
+                //VERIFICA MODULO
+                if (perfil[0].Contains("idModulo"))
+                {
+                    // Replace removes the key text wherever it appears, leaving the value.
+                    valor = perfil[0].Replace("idModulo=", string.Empty);
+                    // Only "PortalUsuario" sends the user to the portal on exit; any other module
+                    // uses the login page.
+                    switch (valor)
+                    {
+                        case "PortalUsuario":
+                            {
+                                pagina.Session["PAGINASAIR"] = "/PortalUsuario/Default.aspx";
+                                break;
+                            }
+
+                        default:
+                            {
+                                pagina.Session["PAGINASAIR"] = "/ControleAcesso/Login/Login.aspx";
+                                break;
+                            }
+                    }
+                }
+
+                //IDUSUARIO
+                if (perfil[1].Contains("idUsuario"))
+                {
+                    valor = perfil[1].Replace("idUsuario=", string.Empty);
+                    // A non-numeric id makes Convert throw, which ends in the catch and returns
+                    // false.
+                    pagina.Session["IdUsuario_Logado"] = Convert.ToInt32(valor);
+                }
+
+                //NOME USUARIO
+                if (perfil[2].Contains("NomeCompleto"))
+                {
+                    valor = perfil[2].Replace("NomeCompleto=", string.Empty);
+                    pagina.Session["NomeUsuario_Logado"] = valor;
+                }
+
+                //ALTERA SENHA
+                if (perfil[3].Contains("AlteraSenha"))
+                {
+                    valor = perfil[3].Replace("AlteraSenha=", string.Empty);
+                    pagina.Session["AlteraSenha_Login"] = valor;
+                }
+
+                //ID EMPRESA
+                if (perfil[4].Contains("idEmpresa"))
+                {
+                    valor = perfil[4].Replace("idEmpresa=", string.Empty);
+                    pagina.Session["IdEmpresa_Logado"] = Convert.ToInt32(valor);
+                }
+
+                //NOME EMPRESA
+                if (perfil[5].Contains("nomeEmpresa"))
+                {
+                    valor = perfil[5].Replace("nomeEmpresa=", string.Empty);
+                    pagina.Session["NomeEmpresa_Logado"] = valor;
+                }
+
+                //DATAHORA LOGON
+                if (perfil[6].Contains("dataHoraLogon"))
+                {
+                    valor = perfil[6].Replace("dataHoraLogon=", string.Empty);
+                    // Parsed with the current culture, so the format written into the ticket must
+                    // match it.
+                    pagina.Session["DataHora_Logon"] = Convert.ToDateTime(valor);
+                }
+
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Grava o cookie de autenticação</summary>
+        /// <param name="pagina">Página atual</param>
+        /// <param name="Usuario">Nome do usuário que está logado no sistema</param>
+        /// <param name="minutos">Quantidade de minutos que o cookie vai durar</param>
+        /// <param name="dadosUsuario">Informações relevantes a respeito do usuário logado</param>
+        /// <returns>Se o cookie foi gravado ou não</returns>
+        public static bool CriarCookieAutenticacao(Page pagina, string Usuario, int minutos, string dadosUsuario)
+        {
+            try
+            {
+                // Version 1 and non-persistent. The ticket expires "minutos" after DateTime.Now.
+                // dadosUsuario must use the '&'-separated key=value layout that
+                // ObterCookieAutenticacao reads, for example
+                // "idModulo=PortalUsuario&idUsuario=12&...".
+                FormsAuthenticationTicket ticket = new FormsAuthenticationTicket(
+                1,
+                Usuario,
+                DateTime.Now,
+                DateTime.Now.AddMinutes(minutos),
+                false,
+                dadosUsuario);
+                string encriptografado = FormsAuthentication.Encrypt(ticket);
+                HttpCookie authCookie = new HttpCookie(FormsAuthentication.FormsCookieName, encriptografado);
+                pagina.Response.Cookies.Add(authCookie);
+
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Controla a exibição e utilização das operações restritas</summary>
+        /// <param name="pagina">Página atual</param>
+        /// <param name="NomeOperacaoRestrita">Nome da operação restrita</param>
+        /// <param name="URL">Caminho da página no final: "CadastroCliente.aspx" onde a operação terá efeito</param>
+        /// <param name="dtPermissoes">Tabela com as permissões do usuário na página atual ex.: CadastroCliente.aspx</param>
+        /// <returns>Se a operação é permitida ou não</returns>
+        public static bool ControlaOperacaoRestrita(Page pagina, string NomeOperacaoRestrita, string URL, DataTable dtPermissoes)
+        {
+            try
+            {
+                DataRow[] linhaTabela;
+                // Only whether URL is empty matters here. The row's own URL is compared against
+                // the request path, not this argument.
+                if (URL != null && URL != string.Empty) //ESTA ÚLTIMA CONDIÇÃO VALIDA A OPERAÇÃO EM UMA PÁGINA ESPECÍFICA
+                {
+                    // Type 3 is a restricted operation. Single quotes are doubled so the name
+                    // cannot break the filter expression. Only the first matching row is
+                    // considered.
+                    linhaTabela = dtPermissoes.Select("TIPOOBJ = 3 AND NOMEOBJ = '" + NomeOperacaoRestrita.Trim().Replace("'", "''") + "'");
+                    if (linhaTabela != null && linhaTabela.Length > 0)
+                    {
+                        if (linhaTabela[0]["URL"] != DBNull.Value)
+                        {
+                            // A case-insensitive substring test, so the stored URL may be just the
+                            // page file name.
+                            if (!pagina.Request.Path.ToString().ToLower().Contains(linhaTabela[0]["URL"].ToString().ToLower()))
+                            {
+                                linhaTabela = null;
+                            }
+                        }
+                        else
+                        {
+                            linhaTabela = null;
+                        }
+                    }
+                    else
+                    {
+                        linhaTabela = null;
+                    }
+                }
+                else
+                {
+                    // Without a URL, the operation is allowed only when its first row is not tied
+                    // to any page.
+                    linhaTabela = dtPermissoes.Select("TIPOOBJ = 3 AND NOMEOBJ = '" + NomeOperacaoRestrita.Trim().Replace("'", "''") + "'");
+                    if (linhaTabela != null && linhaTabela.Length > 0)
+                    {
+                        if (linhaTabela[0]["URL"] != DBNull.Value)
+                        {
+                            linhaTabela = null;
+                        }
+                    }
+                    else
+                    {
+                        linhaTabela = null;
+                    }
+                }
+                if (linhaTabela != null && linhaTabela.Length > 0)
+                {
+                    return true;
+                }
+
+                return false;
+            }
+            catch (Exception ex)
+            {
+                // Rethrown as a plain Exception that keeps only the message.
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>Controla as permissões de acesso na página exibindo botões, abas, campos, etc. conforme permissão</summary>
+        /// <param name="pagina">Página atual</param>
+        /// <param name="dtPermissoes">Tabela com as permissões do usuário na página atual ex: CadastroLinha.aspx</param>
+        public static void ControlaAcesso(Page pagina, DataTable dtPermissoes)
+        {
+            bool autorizado = false;
+            BotaoAcao botao;
+
+            System.Collections.Generic.List<BotaoAcao> listaBotEspecifico = new System.Collections.Generic.List<BotaoAcao>();
+
+            for (int i = 0; i < dtPermissoes.Rows.Count; i++)
+            {
+                // Rows without a URL take no part in page, tab or action checks.
+                if (dtPermissoes.Rows[i]["URL"].ToString() != string.Empty)
+                {
+                    //0 (Pagina) / 1 (Aba) / 2 (Ação especifica) / 3 (Operação Restrita) / 4 (Módulo)
+                    if (dtPermissoes.Rows[i]["TIPOOBJ"].ToString() == "0" || dtPermissoes.Rows[i]["TIPOOBJ"].ToString() == "1")
+                    {
+                        //Valida se a página atual possui alguma permissão diferente de "Ação Especifica":
+                        if (!pagina.Page.Request.Path.ToString().ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower())) continue;
+
+                        autorizado = true;
+                        // Permission flags are "1" for allowed; any other value, including empty,
+                        // denies.
+                        if (pagina is ConsultaBase)
+                        {
+                            ((ConsultaBase)pagina).PermiteIncluir = dtPermissoes.Rows[i]["PERMITEINC"].ToString() == "1";
+                            ((ConsultaBase)pagina).PermiteAlterar = dtPermissoes.Rows[i]["PERMITEALT"].ToString() == "1";
+                            ((ConsultaBase)pagina).PermiteExcluir = dtPermissoes.Rows[i]["PERMITEEXC"].ToString() == "1";
+                            ((ConsultaBase)pagina).PermiteVisualizar = dtPermissoes.Rows[i]["PERMITEVIS"].ToString() == "1";
+                        }
+
+                        // The loop stops at the first matching page or tab row. Type 2 rows that
+                        // come after it are never added to the specific-action list.
+                        break;
+                    }
+                }
+
+                //Busca todas ações especificas pertinentes a página e monta uma lista
+                if (dtPermissoes.Rows[i]["URL"].ToString() != string.Empty &&
+                    dtPermissoes.Rows[i]["TIPOOBJ"].ToString() == "2" &&
+                    dtPermissoes.Rows[i]["NOMEOBJ"].ToString() != string.Empty &&
+                    pagina.Page.Request.Path.ToString().ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower()))
+                {
+                    // The page must be a ConsultaBase, otherwise this cast throws. The same list
+                    // instance is assigned again for each matching row.
+                    botao = new BotaoAcao();
+                    botao.nomeBotao = dtPermissoes.Rows[i]["NOMEOBJ"].ToString();
+                    listaBotEspecifico.Add(botao);
+                    ((ConsultaBase)pagina).BotoesAcaoEspecifica = listaBotEspecifico;
+                }
+            }
+            // With no matching page or tab row, the user is signed out. Response.Redirect ends the
+            // response, so the button images are swapped only for authorised users.
+            if (!autorizado)
+            {
+                pagina.Page.Session.Clear();
+                FormsAuthentication.SignOut();
+                pagina.Page.Response.Redirect("~/Default.aspx");
+            }
+            else
+            {
+                ControlaImagensBotoesPaginas(pagina);
+            }
+        }
+
+        /// <summary>Controla a exibição as imagens dos botões da página de acordo com os dados da tabela "MODURLBOTAO"</summary>
+        /// <param name="pagina">Página atual</param>
+        public static void ControlaImagensBotoesPaginas(Control pagina)
+        {
+            try
+            {
+                DataTable dt = new DataTable();
+                // The new DataTable above is replaced at once. Without an application "BOTOES"
+                // table nothing is changed.
+                dt = (DataTable)pagina.Page.Application["BOTOES"];
+
+                if (dt != null)
+                {
+                    // This is set on the table shared by the whole application, so it applies to
+                    // every request that reads it.
+                    dt.CaseSensitive = false;
+
+                    string url = pagina.Page.Request.Path.ToString();
+                    // This LIKE is reversed: a row matches when the current request path contains
+                    // its URL, compared without case. For example,
+                    // "/Cadastro/CadastroCliente.aspx" matches "CadastroCliente.aspx".
+                    foreach (DataRow linha in dt.Select("'" + url.Replace("'", "''") + "' LIKE '%'+URL+'%'"))
+                    {
+                        // Rows without any image are skipped, so the buttons keep their markup
+                        // images.
+                        if ((linha["IMAGEMATIVA"] != DBNull.Value && linha["IMAGEMATIVA"].ToString() != string.Empty) ||
+                           (linha["IMAGEMHOVER"] != DBNull.Value && linha["IMAGEMHOVER"].ToString() != string.Empty) ||
+                           (linha["IMAGEMDESAT"] != DBNull.Value && linha["IMAGEMDESAT"].ToString() != string.Empty))
+                        {
+                            ProcuraBotao(pagina, linha);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        /// <summary>Troca dinâmicamente as imagens dos botões de acordo com a configurada na tabela "MODURLBOTAO"</summary>
+        /// <param name="pagina">Página atual</param>
+        /// <param name="linha">Linha da operação restrita com as informações das imagens dos botões</param>
+        private static void TrocaImagemBotao(Control pagina, DataRow linha)
+        {
+            // The ID is compared to NOMEOBJ without case. Each empty image column leaves that
+            // image unchanged.
+            if (((HoverImageButton)pagina).ID.ToUpper() == linha["NOMEOBJ"].ToString().ToUpper())
+            {
+                if (linha["IMAGEMATIVA"] != DBNull.Value && linha["IMAGEMATIVA"].ToString() != string.Empty)
+                {
+                    ((HoverImageButton)pagina).ImageUrl = linha["IMAGEMATIVA"].ToString();
+                }
+
+                if (linha["IMAGEMDESAT"] != DBNull.Value && linha["IMAGEMDESAT"].ToString() != string.Empty)
+                {
+                    ((HoverImageButton)pagina).DisabledImageUrl = linha["IMAGEMDESAT"].ToString();
+                }
+
+                if (linha["IMAGEMHOVER"] != DBNull.Value && linha["IMAGEMHOVER"].ToString() != string.Empty)
+                {
+                    ((HoverImageButton)pagina).HoverImageUrl = linha["IMAGEMHOVER"].ToString();
+                }
+            }
+        }
+
+        /// <summary>Busca todos botões contidos na página</summary>
+        /// <param name="pagina">Página atual</param>
+        /// <param name="linha">Linha da operação restrita com as informações das imagens dos botões</param>
+        private static void ProcuraBotao(Control pagina, DataRow linha)
+        {
+            //Se essa página contiver controles
+            if (pagina.Controls.Count > 0)
+            {
+                foreach (Control controles in pagina.Controls)
+                {
+                    // The test is on the container and not on the child. Only the exact
+                    // HoverImageButton type matches; derived types are searched as containers.
+                    if (pagina.GetType() == typeof(HoverImageButton))
+                    {
+                        TrocaImagemBotao(pagina, linha);
+                    }
+                    else
+                    {
+                        ProcuraBotao(controles, linha);
+                    }
+                }
+            }
+            else if (pagina.GetType() == typeof(HoverImageButton))
+            {
+                TrocaImagemBotao(pagina, linha);
+            }
+        }
+
+        /// <summary>Valida se o usuário tem permissão a acessar um endereço de página especifica</summary>
+        /// <param name="url">Endereço completo da página que está sendo tentado o acesso</param>
+        /// <param name="dtPermissao">Tabela de permissões do usuário na respectiva página: 'Permissao'</param>
+        /// <returns>Se o usuário tem permissão ou não</returns>
+        public static bool ValidaAcessoUrl(string url, DataTable dtPermissao)
+        {
+            try
+            {
+                bool autoriza = false;
+
+                if (dtPermissao != null)
+                {
+                    for (int i = 0; i < dtPermissao.Rows.Count; i++)
+                    {
+                        // A case-sensitive substring test on rows of any TIPOOBJ. A null url
+                        // throws here and returns false.
+                        if (dtPermissao.Rows[i]["URL"].ToString() != string.Empty &&
+                            url.Contains(dtPermissao.Rows[i]["URL"].ToString()))
+                        {
+                            autoriza = true;
+                            break;
+                        }
+                    }
+                }
+
+                return autoriza;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Valida se o usuário tem permissão a acessar a página de acordo com o módulo</summary>
+        /// <param name="siglaModulo">Sigla do módulo do sistema</param>
+        /// <param name="dtPermissao">Tabela de permissões do usuário na respectiva página: 'Permissao'</param>
+        /// <returns>Se o usuário tem permissão ou não</returns>
+        public static bool ValidaAcessoModulo(string siglaModulo, DataTable dtPermissao)
+        {
+            try
+            {
+                bool autoriza = false;
+
+                if (dtPermissao != null)
+                {
+                    // A null sigla is searched as empty, and quotes are doubled for the filter.
+                    autoriza = dtPermissao.Select(@"SIGLAMODULO = '" + (siglaModulo ?? string.Empty).Replace("'", "''") + "'").Length > 0;
+                }
+
+                return autoriza;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Habilita os botões definidos como ação específica</summary>
+        /// <param name="botoesAcaoEspecifica">Lista com os nomes dos botões acessados na página atual</param>
+        /// <param name="nomeBotao">Nome do botão a ser verificado</param>
+        /// <returns>Retorna True|False</returns>
+        public static bool HabilitaBotaoAcaoEspecifica(System.Collections.Generic.List<BotaoAcao> botoesAcaoEspecifica, string nomeBotao)
+        {
+            try
+            {
+                // Exact, case-sensitive name match; a null list means no buttons are enabled.
+                return botoesAcaoEspecifica != null ? botoesAcaoEspecifica.Exists(btn => btn.nomeBotao == nomeBotao) : false;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public static bool GetRight(int right, DataTable dt)
+        {
+            // There is no catch here, so a null table or missing "Direito" column throws to the
+            // caller.
+            DataRow[] rows = dt.Select("Direito = " + right.ToString());
+            return rows.Length > 0;
+        }
+    }
+}

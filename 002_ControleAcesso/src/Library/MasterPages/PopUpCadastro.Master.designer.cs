@@ -1,0 +1,14 @@
+namespace ControleAcesso.Library.MasterPages
+{
+    public partial class PopUpCadastro
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.Label lblTituloPagina;
+        protected global::System.Web.UI.WebControls.Literal ltrAlertaTemporario;
+        protected global::System.Web.UI.WebControls.ContentPlaceHolder ContentCampos;
+        protected global::System.Web.UI.WebControls.ContentPlaceHolder ContentToolBar;
+        protected global::System.Web.UI.UpdateProgress upProgress;
+    }
+}

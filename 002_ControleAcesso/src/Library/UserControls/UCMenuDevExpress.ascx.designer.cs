@@ -1,0 +1,7 @@
+namespace ControleAcesso.Library.UserControls
+{
+    public partial class UCMenuDevExpress
+    {
+        protected global::DevExpress.Web.ASPxMenu ASPxMenu1;
+    }
+}
