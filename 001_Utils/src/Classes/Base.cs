@@ -9,6 +9,8 @@ namespace Utils.Classes
 {
     /// <summary>
     /// Base para definir direitos no sistema.
+    /// Base page for the intranet. Holds the five per-page rights in ViewState and reads the
+    /// logged-in user, company and module from Session.
     /// </summary>
     public class Base : Page
     {
@@ -17,30 +19,35 @@ namespace Utils.Classes
         /// Each right is kept in view state. Reading it before it is set unboxes null to bool and
         /// throws.
         /// </summary>
+        [System.ComponentModel.Category("Utils.Classes.Base"), System.ComponentModel.Description("Usuário possui direito de Inclusão?"), System.ComponentModel.DefaultValue(null)]
         public bool PermiteIncluir
         {
             get { return (bool)Utilitarios.GetViewState(ViewState, "PermiteIncluir", false, null); }
             set { Utilitarios.AddViewState(this.ViewState, "PermiteIncluir", value); }
         }
 
+        [System.ComponentModel.Category("Utils.Classes.Base"), System.ComponentModel.Description("Usuário possui direito de Alteração?"), System.ComponentModel.DefaultValue(null)]
         public bool PermiteAlterar
         {
             get { return (bool)Utilitarios.GetViewState(ViewState, "PermiteAlterar", false, null); }
             set { Utilitarios.AddViewState(this.ViewState, "PermiteAlterar", value); }
         }
 
+        [System.ComponentModel.Category("Utils.Classes.Base"), System.ComponentModel.Description("Usuário possui direito de Exclusão?"), System.ComponentModel.DefaultValue(null)]
         public bool PermiteExcluir
         {
             get { return (bool)Utilitarios.GetViewState(ViewState, "PermiteExcluir", false, null); }
             set { Utilitarios.AddViewState(this.ViewState, "PermiteExcluir", value); }
         }
 
+        [System.ComponentModel.Category("Utils.Classes.Base"), System.ComponentModel.Description("Usuário possui direito de Visualização?"), System.ComponentModel.DefaultValue(null)]
         public bool PermiteVisualizar
         {
             get { return (bool)Utilitarios.GetViewState(ViewState, "PermiteVisualizar", false, null); }
             set { Utilitarios.AddViewState(this.ViewState, "PermiteVisualizar", value); }
         }
 
+        [System.ComponentModel.Category("Utils.Classes.Base"), System.ComponentModel.Description("Usuário possui direito de Log?"), System.ComponentModel.DefaultValue(null)]
         public bool PermiteLog
         {
             get { return (bool)Utilitarios.GetViewState(ViewState, "PermiteLog", false, null); }
@@ -50,6 +57,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Usuário logado
+        /// Código do usuário atualmente logado no sistema. Propriedade somente leitura.
         /// </summary>
         public int IdUsuarioLogado
         {
@@ -58,6 +66,8 @@ namespace Utils.Classes
             {
                 try
                 {
+                    // A missing key gives null, and unboxing null to int throws. So -1 means
+                    // either no logged-in user or a stored value that is not an int.
                     return (int)this.Page.Session["IdUsuario_Logado"];
                 }
                 catch
@@ -69,6 +79,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Empresa logada
+        /// Código da empresa atualmente logado no sistema. Propriedade somente leitura.
         /// </summary>
         public int IdEmpresaLogada
         {
@@ -87,6 +98,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Nome do Usuário logado
+        /// Nome do usuário atualmente logado ao sistema. Propriedade somente leitura
         /// </summary>
         public string NomeUsuarioLogado
         {
@@ -95,6 +107,8 @@ namespace Utils.Classes
                 try
                 {
                     // Returns null when the session has no value or holds a non-string.
+                    // For the string getters a missing key already returns null. The catch
+                    // only matters when the stored value is not a string.
                     return (string)this.Page.Session["NomeUsuario_Logado"];
                 }
                 catch
@@ -106,6 +120,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Nome da Empresa logada
+        /// Nome da empresa atualmente logado ao sistema. Propriedade somente leitura
         /// </summary>
         public string NomeEmpresaLogada
         {
@@ -124,6 +139,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Sigla do módulo logado no Sistema. Ex: PU
+        /// Sigla do Módulo do Sistema atualmente logado.
         /// </summary>
         public string SiglaModulo
         {
@@ -148,16 +164,21 @@ namespace Utils.Classes
             // Returns null when nothing is stored. A stored value of another type throws.
             get
             {
+                // This lives in Session, not ViewState, so the list is shared by every page of
+                // the same session. It is null until set.
                 return (List<BotaoAcao>)this.Page.Session["BotaoAcao"];
             }
             set
             {
+                // HttpSessionState.Add overwrites an existing key, so every setter here
+                // replaces the previous value.
                 this.Page.Session.Add("BotaoAcao", value);
             }
         }
 
         /// <summary>
         /// Dados da pesquisa
+        /// Os dados pesquisados estarão destas propriedade que é do tipo Session para a página que estiver sendo utilizada.
         /// </summary>
         public DataTable DadosPesquisa
         {
@@ -180,6 +201,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Filtros da pesquisa
+        /// Os filtros de pesquisa estarão locaizados nesta propriedade que é do tipo Session para a página que estiver sendo utilizada.
         /// </summary>
         public string[] FiltrosPesquisa
         {
@@ -209,13 +231,21 @@ namespace Utils.Classes
 
         /// <summary>
         /// Verifica se o usuario pode realizar a operação escolhida
+        /// Carrega os direitos do funcionario na página.
         /// </summary>
         /// <param name="incluir">Operação Incluir</param>
+        /// <param name="incluir">Número do direito de incluir da página que está sendo trabalhada</param>
         /// <param name="alterar">Operação Alterar</param>
+        /// <param name="alterar">Número do direito de alterar da página que está sendo trabalhada</param>
         /// <param name="excluir">Operação Excluir</param>
+        /// <param name="excluir">Número do direito de excluir da página que está sendo trabalhada</param>
         /// <param name="visualizar">Operação Visualizar</param>
+        /// <param name="visualizar">Número do direito de visualizar da página que está sendo trabalhada</param>
         /// <param name="log">Operação Log</param>
+        /// <param name="log">Número do direito de log da página que está sendo trabalhada</param>
         /// <param name="dt">Tabela de direitos do usuario</param>
+        /// <param name="dt">DataTable direito atribuido ao usuário logado.
+        /// <para>Esse DataTable deve ser populado na página que está sendo carregada.</para></param>
         public void LoadRights(int incluir, int alterar, int excluir, int visualizar, int log, System.Data.DataTable dt)
         {
             // Every right is evaluated from dt before the check, so all five flags are always
@@ -228,6 +258,9 @@ namespace Utils.Classes
 
             // A user with none of the five rights is signed out, has the session cleared, and is
             // sent to the start page. Response.Redirect ends the request there.
+            // With none of the five rights, the session is emptied, the forms ticket dropped
+            // and the user sent to ~/Default.aspx. Redirect ends the request, so the caller's
+            // code after LoadRights does not run.
             if (!PermiteIncluir
                 && !PermiteAlterar
                 && !PermiteExcluir
@@ -257,6 +290,8 @@ namespace Utils.Classes
             PermiteVisualizar = Seguranca.GetRight(visualizar, dt);
             PermiteLog = Seguranca.GetRight(log, dt);
 
+            // When sairSemDireitos is false, a user with no rights stays on the page with
+            // all five flags false, and the page has to check them itself.
             if (!PermiteIncluir
                 && !PermiteAlterar
                 && !PermiteExcluir

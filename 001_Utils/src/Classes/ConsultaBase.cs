@@ -2,6 +2,9 @@ using System;
 
 namespace Utils.Classes
 {
+    /// <summary>
+    /// Same session check as CadastroBase, for query pages.
+    /// </summary>
     public class ConsultaBase : Base
     {
         public bool ControlaSessaomodulo()

@@ -17,6 +17,10 @@ namespace Utils.Classes
         public const string CentPlural = "CENTAVOS";
         public const string Zero = "ZERO";
 
+        /// <summary>
+        /// Parte must be exactly three digits, e.g. "115" gives "CENTO E QUINZE" and "020" gives
+        /// "VINTE"; "000" gives an empty string.
+        /// </summary>
         private static string Ext3(string Parte)
         {
             var RetTmp = "";
@@ -25,12 +29,15 @@ namespace Utils.Classes
 
             centena = Convert.ToInt32(Parte[0].ToString());
             Parte1 = (centena).Equals(0) ? "" : Centenas[centena - 1];
+            // Exactly 100 is "CEM"; anything from 101 to 199 uses "CENTO".
             if (centena == 1 && Convert.ToDecimal(Parte) > 100)
                 Parte1 = "CENTO";
 
             int Ctemp;
 
             Ctemp = Convert.ToInt32(Parte[1].ToString());
+            // A tens digit of 1 picks from Dez by the units digit, e.g. "017" gives Dez[7],
+            // "DEZESSETE".
             if (Ctemp.Equals(1))
             {
                 Ctemp = Convert.ToInt32(Parte[2].ToString());
@@ -61,6 +68,7 @@ namespace Utils.Classes
 
         /// <summary>
         /// Retorna o valor por extenso de um valor maior que zero
+        /// Recebe um valor em decimal e retorna seu extenso.
         /// </summary>
         /// <param name="Valor">Valor Monetário</param>
         /// <returns>Valor por extenso</returns>
@@ -69,9 +77,16 @@ namespace Utils.Classes
             string Extenso = "";
             string Reais;
             string Ret;
+            // The amount is formatted with two decimals and "." removed, e.g. 1234.56 in a culture
+            // using "." for thousands and "," for decimals gives "1234,56".
             Reais = System.Convert.ToDecimal(Math.Abs(Valor)).ToString("N2").Replace(".", "");
+            // Padding to 15 fixes the positions: digits 0-2 billions, 3-5 millions, 6-8 thousands,
+            // 9-11 units, 12 the decimal separator, 13-14 cents; "1234,56" becomes
+            // "000000001234,56".
             if (Reais.Length < 15)
                 Reais = Reais.PadLeft(15, '0');
+            // Longer text keeps only its leading part, so amounts of a trillion or more are not
+            // written in full.
             if (Reais.Length > 15)
                 Reais = Reais.Remove(Reais.Length - 15, 15);
 
@@ -108,6 +123,8 @@ namespace Utils.Classes
             {
                 if (Extenso != "")
                 {
+                    // "E" joins the last group only for whole amounts; with cents present a comma
+                    // is used, since "E" goes before the cents.
                     if (Valor - Math.Round(Valor, 0) == 0)
                         Extenso = Extenso + " E ";
 
@@ -119,11 +136,15 @@ namespace Utils.Classes
             }
 
 
+            // Only the integer part decides singular, e.g. 1.50 gives "UM REAL E CINQUENTA
+            // CENTAVOS".
             if (System.Convert.ToDecimal(Math.Truncate(Valor)) == 1)
                 Ret = " REAL";
             else if (Valor > 1)
                 Ret = " REAIS";
 
+            // Whole millions or billions take "DE REAIS", e.g. 2000000 gives "DOIS MILHOES DE
+            // REAIS".
             if ((Reais.Substring(6, 6) == "000000") && Valor > 1)
                 Ret = " DE REAIS";
             Extenso = Extenso + Ret;
@@ -134,6 +155,7 @@ namespace Utils.Classes
                 Extenso = "";
             }
 
+            // The two cent digits get a leading zero so Ext3 reads them as a three-digit group.
             Ret = Ext3("0" + Reais.Substring(13, 2));
             if (Ret != "")
             {
@@ -148,6 +170,7 @@ namespace Utils.Classes
                 Extenso = Extenso + Ret;
             }
 
+            // Zero would otherwise produce an empty string.
             if (Valor == 0)
                 Extenso = Zero;
 
@@ -156,6 +179,9 @@ namespace Utils.Classes
         }
 
 
+        /// <summary>
+        /// Recebe um DayOfWeek de um valor Date e retorna seu extenso.
+        /// </summary>
         public static string RetornaDiaSemanaExtenso(DayOfWeek diaSemana)
         {
             switch (diaSemana)
@@ -175,6 +201,7 @@ namespace Utils.Classes
                 case DayOfWeek.Sunday:
                     return "Domingo";
 
+                // Reached only for values outside the DayOfWeek range, such as a cast integer.
                 default:
                     return "Dia Inválido";
             }

@@ -13,6 +13,10 @@ namespace Utils.Classes
         /// <summary>Obtém o cookie de autenticação pelo seu nome</summary>
         /// <param name="pagina">Página atual</param>
         /// <returns>Se o ticket de autenticação é válido ou não</returns>
+        /// <remarks>
+        /// Rebuilds the Session keys from the Forms Authentication cookie. Returns false when the
+        /// cookie is missing, cannot be decrypted or cannot be parsed.
+        /// </remarks>
         public static bool ObterCookieAutenticacao(Page pagina)
         {
             string cookieName = FormsAuthentication.FormsCookieName;
@@ -41,6 +45,7 @@ namespace Utils.Classes
             }
             try
             {
+                // Obtém os dados do usuario do cookie para a Session do usuario.
                 // The login name is stored before UserData is parsed, so it is set even if parsing
                 // fails.
                 pagina.Session["LoginUsuario_Logado"] = authTicket.Name;
@@ -48,6 +53,11 @@ namespace Utils.Classes
                 // company id, company name and logon time, in that order and split on '&'. If
                 // there are fewer than seven parts, the catch below returns false, and any session
                 // values already written stay set.
+                // UserData is read by position, not by key: index 0 is idModulo, then idUsuario,
+                // NomeCompleto, AlteraSenha, idEmpresa, nomeEmpresa and dataHoraLogon. For example
+                // "idModulo=PortalUsuario&idUsuario=7&..." gives idModulo at 0. With fewer than 7
+                // parts the indexing throws and the method returns false, but LoginUsuario_Logado
+                // and any earlier keys are already in Session.
                 string[] perfil = authTicket.UserData.Split('&');
                 string valor; //varíavel que contém os dados a serem atribuídos a session.
                 //VERIFICA MODULO
@@ -149,6 +159,7 @@ namespace Utils.Classes
                 false,
                 dadosUsuario);
                 string encriptografado = FormsAuthentication.Encrypt(ticket);
+                // The cookie has no Expires value, so the browser drops it when it closes.
                 HttpCookie authCookie = new HttpCookie(FormsAuthentication.FormsCookieName, encriptografado);
                 pagina.Response.Cookies.Add(authCookie);
 
@@ -166,6 +177,10 @@ namespace Utils.Classes
         /// <param name="URL">Caminho da página no final: "CadastroCliente.aspx" onde a operação terá efeito</param>
         /// <param name="dtPermissoes">Tabela com as permissões do usuário na página atual ex.: CadastroCliente.aspx</param>
         /// <returns>Se a operação é permitida ou não</returns>
+        /// <remarks>
+        /// Returns true only when a TIPOOBJ 3 row named NomeOperacaoRestrita exists and its URL
+        /// fits the URL rule.
+        /// </remarks>
         public static bool ControlaOperacaoRestrita(Page pagina, string NomeOperacaoRestrita, string URL, DataTable dtPermissoes)
         {
             try
@@ -234,11 +249,16 @@ namespace Utils.Classes
         /// <summary>Controla as permissões de acesso na página exibindo botões, abas, campos, etc. conforme permissão</summary>
         /// <param name="pagina">Página atual</param>
         /// <param name="dtPermissoes">Tabela com as permissões do usuário na página atual ex: CadastroLinha.aspx</param>
+        /// <remarks>
+        /// Sets the page's rights from the permission rows. With no matching page row it signs the
+        /// user out and redirects.
+        /// </remarks>
         public static void ControlaAcesso(Page pagina, DataTable dtPermissoes)
         {
             bool autorizado = false;
             BotaoAcao botao;
 
+            //Seta as propriedades da tela para os botões padrões (Incluir, Alterar, etc)
             System.Collections.Generic.List<BotaoAcao> listaBotEspecifico = new System.Collections.Generic.List<BotaoAcao>();
 
             for (int i = 0; i < dtPermissoes.Rows.Count; i++)
@@ -250,6 +270,8 @@ namespace Utils.Classes
                     if (dtPermissoes.Rows[i]["TIPOOBJ"].ToString() == "0" || dtPermissoes.Rows[i]["TIPOOBJ"].ToString() == "1")
                     {
                         //Valida se a página atual possui alguma permissão diferente de "Ação Especifica":
+                        // The request path is matched by case-insensitive substring, so a short
+                        // URL in the table can match many pages.
                         if (!pagina.Page.Request.Path.ToString().ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower())) continue;
 
                         autorizado = true;
@@ -275,11 +297,16 @@ namespace Utils.Classes
                     dtPermissoes.Rows[i]["NOMEOBJ"].ToString() != string.Empty &&
                     pagina.Page.Request.Path.ToString().ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower()))
                 {
+                    // Foi Colocado este IF para controlar os botões de ação específica dentro de uma pagina que e herança de um consulta padrão
+                    // Sendo assim os botões (Incluir, Alterar, Excluir, Visualizar) e seus objetos (Facebox, iframe, reset dos campos, etc.) são atualizados corretamente
+                    // quando for permitido este direito para acada grupo
                     // The page must be a ConsultaBase, otherwise this cast throws. The same list
                     // instance is assigned again for each matching row.
+                    // Add o objeto na coleção de Ação Especifica
                     botao = new BotaoAcao();
                     botao.nomeBotao = dtPermissoes.Rows[i]["NOMEOBJ"].ToString();
                     listaBotEspecifico.Add(botao);
+                    // Seta a Propriedades dos botões de Ação Especifica na coleção
                     ((ConsultaBase)pagina).BotoesAcaoEspecifica = listaBotEspecifico;
                 }
             }
@@ -293,12 +320,17 @@ namespace Utils.Classes
             }
             else
             {
+                //Controla as imagens dos botões da página que não usam as imagens padrão
                 ControlaImagensBotoesPaginas(pagina);
             }
         }
 
         /// <summary>Controla a exibição as imagens dos botões da página de acordo com os dados da tabela "MODURLBOTAO"</summary>
         /// <param name="pagina">Página atual</param>
+        /// <remarks>
+        /// Applies the per-page button images held in Application["BOTOES"]. It does nothing when
+        /// that table is not loaded.
+        /// </remarks>
         public static void ControlaImagensBotoesPaginas(Control pagina)
         {
             try
@@ -368,6 +400,8 @@ namespace Utils.Classes
         /// <param name="linha">Linha da operação restrita com as informações das imagens dos botões</param>
         private static void ProcuraBotao(Control pagina, DataRow linha)
         {
+            // This walks the control tree depth-first, looking for HoverImageButton controls to
+            // pass to TrocaImagemBotao.
             //Se essa página contiver controles
             if (pagina.Controls.Count > 0)
             {
@@ -428,6 +462,9 @@ namespace Utils.Classes
         /// <param name="siglaModulo">Sigla do módulo do sistema</param>
         /// <param name="dtPermissao">Tabela de permissões do usuário na respectiva página: 'Permissao'</param>
         /// <returns>Se o usuário tem permissão ou não</returns>
+        /// <remarks>
+        /// An empty or null table gives false.
+        /// </remarks>
         public static bool ValidaAcessoModulo(string siglaModulo, DataTable dtPermissao)
         {
             try
@@ -437,6 +474,7 @@ namespace Utils.Classes
                 if (dtPermissao != null)
                 {
                     // A null sigla is searched as empty, and quotes are doubled for the filter.
+                    // One row for the module is enough to grant access.
                     autoriza = dtPermissao.Select(@"SIGLAMODULO = '" + (siglaModulo ?? string.Empty).Replace("'", "''") + "'").Length > 0;
                 }
 
@@ -469,6 +507,7 @@ namespace Utils.Classes
         {
             // There is no catch here, so a null table or missing "Direito" column throws to the
             // caller.
+            // right is an int, so it goes into the filter with no quotes and needs no escaping.
             DataRow[] rows = dt.Select("Direito = " + right.ToString());
             return rows.Length > 0;
         }

@@ -131,6 +131,8 @@ namespace Utils.Classes.Cobranca
 
         /// <summary>
         /// Aceite do Documento. Este campo normalmente contem apenas os valores "A" ou "N". 
+        /// Aceite and cip are not taken by the constructor, so they keep "N" and "000" unless set
+        /// afterwards.
         /// </summary>
         public string aceite { get { return _aceite; } set { _aceite = value; } }
 
@@ -282,6 +284,9 @@ namespace Utils.Classes.Cobranca
 
         #region METHODS
 
+        /// <summary>
+        /// Construtor do Boleto
+        /// </summary>
         public Boleto(string CodigoBanco, string NomeBanco, string NomeCedente, string CnpjCedente, string LocalPagamento, DateTime DataEmissaoDocumento,
                       string NumeroDocumento, string EspecieDocumento, DateTime DataProcessamentoDocumento, int Carteira, DateTime DataVencimentoDocumento,
                       string AgenciaNumero, string AgenciaDigito, string ContaCorrenteNumero, string ContaCorrenteDigito, string CodigoEmpresa,
@@ -329,6 +334,8 @@ namespace Utils.Classes.Cobranca
             _nomeAvalista = NomeAvalista;
             // The barcode must be built before the line fields, because field 4 reads its check
             // digit from _codigoBarras.
+            // Every field above must already be set because both depend on them.
+            // Changing a property later recomputes none of these.
             _codigoBarras = MontarCodigoBarras();
             _linhaDigitavelCampo1 = GetLinhaDigitavelCampo1();
             _linhaDigitavelCampo2 = GetLinhaDigitavelCampo2();
@@ -338,6 +345,7 @@ namespace Utils.Classes.Cobranca
         }
 
         /// <summary>
+        /// Montar codigo de barras
         /// Builds the 44-digit barcode from bank(3) + currency(1) + DV(1) + factor(4) + amount(10)
         /// + free field(25). The DV is computed over the other 43 digits and then inserted at
         /// position 5.
@@ -357,6 +365,8 @@ namespace Utils.Classes.Cobranca
             string _fatord = GetFatorVencimentoCodBarras(dataVencimentoDocumento); // Fator de Vencimento. 
             // The amount is in cents and truncated by Convert.ToInt32 rounding. 123.45 becomes
             // 0000012345. Values at or above about 21.4 million overflow int and throw.
+            // Convert.ToInt32 rounds fractions of a cent to the nearest even value and throws
+            // OverflowException above 21474836.47.
             string _valord = Convert.ToInt32((valorDocumento * 100)).ToString().PadLeft(10, '0'); // Valor sem pontos e com 10 posições.
             string _camposLivres = GetCampoLivreCodBarras(); // Campo Livre, cada banco utiliza de uma forma. Confira a classe abaixo de acordo com o seu banco. 
             // The check digit is taken before it is inserted, over
@@ -370,6 +380,7 @@ namespace Utils.Classes.Cobranca
         }
 
         /// <summary>
+        /// Obtém o Campo Livre(posições 20-44) do Código de Barras
         /// Each branch must append exactly 25 digits. The line fields cut fixed substrings (0-5,
         /// 5-15, 15-25) from this result. Inputs longer than their pad width are not truncated, so
         /// they shift everything after them.
@@ -381,6 +392,7 @@ namespace Utils.Classes.Cobranca
 
             // Bank codes are compared as unpadded strings (e.g. "237"), so codigoBanco must be
             // passed without leading zeros.
+            // BRADESCO
             if (codigoBanco == EnumCobranca.BANCO.BRADESCO.GetHashCode().ToString())
             {
                 // 20 a 23 - Agência Cedente - Bradesco (sem o DV) Preencher sempre com zeros a esquerda
@@ -394,6 +406,7 @@ namespace Utils.Classes.Cobranca
                 //44 - zero fixo                
                 _camposLivres.Append("0");
             }
+            // SICOOB
             else if (codigoBanco == EnumCobranca.BANCO.SICOOB.GetHashCode().ToString())
             {
                 // Only the first digit of the carteira is used. A carteira of 0 still yields "0",
@@ -409,6 +422,7 @@ namespace Utils.Classes.Cobranca
                 _camposLivres.Append(nossoNumeroDigito);
                 _camposLivres.Append("001");
             }
+            // ITAU
             else if (codigoBanco == EnumCobranca.BANCO.ITAU.GetHashCode().ToString())
             {
                 // 20 a 22 - Carteira
@@ -426,6 +440,7 @@ namespace Utils.Classes.Cobranca
                 // 42 a 44 - Zeros (Inativo no cálculo do código de barras)
                 _camposLivres.Append("000");
             }
+            // SICREDI
             else if (codigoBanco == EnumCobranca.BANCO.SICREDI.GetHashCode().ToString())
             {
                 // 20 - Fixo: 3
@@ -445,10 +460,13 @@ namespace Utils.Classes.Cobranca
                 // 43 a 43 - Fixo: 0
                 _camposLivres.Append("0");
                 // 44 - DV do campo livre
+                // Sicredi's 25th position is the mod 11 digit of the 24 digits before it, so
+                // everything above must be appended first.
                 _camposLivres.Append(GetDigitoVerificadorCampoLivre(_camposLivres.ToString()));
             }
             else
             {
+                // Se nenhum dos bancos acima foi encontrado lança exceção.
                 // Any bank without a branch here, including Banco do Brasil, makes the whole
                 // constructor throw.
                 throw new Exception("Método GetCampoLivreCodBarras não implementado para o banco com código " + codigoBanco.ToString() + ".");
@@ -457,8 +475,9 @@ namespace Utils.Classes.Cobranca
         }
 
         /// <summary>
+        /// Retorna o fator do vencimento
         /// Returns the days since the base date as a string. Nothing pads this to 4 digits, so a
-        /// factor below 1000 would shorten the barcode.
+        /// factor below 1000 would shorten the barcode. After 9999 (2025-02-21) the factor starts again at 1000.
         /// </summary>
         private string GetFatorVencimentoCodBarras(DateTime dataVencto)
         {
@@ -467,22 +486,29 @@ namespace Utils.Classes.Cobranca
             {
                 // Worked example for these banks: a due date of 2000-07-03 is 1000 days after
                 // 1997-10-07, which gives "1000".
+                // Bradesco, Itaú and Sicredi count days from the first base date. Every other
+                // bank, Sicoob included, takes the else branch.
                 if ((codigoBanco == EnumCobranca.BANCO.BRADESCO.GetHashCode().ToString()) || (codigoBanco == EnumCobranca.BANCO.ITAU.GetHashCode().ToString()) || (codigoBanco == EnumCobranca.BANCO.SICREDI.GetHashCode().ToString()))
                 {
                     //O fator de vencimento do boleto é a diferença de dias entre 07/10/1997 e o vencimento do boleto.
                     DateTime _dataInicioFatorVencimentoBradesco = new DateTime(1997, 10, 7);
                     TimeSpan d = dataVencto - _dataInicioFatorVencimentoBradesco;
-                    return d.Days.ToString();
+                    // The day count is not padded, so it fills the 4 barcode positions only while
+                    // it lies between 1000 and 9999.
+                    return (d.Days > 9999 ? (d.Days - 10000) % 9000 + 1000 : d.Days).ToString();
                 }
                 else
                 {
+                    // Calcula o fator de vencimento para os demais bancos
                     //O fator de vencimento do boleto é a diferença de dias entre 03/07/2000+1000 e o vencimento do boleto.
                     DateTime _dataInicioFatorVencimentoOutros = new DateTime(2000, 07, 3);
                     // Adding 1000 days and then measuring from 2000-07-03 gives 1000 on that date,
                     // the same result as the 1997 base for dates before the addition overflows.
+                    // Adding 1000 days makes a due date equal to this base yield "1000". Like the
+                    // branch above, the result is not padded.
                     DateTime _dataVencimentoOutros = dataVencto.AddDays(1000);
                     TimeSpan d = _dataVencimentoOutros - _dataInicioFatorVencimentoOutros;
-                    return d.Days.ToString();
+                    return (d.Days > 9999 ? (d.Days - 10000) % 9000 + 1000 : d.Days).ToString();
                 }
             }
             else
@@ -492,6 +518,9 @@ namespace Utils.Classes.Cobranca
             }
         }
 
+        /// <summary>
+        /// Retorna o dígito verificador do código de barras.
+        /// </summary>
         private int GetDigitoVerificadorCodBarras(string p)
         {
             return Mod11(p, 9);
@@ -503,6 +532,7 @@ namespace Utils.Classes.Cobranca
         }
 
         /// <summary>
+        /// Calcula Módulo 11
         /// Modulo 11 for the barcode DV. It takes digits right to left with weights 2..b that
         /// cycle. Results of 0, 1, 10 or 11 are forced to 1, so the digit is never 0.
         /// </summary>
@@ -513,6 +543,8 @@ namespace Utils.Classes.Cobranca
             for (int i = seq.Length; i > 0; i--)
             {
                 // Any non-digit character throws a FormatException here.
+                // Mid is 1-based, so n walks from the last character to the first with weights 2,
+                // 3 … b, then back to 2. A non-digit character throws FormatException.
                 _soma += (Convert.ToInt32(Microsoft.VisualBasic.Strings.Mid(seq, i, 1))) * _multiplicador;
                 if (_multiplicador == b)
                     _multiplicador = 2;
@@ -522,6 +554,8 @@ namespace Utils.Classes.Cobranca
 
             // Example: a sum of 100 gives 100 % 11 = 1, then 11 - 1 = 10, and the result becomes
             // 1.
+            // Results 0, 1, 10 and 11 all become 1, so this digit is never 0. Example: "1" gives a
+            // sum of 2 and the digit 9.
             int _dv = 11 - (_soma % 11);
             if (_dv > 9 || _dv == 0 || _dv == 1)
             {
@@ -531,6 +565,7 @@ namespace Utils.Classes.Cobranca
         }
 
         /// <summary>
+        /// Weights 2 to 9 cycle from the rightmost digit, as in Mod11, but the digit rule differs.
         /// Modulo 11 variant for the Sicredi free-field DV. A remainder of 0 or 1 yields "0",
         /// otherwise 11 - remainder, so it is always one digit. The parameter b is ignored and the
         /// cycle is fixed at 9.
@@ -572,6 +607,8 @@ namespace Utils.Classes.Cobranca
 
                 //DIGITO DA CONTA : calcula o resultado de (11-resto) em alguns casos, iguala a variavel com 0 (zero)
                 //em outros compara o resto com os digito 0 (zero) e 1 (um), iguala a variavel com 1(um), senão faz (11-resto)
+                // A remainder of 0 or 1 gives "0", otherwise 11 minus the remainder. Example: "5"
+                // sums to 10, the remainder is 10, and the digit is "1".
                 if ((resto == 0) || (resto == 1))
                 {//  se o valor do resto for igual a 0 ou 1 digito da conta se iguala a 0
                     resposta = "0";
@@ -592,6 +629,7 @@ namespace Utils.Classes.Cobranca
         }
 
         /// <summary>
+        /// Retorna o primeiro campo da linha digitável do boleto
         /// Field 1 is bank + currency + first 5 free-field digits + Mod10 DV, formatted as
         /// "BBBMF.FFFFD " with a trailing space.
         /// </summary>
@@ -603,11 +641,15 @@ namespace Utils.Classes.Cobranca
             // once for the barcode and again for each of fields 1-3.
             string _camposLivres = GetCampoLivreCodBarras().Substring(0, 5);
             int _dvcampo1 = Mod10(_bancod + _moedad + _camposLivres);
+            // The layout is bank, currency, first free-field digit, a dot, the next four digits,
+            // then the DAC. The trailing space lets the five fields be concatenated into the
+            // spaced typed line.
             return string.Format("{0}{1}{2}.{3}{4} ", _bancod, _moedad, _camposLivres.Substring(0, 1), _camposLivres.Substring(1, 4), _dvcampo1);
         }
 
         private string GetLinhaDigitavelCampo2()
         {
+            // Free-field positions 6 to 15, followed by their own mod 10 digit.
             string _camposLivres = (GetCampoLivreCodBarras()).Substring(5, 10);
             int _dvcampo2 = Mod10(_camposLivres);
             return string.Format("{0}.{1}{2} ", _camposLivres.Substring(0, 5), _camposLivres.Substring(5, 5), _dvcampo2);
@@ -615,6 +657,7 @@ namespace Utils.Classes.Cobranca
 
         private string GetLinhaDigitavelCampo3()
         {
+            // Free-field positions 16 to 25, followed by their own mod 10 digit.
             string _camposLivres = (GetCampoLivreCodBarras()).Substring(15, 10);
             int _dvcampo3 = Mod10(_camposLivres);
             return string.Format("{0}.{1}{2} ", _camposLivres.Substring(0, 5), _camposLivres.Substring(5, 5), _dvcampo3);
@@ -665,6 +708,8 @@ namespace Utils.Classes.Cobranca
                     _multiplicador++;
             }
 
+            // The outer % 10 turns a sum that is already a multiple of 10 into 0 instead of 10.
+            // Example: "12" gives 4 + 1 = 5 and the digit 5.
             return (10 - _soma % 10) % 10;
         }
 

@@ -10,7 +10,9 @@ namespace Utils.Classes.Cobranca.BB
     /// </summary>
     public struct Retorno_Header_BB
     {
+        //NUMERO DE SEQUENCIA = 394 /6
         public int _seq { get; set; }
+        //LITERAL [RETORNO] = 2 /7
         public string _literal { get; set; }
         public EnumCobranca.CNAB _cnab { get; set; }
 
@@ -22,6 +24,9 @@ namespace Utils.Classes.Cobranca.BB
 
                 // Positions 395-400 hold the record sequence, so the line must be at least 400
                 // characters or Substring throws; the header must be record 1.
+                // Reading offset 394 needs a line of at least 400 characters. A shorter line
+                // throws and is reported through the outer catch. The header sequence must
+                // be 1.
                 _seq = int.Parse(linha.Substring(394, 6));
                 if (_seq != 1)
                     throw new Exception("Conteúdo Diferente de [000001] ");
@@ -30,6 +35,7 @@ namespace Utils.Classes.Cobranca.BB
                 {
                     try
                     {
+                        // Positions 3 to 9 (1-based) must read RETORNO, ignoring case.
                         // Zero-based 2 with length 7 is column 3 in the error text, matching the
                         // 1-based positions used in messages.
                         _literal = linha.Substring(2, 7);
@@ -49,6 +55,8 @@ namespace Utils.Classes.Cobranca.BB
             {
                 // Rewrapping keeps only the message text, so the original exception type and stack
                 // trace are dropped.
+                // The rethrow keeps only the message. The exception type and stack trace are
+                // lost, so callers can match only on the text.
                 throw new Exception(ex.Message);
             }
         }

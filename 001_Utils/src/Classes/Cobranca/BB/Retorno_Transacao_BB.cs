@@ -11,19 +11,33 @@ namespace Utils.Classes.Cobranca.BB
     /// </summary>
     public struct Retorno_Transacao_BB
     {
+        //NUMERO DE SEQUENCIA = 394 /6
         public int _seq { get; set; }
+        //NOSSO NUMERO = 70 /10
         public string _nossoNumero { get; set; }
+        //NUMERO DOCUMENTO = 38 /25
         public string _numeroDocumento { get; set; }
+        //ID DA OCORRENCIA = 108 /2
         public EnumCobranca.RETORNO_OCORRENCIA _idOcorrencia { get; set; }
+        //DATA DE OCORRENCIA = 110 /6
         public DateTime _dataOcorrencia { get; set; }
+        //VALOR NOMINAL DO TITULO = 152 /13
         public decimal _valorTitulo { get; set; }
+        //VALOR DO PAGAMENTO = 253 / 13
         public decimal _valorPago { get; set; }
+        //VALOR PAGO DE JUROS = 266 / 13
         public decimal _valorJuros { get; set; }
+        //VALOR PAGO DE MULTA
         public decimal _valorMulta { get; set; }
+        //VALOR DO DESCONTO CONCEDIDO = 240 / 13
         public decimal _valorDesconto { get; set; }
+        //DATA DE CREDITO = 175 / 6
         public DateTime? _dataCredito { get; set; }
+        //CNAB
         public EnumCobranca.CNAB _cnab { get; set; }
+        //ID DO TITULO
         public decimal _idTitulo { get; set; }
+        //Carteira
         public string _codCarteira { get; set; }
 
         public void LoadStruct(EnumCobranca.CNAB cnabModelo, string linha)
@@ -34,6 +48,7 @@ namespace Utils.Classes.Cobranca.BB
 
                 // The sequence is read first because every later error message quotes it as the
                 // line number.
+                // Unlike the header, the detail sequence number is read but not checked.
                 _seq = int.Parse(linha.Substring(394, 6));
 
                 if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
@@ -42,6 +57,8 @@ namespace Utils.Classes.Cobranca.BB
 
                     try
                     {
+                        // Offsets are 0-based while the messages give 1-based columns, so offset
+                        // 70 is reported as column 71.
                         _nossoNumero = linha.Substring(70, 10);
                     }
                     catch (Exception erro)
@@ -92,6 +109,9 @@ namespace Utils.Classes.Cobranca.BB
                     {
                         // The date is stored as DDMMYY and read back to front; the year is always
                         // taken as 20YY, so "150324" becomes 15 March 2024.
+                        // The date is DDMMYY at offset 110, with the two-digit year added to
+                        // 2000. An impossible day or month throws and is reported as a date
+                        // error.
                         _dataOcorrencia = new DateTime(int.Parse(linha.Substring(114, 2)) + 2000,
                                                        int.Parse(linha.Substring(112, 2)),
                                                        int.Parse(linha.Substring(110, 2)));
@@ -106,6 +126,8 @@ namespace Utils.Classes.Cobranca.BB
                     try
                     {
                         // Amounts carry two implied decimals: "0000000012345" / 100 gives 123.45.
+                        // Amounts are 13 digits in cents, so "0000000012345" becomes 123.45.
+                        // Truncar keeps two decimals.
                         _valorTitulo = Utilitarios.Truncar((Convert.ToDecimal(linha.Substring(152, 13)) / 100), 2);
                     }
                     catch (Exception erro)
@@ -186,6 +208,8 @@ namespace Utils.Classes.Cobranca.BB
         /// <summary>
         /// Maps the two-character event code; note 06 and 05 are both settlements but stay separate
         /// values.
+        /// Only 02, 03, 05 and 06 are mapped. Every other code, blanks included, becomes
+        /// OUTRAS.
         /// </summary>
         private EnumCobranca.RETORNO_OCORRENCIA getOcorrencia(string Ocorrencia)
         {

@@ -151,7 +151,7 @@ namespace Utils.Classes.Cobranca.Bradesco
                     try
                     {
                         // Blank text leaves the credit date null instead of failing to parse.
-                        _dataCredito = (linha.Substring(296, 6).Trim() != String.Empty) ? new DateTime((int.Parse(linha.Substring(299, 2)) + 2000), int.Parse(linha.Substring(297, 2)), int.Parse(linha.Substring(295, 2))) : (DateTime?)null;
+                        _dataCredito = (linha.Substring(295, 6).Trim() != String.Empty) ? new DateTime((int.Parse(linha.Substring(299, 2)) + 2000), int.Parse(linha.Substring(297, 2)), int.Parse(linha.Substring(295, 2))) : (DateTime?)null;
                     }
                     catch (Exception ex)
                     {

@@ -97,7 +97,7 @@ namespace Utils.Classes.Cobranca.Itau
 
         // --------------------------------
         // Controlador do CNAB relacionado.
-        public Utils.Classes.Enum.EnumCobranca.CNAB cnab { get; set; }
+        public EnumCobranca.CNAB cnab { get; set; }
 
         // Linha gerada a partir dos campos da estrutura
         public String linha
@@ -114,13 +114,13 @@ namespace Utils.Classes.Cobranca.Itau
         /// the agency, account, digit, company name, bank code and bank name are checked for
         /// length. If validation fails, the struct is left unchanged.
         /// </summary>
-        public void LoadStruct(Utils.Classes.Enum.EnumCobranca.CNAB cnabModelo, Int32 identificacaoRegistro, Int32 identificacaoArquivoRemessa, String literalRemessa, String codigoServico, String literalServico, String codigoAgencia, 
+        public void LoadStruct(EnumCobranca.CNAB cnabModelo, Int32 identificacaoRegistro, Int32 identificacaoArquivoRemessa, String literalRemessa, String codigoServico, String literalServico, String codigoAgencia, 
         String numeroConta,  String digitoConta, String nomeEmpresa, String codBanco, String nomeBancoExtenso, DateTime dataGravacaoArq, Int32 sequencialRemessa, Int32 numeroSeqRegistro)
         {
             #region Validações estáticas para CNAB 400
             #region Remessa 400
             // Executa uma validação especial caso tenha escolhido para gerar um arquivo no layout CNAB400
-            if (cnabModelo == Classes.Enum.EnumCobranca.CNAB.CNAB_400)
+            if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
             {
                 // Garante que o valor dentro do campo vai ser sempre [0]
                 identificacaoRegistro = 0;
@@ -188,9 +188,9 @@ namespace Utils.Classes.Cobranca.Itau
             _06codigoAgencia = codigoAgencia;
             _07numeroConta = numeroConta;
             _08digitoConta = digitoConta;
-            _09nomeEmpresa = Utilities.Utilitarios.RemoverAcentos(nomeEmpresa);
+            _09nomeEmpresa = Utilitarios.RemoverAcentos(nomeEmpresa);
             _10codBanco = codBanco;
-            _11nomeBancoExtenso = Utilities.Utilitarios.RemoverAcentos(nomeBancoExtenso);
+            _11nomeBancoExtenso = Utilitarios.RemoverAcentos(nomeBancoExtenso);
             _12dataGravacaoArq = dataGravacaoArq;
             // The blank fields are fixed to empty here and take their width from PadRight in
             // WriteLine.
@@ -215,7 +215,7 @@ namespace Utils.Classes.Cobranca.Itau
             {
                 StringBuilder sb = new StringBuilder();
 
-                if (cnab == Classes.Enum.EnumCobranca.CNAB.CNAB_400)
+                if (cnab == EnumCobranca.CNAB.CNAB_400)
                 {
                     #region Remessa Padrão 400
 
@@ -273,7 +273,7 @@ namespace Utils.Classes.Cobranca.Itau
 
         // --------------------------------
         // Controlador do CNAB relacionado.
-        public Utils.Classes.Enum.EnumCobranca.CNAB cnab { get; set; }
+        public EnumCobranca.CNAB cnab { get; set; }
 
         // Linha gerada a partir dos campos da estrutura
         public String linha
@@ -287,11 +287,11 @@ namespace Utils.Classes.Cobranca.Itau
         /// <summary>
         /// For CNAB 400 the record id is forced to 9 whatever the caller passes.
         /// </summary>
-        public void LoadStruct(Utils.Classes.Enum.EnumCobranca.CNAB cnabModelo, Int32 identificacaoRegistro, Int32 numeroSequencialRegistro)
+        public void LoadStruct(EnumCobranca.CNAB cnabModelo, Int32 identificacaoRegistro, Int32 numeroSequencialRegistro)
         {
             #region Remessa 400
             // Executa uma validação especial caso tenha escolhido para gerar um arquivo no layout CNAB400
-            if (cnabModelo == Classes.Enum.EnumCobranca.CNAB.CNAB_400)
+            if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
             {
                 // Garante que o valor dentro do campo vai ser sempre [9]
                 identificacaoRegistro = 9;
@@ -318,7 +318,7 @@ namespace Utils.Classes.Cobranca.Itau
             {
                 StringBuilder sb = new StringBuilder();
 
-                if (cnab == Classes.Enum.EnumCobranca.CNAB.CNAB_400)
+                if (cnab == EnumCobranca.CNAB.CNAB_400)
                 {
                     #region Remessa Padrão 400
                     sb.Append(this._01identificacaoRegistro);
@@ -606,7 +606,7 @@ namespace Utils.Classes.Cobranca.Itau
 
         // --------------------------------
         // Controlador do CNAB relacionado.
-        public Utils.Classes.Enum.EnumCobranca.CNAB cnab { get; set; }
+        public EnumCobranca.CNAB cnab { get; set; }
 
         // Linha gerada a partir dos campos da estrutura
         public String linha
@@ -623,7 +623,7 @@ namespace Utils.Classes.Cobranca.Itau
         /// to 1, and an address and a CEP are required. The blank and zero fields are set
         /// internally, and the parameters for them are ignored.
         /// </summary>
-        public void LoadStruct(Utils.Classes.Enum.EnumCobranca.CNAB cnabModelo, Int32 identificacaoRegistro, Int32 tipoInscricaoEmpresa, String cpfcnpjEmpresa, String codigoAgencia, String numeroContaCorrente, 
+        public void LoadStruct(EnumCobranca.CNAB cnabModelo, Int32 identificacaoRegistro, Int32 tipoInscricaoEmpresa, String cpfcnpjEmpresa, String codigoAgencia, String numeroContaCorrente, 
         String digitoContaCorrente, Int32 codigoInstrucaoAlegacao, String identificacaoTituloEmpresa, String nossoNumero, Decimal qtdeMoeda, String numeroCarteira, String codigoCarteira, Int32 codigoOcorrencia, String numeroDocumento, 
         DateTime dataVenctoTitulo, Decimal valorTitulo, String codigoBanco, Int32 codigoAgenciaCobradora, String especieTitulo, String aceite, 
         DateTime dataEmissaoTitulo, String codInstrucao1, String codInstrucao2, Decimal valorJurosDia, DateTime dataLimiteDesconto, Decimal valorDesconto, Decimal valorIOF, Decimal valorAbatimento, 
@@ -634,7 +634,7 @@ namespace Utils.Classes.Cobranca.Itau
             {
                 #region Remessa 400
                 // Executa uma validação especial caso tenha escolhido para gerar um arquivo no layout CNAB400
-                if (cnabModelo == Classes.Enum.EnumCobranca.CNAB.CNAB_400)
+                if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
                 {
                     // Garante que o valor dentro do campo vai ser sempre [1]
                     identificacaoRegistro = 1;
@@ -689,14 +689,14 @@ namespace Utils.Classes.Cobranca.Itau
                 _31valorAbatimento = valorAbatimento;
                 _32identificacaoTipoSacado = identificacaoTipoSacado;
                 _33numInscricaoSacado = numInscricaoSacado;
-                _34nomeSacado = Utilities.Utilitarios.RemoverAcentos(nomeSacado);
+                _34nomeSacado = Utilitarios.RemoverAcentos(nomeSacado);
                 _35brancos = String.Empty;
-                _36enderecoLogradouroSacado = Utilities.Utilitarios.RemoverAcentos(enderecoLogradouroSacado);
-                _37enderecoBairroSacado = Utilities.Utilitarios.RemoverAcentos(enderecoBairroSacado);
+                _36enderecoLogradouroSacado = Utilitarios.RemoverAcentos(enderecoLogradouroSacado);
+                _37enderecoBairroSacado = Utilitarios.RemoverAcentos(enderecoBairroSacado);
                 _38enderecoCEPSacado = enderecoCEPSacado;
-                _39enderecoCidadeSacado = Utilities.Utilitarios.RemoverAcentos(enderecoCidadeSacado);
+                _39enderecoCidadeSacado = Utilitarios.RemoverAcentos(enderecoCidadeSacado);
                 _40enderecoUFSacado = enderecoUFSacado;
-                _41nomeSacadorAvalista = Utilities.Utilitarios.RemoverAcentos(nomeSacadorAvalista);
+                _41nomeSacadorAvalista = Utilitarios.RemoverAcentos(nomeSacadorAvalista);
                 _42brancos = String.Empty;
                 _43dataMora = dataMora;
                 _44prazos = prazos;
@@ -725,7 +725,7 @@ namespace Utils.Classes.Cobranca.Itau
             {
                 StringBuilder sb = new StringBuilder();
 
-                if (cnab == Classes.Enum.EnumCobranca.CNAB.CNAB_400)
+                if (cnab == EnumCobranca.CNAB.CNAB_400)
                 {
                     sb.Append(this._01identificacaoRegistro);
                     sb.Append(this._02tipoInscricaoEmpresa.ToString().PadLeft(2, '0'));
@@ -769,14 +769,14 @@ namespace Utils.Classes.Cobranca.Itau
                     sb.Append(this._33numInscricaoSacado.Replace(".", "").Replace("-", "").Replace("/", "").PadLeft(14, '0').Substring(0,14));
                     // Accents are removed a second time here, which covers values set directly on
                     // the property.
-                    sb.Append(Utilities.Utilitarios.RemoverAcentos(this._34nomeSacado).ToUpper().PadRight(30, ' ').Substring(0, 30));
+                    sb.Append(Utilitarios.RemoverAcentos(this._34nomeSacado).ToUpper().PadRight(30, ' ').Substring(0, 30));
                     sb.Append(this._35brancos.PadRight(10, ' '));
-                    sb.Append(Utilities.Utilitarios.RemoverAcentos(this._36enderecoLogradouroSacado).ToUpper().PadRight(40, ' ').Substring(0, 40));
-                    sb.Append(Utilities.Utilitarios.RemoverAcentos(this._37enderecoBairroSacado).ToUpper().PadRight(12, ' ').Substring(0, 12));
+                    sb.Append(Utilitarios.RemoverAcentos(this._36enderecoLogradouroSacado).ToUpper().PadRight(40, ' ').Substring(0, 40));
+                    sb.Append(Utilitarios.RemoverAcentos(this._37enderecoBairroSacado).ToUpper().PadRight(12, ' ').Substring(0, 12));
                     sb.Append(this._38enderecoCEPSacado.Replace("-", "").PadLeft(8, '0').Substring(0, 8));
-                    sb.Append(Utilities.Utilitarios.RemoverAcentos(this._39enderecoCidadeSacado).ToUpper().PadRight(15, ' ').Substring(0, 15));
+                    sb.Append(Utilitarios.RemoverAcentos(this._39enderecoCidadeSacado).ToUpper().PadRight(15, ' ').Substring(0, 15));
                     sb.Append(this._40enderecoUFSacado.ToUpper().PadRight(2, ' '));
-                    sb.Append(Utilities.Utilitarios.RemoverAcentos(this._41nomeSacadorAvalista).ToUpper().PadRight(30, ' ').Substring(0, 30));
+                    sb.Append(Utilitarios.RemoverAcentos(this._41nomeSacadorAvalista).ToUpper().PadRight(30, ' ').Substring(0, 30));
                     sb.Append(this._42brancos.PadRight(4, ' '));
                     // Written as ddMMyy; a default DateTime gives 010101.
                     sb.Append(this._43dataMora.ToString("ddMMyy"));

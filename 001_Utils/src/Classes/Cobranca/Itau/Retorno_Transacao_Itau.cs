@@ -118,7 +118,7 @@ namespace Utils.Classes.Cobranca.Itau
                     {
                         // The 13 digits hold an amount with two implied decimals. For example,
                         // 0000000012345 becomes 123.45, which is then truncated to two places.
-                        this._valorTitulo = Utils.Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(153 - 1, 13)) / 100), 2);
+                        this._valorTitulo = Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(153 - 1, 13)) / 100), 2);
                     }
                     catch (System.Exception ex)
                     {
@@ -129,7 +129,7 @@ namespace Utils.Classes.Cobranca.Itau
                     #region <VALOR TARIFA COBRANÇA>
                     try
                     {
-                        this._valorTarifaCobranca = Utils.Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(176 - 1, 13)) / 100), 2);
+                        this._valorTarifaCobranca = Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(176 - 1, 13)) / 100), 2);
                     }
                     catch (System.Exception ex)
                     {
@@ -140,7 +140,7 @@ namespace Utils.Classes.Cobranca.Itau
                     #region <VALOR PAGO>
                     try
                     {
-                        this._valorPago = Utils.Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(254 - 1, 13)) / 100), 2);
+                        this._valorPago = Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(254 - 1, 13)) / 100), 2);
                         // The stored amount paid includes the collection fee, so the fee must be
                         // read before this line. For example, 100.00 paid plus a 2.50 fee gives
                         // 102.50.
@@ -155,7 +155,7 @@ namespace Utils.Classes.Cobranca.Itau
                     #region <VALOR JUROS>
                     try
                     {
-                        this._valorJuros = Utils.Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(267 - 1, 13)) / 100), 2);
+                        this._valorJuros = Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(267 - 1, 13)) / 100), 2);
                     }
                     catch (System.Exception ex)
                     {
@@ -166,7 +166,7 @@ namespace Utils.Classes.Cobranca.Itau
                     #region <VALOR DO DESCONTO>
                     try
                     {
-                        this._valorDesconto = Utils.Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(241 - 1, 13)) / 100), 2);
+                        this._valorDesconto = Utilitarios.Truncar((System.Convert.ToDecimal(linha.Substring(241 - 1, 13)) / 100), 2);
                     }
                     catch (System.Exception ex)
                     {

@@ -4,6 +4,9 @@ using Utils.Classes;
 
 namespace Utils.Classes.Cobranca.Sicoob
 {
+    /// <summary>
+    /// CNAB 400 header record for Sicoob. linha is rebuilt from the properties on every read.
+    /// </summary>
     public struct Remessa_Header_Sicoob
     {
         #region Propriedades Header do Arquivo - CNAB-400
@@ -188,6 +191,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
             if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
             {
+                // For CNAB 400 these arguments are overridden with fixed literals, so the values
+                // passed in are ignored.
                 identificacaoRegistro = 0;
                 identificacaoArquivoRemessa = 1;
                 literalRemessa = "REMESSA";
@@ -208,6 +213,8 @@ namespace Utils.Classes.Cobranca.Sicoob
             this._10digCedente = digCedente;
             this._11codContaCorrente = codContaCorrente;
             this._12nomeCedente = Utilitarios.RemoverAcentos(nomeEmpresa);
+            // The bank identification is fixed regardless of input and padded to 18 characters in
+            // WriteLine.
             this._13identifBanco = "756BANCOOBCED";
             this._14dataGravacaoArq = dataGravacaoArq;
             this._15sequencialRemessa = sequencialRemessa;
@@ -218,6 +225,8 @@ namespace Utils.Classes.Cobranca.Sicoob
         #region Métodos
         /// <summary>
         /// Write Line
+        /// Field widths add up to 400: 1+1+7+2+8+7+4+1+8+1+6+30+18+6+7+287+6. Any other CNAB model
+        /// returns an empty string.
         /// </summary>
         /// <returns>Devolve uma linha do Arquivo CNAB.</returns>
         private string WriteLine()
@@ -226,8 +235,11 @@ namespace Utils.Classes.Cobranca.Sicoob
             {
                 System.Text.StringBuilder strLinha = new System.Text.StringBuilder();
 
+                //CNAB 400
                 if (this.cnab == EnumCobranca.CNAB.CNAB_400)
                 {
+                    // An int is appended as its decimal text, so this relies on 0 and 1 each being
+                    // a single digit.
                     strLinha.Append(this._01identificacaoRegistro);
                     strLinha.Append(this._02identificacaoArquivoRemessa);
                     strLinha.Append(this._03literalRemessa.ToUpper());
@@ -235,10 +247,16 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append(this._05literalServico.ToUpper());
                     strLinha.Append(this._06branco.PadRight(7, ' '));
                     strLinha.Append(this._07codAgencia.PadLeft(4, '0'));
+                    // The digit fields are not padded, so each must be exactly one character or
+                    // the record length shifts.
                     strLinha.Append(this._08digAgencia);
                     strLinha.Append(this._09codCedente.PadLeft(8, '0'));
                     strLinha.Append(this._10digCedente);
+                    // PadLeft never truncates, so longer codes overflow their columns. Only the
+                    // name and bank-id fields are cut to size.
                     strLinha.Append(this._11codContaCorrente.PadLeft(6, '0'));
+                    // ToUpper runs before padding and cutting, so the name is cut to exactly 30
+                    // characters. A null name throws here, and RemoverAcentos receives it first.
                     strLinha.Append(this._12nomeCedente.ToUpper().PadRight(30, ' ').Substring(0, 30));
                     strLinha.Append(this._13identifBanco.ToUpper().PadRight(18, ' ').Substring(0, 18));
                     strLinha.Append(this._14dataGravacaoArq.ToString("ddMMyy"));

@@ -4,6 +4,10 @@ using Utils;
 
 namespace Utils.Classes.Cobranca.Sicoob
 {
+    /// <summary>
+    /// CNAB 400 trailer record: type 9, 393 blanks, and a 6-digit sequence number, 400 characters
+    /// in total.
+    /// </summary>
     public struct Remessa_Trailler_Sicoob
     {
         #region Propriedades - Trailler
@@ -45,6 +49,7 @@ namespace Utils.Classes.Cobranca.Sicoob
         {
             if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
             {
+                // For CNAB 400 the record type is always forced to 9, whatever value is passed.
                 identificacaoRegistro = 9;
             }
 
@@ -64,10 +69,12 @@ namespace Utils.Classes.Cobranca.Sicoob
             try
             {
                 System.Text.StringBuilder strLinha = new System.Text.StringBuilder();
+                //CNAB 400
                 if (this.cnab == EnumCobranca.CNAB.CNAB_400)
                 {
                     strLinha.Append(this._01identificacaoRegistro);
                     strLinha.Append(string.Empty.PadRight(393, ' '));
+                    // The sequence number is not cut, so values over 999999 lengthen the record.
                     strLinha.Append(this._02numeroSequencialRegistro.ToString().PadLeft(6, '0'));
                 }
 

@@ -4,6 +4,7 @@ using Utils.Classes;
 
 namespace Utils.Classes.Cobranca.Sicoob
 {
+    // Arquivo de Remessa de Transações do Sicoob
     public struct Remessa_Transacao_Sicoob
     {
         #region Propriedades - Transação
@@ -100,6 +101,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Dígito Verificador - Nosso Número 011 Alfanumérico Dígito verificador do campo Nosso Número
+        /// Written upper-cased with no padding or cut, so the caller must pass exactly the single
+        /// check character.
         /// </summary>
         public string _11dignossoNumero
         {
@@ -172,6 +175,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Comando de Movimento 024 Numérico Comando utilizado no movimento do título
+        /// Left-padded to 2 digits with zeros; a longer value is not cut and pushes every later
+        /// column right.
         /// </summary>
         public string _24comandoMovimento
         {
@@ -190,6 +195,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Data de Vencimento do Título 026 Numérico Data de Vencimento do Título na forma ddmmaa
+        /// Written as ddMMyy, so only the two last digits of the year reach the file.
         /// </summary>
         public DateTime _26dataVenctoTitulo
         {
@@ -199,6 +205,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Valor Nominal do Título 027 Numérico Valor Nominal do Título (Remover Pontos, virgulas e completar com 13 algarismos a esquerda com zeros)
+        /// Written in cents with no decimal point: 123.45 becomes 12345, left-padded to 13 digits
+        /// as 0000000012345.
         /// </summary>
         public decimal _27valorTitulo
         {
@@ -235,6 +243,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Espécie do Título 031 Numérico Código da Espécie do Título utilizada pela Cooperativas
+        /// Left-padded to 2 digits with zeros, so a code of 2 is written as 02.
         /// </summary>
         public string _31especieTitulo
         {
@@ -253,6 +262,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Data da Emissão do Título 033 Numérico Data da Emissão do Título na forma ddmmaa
+        /// Same ddMMyy layout as the due date; only the two last digits of the year are kept.
         /// </summary>
         public DateTime _33dataEmissaoTitulo
         {
@@ -280,6 +290,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Valor de Mora ao Dia 036 Numérico Valor da Mora a ser cobrado ao Dia (Remover Pontos, virgulas e completar com 13 algarismos a esquerda com zeros)
+        /// Interest per day is written in cents, padded to 6 digits: 0.35 becomes 000035.
         /// </summary>
         public decimal _36valorJurosDia
         {
@@ -289,6 +300,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Percentual de Multa 037 Numérico Percentual de Multa a ser cobrado após o Vencimento
+        /// The percentage is multiplied by 100 like a money value: 2 percent becomes 200, written
+        /// as 000200.
         /// </summary>
         public decimal _37percMulta
         {
@@ -316,6 +329,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Tipo de Inscrição do Sacado 043 Numérico Tipo Inscrição (SACADO)
+        /// Left-padded to 2 digits, so a type of 1 is written as 01.
         /// </summary>
         public string _43tipoInscricaoSacado
         {
@@ -325,6 +339,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Número Inscrição CPF/CNPJ do SACADO 044 Numérico No de Inscrição do (SACADO) para CNPJ deverá ocupar os 14 dígitos
+        /// The dots, slashes and dashes are stripped here in LoadStruct and again in WriteLine, so
+        /// a value set directly on the property is also cleaned.
         /// </summary>
         public string _44numInscricaoSacado
         {
@@ -334,6 +350,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Nome do Sacado 045 Alfanumérico Nome do Sacado
+        /// Accents are removed in LoadStruct; WriteLine then upper-cases and cuts to 40 columns.
         /// </summary>
         public string _45nomeSacado
         {
@@ -343,6 +360,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Endereço do Sacado 046 Alfanumérico Endereço do Sacado
+        /// Required for CNAB 400, as LoadStruct rejects null or empty; written in 37 columns and
+        /// cut beyond that.
         /// </summary>
         public string _46enderecoSacado
         {
@@ -352,6 +371,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Bairro do Sacado 047 Alfanumérico Bairro do Sacado
+        /// Cut to 15 columns, so longer district names lose their tail.
         /// </summary>
         public string _47bairroSacado
         {
@@ -370,6 +390,7 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Cidade do Sacado 049 Alfanumérico Cidade do Sacado
+        /// Cut to 15 columns in the line, just like the district.
         /// </summary>
         public string _49cidadeSacado
         {
@@ -379,6 +400,8 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Estado do Sacado 050 Alfanumérico UF do Estado do Sacado
+        /// Upper-cased and right-padded to 2 but not cut, so a longer value shifts the rest of the
+        /// line.
         /// </summary>
         public string _50ufSacado
         {
@@ -396,6 +419,7 @@ namespace Utils.Classes.Cobranca.Sicoob
         }
         /// <summary>
         /// Campo Protesto 052 Alfanumérico 01 - Protestar (Dias corridos) 02 - Protestar (Dias Úteis) 03 - Não Protestar
+        /// Right-padded to 2 with spaces and not cut.
         /// </summary>
         public string _52protesto
         {
@@ -412,22 +436,32 @@ namespace Utils.Classes.Cobranca.Sicoob
             set;
         }
 
+        // --------------------------------
+        // Controlador do CNAB relacionado.
         public EnumCobranca.CNAB cnab
         {
             get;
             set;
         }
 
+        // Linha gerada a partir dos campos da estrutura
         /// <summary>
         /// Linha Completa do Arquivo.
         /// </summary>
         public string linha
         {
+            // The line is rebuilt on every read, so any property change after LoadStruct shows up
+            // in the next read.
             get { return this.WriteLine(); }
         }
 
         #endregion
 
+        /// <summary>
+        /// This fills every field from the arguments. For CNAB 400 the record id is forced to 1,
+        /// and an address and a CEP are required. The CNPJ, payer document and CEP must not be
+        /// null, since Replace is called on them.
+        /// </summary>
         public void LoadStruct(EnumCobranca.CNAB cnabModelo, int identificacaoRegistro, string tipoInscricaoCliente,
             string cnpjCliente, string codAgenciaCliente, string digAgenciaCliente, string codContaCorrenteCliente,
             string digContaCorrenteCliente, string codConvenio, string codControleCliente, string nossoNumero,
@@ -439,20 +473,32 @@ namespace Utils.Classes.Cobranca.Sicoob
             string nomeSacado, string enderecoSacado, string bairroSacado, string cepSacado, string cidadeSacado, string ufSacado,
             string observacoes, string protesto, int numeroSequencialRegistro)
         {
+            // Any failure is thrown again as a plain Exception that carries only the message, so
+            // the original type and stack trace are lost.
             try
             {
+                // Executa uma validação especial caso tenha escolhido para gerar um arquivo no layout CNAB400
                 if (cnabModelo == EnumCobranca.CNAB.CNAB_400)
                 {
+                    // Garante que o valor dentro do campo vai ser sempre [1]
                     identificacaoRegistro = 1;
+                    // Esses dados são obrigatórios
                     if (enderecoSacado == null || enderecoSacado.Equals(string.Empty))
+                        // The payer name is put in the message so the caller can see which record
+                        // failed.
                         throw new Exception("O Sacado [ " + nomeSacado + "] não possui nenhum endereço relacionado!");
+                    // A CEP made only of a dash passes this check and ends up as 00000000 after
+                    // padding.
                     else if (cepSacado == null || cepSacado.Equals(string.Empty))
                         throw new Exception("O Sacado [ " + nomeSacado + "] não possui nenhum CEP relacionado!");
                 }
 
+                // Define qual CNAB será usado para a geração da linha
                 this.cnab = cnabModelo;
                 this._01identificacaoRegistro = identificacaoRegistro;
                 this._02tipoInscricaoCliente = tipoInscricaoCliente;
+                // Punctuation is removed so a formatted CNPJ such as 12.345.678/0001-90 fits the
+                // 14 digits.
                 this._03cnpjCliente = cnpjCliente.Replace(".", "").Replace("/", "").Replace("-", "");
                 this._04codAgenciaCliente = codAgenciaCliente;
                 this._05digAgenciaCliente = digAgenciaCliente;
@@ -490,6 +536,7 @@ namespace Utils.Classes.Cobranca.Sicoob
                 this._45nomeSacado = Utilitarios.RemoverAcentos(nomeSacado);
                 this._46enderecoSacado = Utilitarios.RemoverAcentos(enderecoSacado);
                 this._47bairroSacado = Utilitarios.RemoverAcentos(bairroSacado);
+                // The dash is removed so 12345-678 becomes the 8 digits 12345678.
                 this._48cEPSacado = cepSacado.Replace("-", "");
                 this._49cidadeSacado = Utilitarios.RemoverAcentos(cidadeSacado);
                 this._50ufSacado = ufSacado;
@@ -499,6 +546,8 @@ namespace Utils.Classes.Cobranca.Sicoob
             }
             catch (Exception ex)
             {
+                // Only the message is kept; the original exception type and stack trace are
+                // dropped.
                 throw new Exception(ex.Message);
             }
         }
@@ -507,6 +556,9 @@ namespace Utils.Classes.Cobranca.Sicoob
 
         /// <summary>
         /// Write Line
+        /// This builds the CNAB 400 detail record by appending the fields in the bank's column
+        /// order. Any other CNAB value returns an empty string. Fields without a Substring are not
+        /// cut, so an oversized value moves all later columns. Null string fields throw here.
         /// </summary>
         /// <returns>Devolve uma linha do Arquivo CNAB.</returns>
         private string WriteLine()
@@ -517,6 +569,8 @@ namespace Utils.Classes.Cobranca.Sicoob
                 if (this.cnab == EnumCobranca.CNAB.CNAB_400)
                 {
                     //Criação da Estrutura de acordo com o CNAB 400.
+                    // An Int32 has no padding, so the single column depends on the value staying 0
+                    // to 9; LoadStruct forces it to 1.
                     strLinha.Append(this._01identificacaoRegistro);
                     strLinha.Append(this._02tipoInscricaoCliente.PadLeft(2, '0'));
                     strLinha.Append(this._03cnpjCliente.PadLeft(14, '0'));
@@ -529,6 +583,8 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append(this._10nossoNumero.PadLeft(11, '0'));
                     strLinha.Append(this._11dignossoNumero.ToUpper());
                     strLinha.Append(this._12numParcela.PadLeft(2, '0'));
+                    // The fixed literals below fill the layout's constant and blank columns, and
+                    // their widths count toward the 400 columns.
                     strLinha.Append("00");
                     strLinha.Append("   ");
                     strLinha.Append(" ");
@@ -543,6 +599,8 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append(this._24comandoMovimento.PadLeft(2, '0'));
                     strLinha.Append(this._25numeroDocumento.ToUpper().PadRight(10, ' '));
                     strLinha.Append(this._26dataVenctoTitulo.ToString("ddMMyy"));
+                    // Convert.ToInt32 rounds to the nearest even number on a tie and overflows
+                    // above about 21 million in value.
                     strLinha.Append((Convert.ToInt32(this._27valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
                     strLinha.Append(this._28codBanco.PadLeft(3, '0'));
                     strLinha.Append(this._29codAgenciaCobradora.PadLeft(4, '0'));
@@ -561,6 +619,8 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append((Convert.ToInt32(this._42valorAbatimento * (decimal)100)).ToString().PadLeft(13, '0'));
                     strLinha.Append(this._43tipoInscricaoSacado.PadLeft(2, '0'));
                     strLinha.Append(this._44numInscricaoSacado.Replace(".", "").Replace("-", "").Replace("/", "").PadLeft(14, '0'));
+                    // PadRight then Substring gives exactly 40 columns whether the name is short
+                    // or long.
                     strLinha.Append(this._45nomeSacado.ToUpper().PadRight(40, ' ').Substring(0, 40));
                     strLinha.Append(this._46enderecoSacado.ToUpper().PadRight(37, ' ').Substring(0, 37));
                     strLinha.Append(this._47bairroSacado.ToUpper().PadRight(15, ' ').Substring(0, 15));
@@ -570,9 +630,12 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append(this._51observacoes.ToUpper().PadRight(40, ' ').Substring(0, 40));
                     strLinha.Append(this._52protesto.PadRight(2, ' '));
                     strLinha.Append(" ");
+                    // The record counter is padded to 6 digits; values above 999999 widen the
+                    // line.
                     strLinha.Append(this._54numeroSequencialRegistro.ToString().PadLeft(6, '0'));
                 }
 
+                // This returns an empty line when the CNAB is not CNAB_400.
                 return strLinha.ToString();
             }
             catch (Exception ex)
