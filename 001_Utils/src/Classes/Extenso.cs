@@ -77,6 +77,8 @@ namespace Utils.Classes
             string Extenso = "";
             string Reais;
             string Ret;
+            // The words are those of the amount without its sign, as the digits read below.
+            Valor = Math.Abs(Valor);
             // The amount is formatted with two decimals and "." removed, e.g. 1234.56 in a culture
             // using "." for thousands and "," for decimals gives "1234,56".
             Reais = System.Convert.ToDecimal(Math.Abs(Valor)).ToString("N2").Replace(".", "");
