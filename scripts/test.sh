@@ -5,5 +5,6 @@ cd "$(dirname "$0")/.."
 . scripts/deps.sh
 deps mono-complete
 export LANG=pt_BR.UTF-8
+scripts/db.sh
 dotnet build ControleAcesso.slnx
 dotnet test ControleAcesso.slnx --no-build

@@ -52,6 +52,7 @@ namespace Notificador {
 
         public Notificador() {
             InitializeComponent();
+            UnitOfWorkAPI = new UnitOfWorkAPI();
             // With AutoLog off, ServiceBase writes no start or stop entries of its own, so the
             // service writes them itself.
             this.AutoLog = false;

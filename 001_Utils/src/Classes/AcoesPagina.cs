@@ -10,6 +10,18 @@ namespace Utils.Classes
         Incluir,
         Alterar,
         Excluir,
-        Visualizar
+        Visualizar,
+        Consultar,
+        Cancelar,
+        Retornar = Consultar,
+        Voltar = Consultar,
+        Fechar = Consultar,
+        CONSULTAR = Consultar,
+        Novo = Incluir,
+        NOVO = Incluir,
+        Inserir = Incluir,
+        ALTERAR = Alterar,
+        VISUALIZAR = Visualizar,
+        Detalhar = Visualizar
     }
 }

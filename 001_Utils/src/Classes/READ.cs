@@ -59,7 +59,8 @@ namespace Utils.Classes
             Data = 2,
             Inteiro = 3,
             Real = 4,
-            Monetário = 5
+            Monetário = 5,
+            tpSTRING = Texto, TEXTO = Texto, DATA = Data, tpDECIMAL = Real
         }
 
         public enum DomTipoPesq
@@ -71,7 +72,8 @@ namespace Utils.Classes
             Menor = 5,
             Menor_Igual = 6,
             DentroDe = 7,
-            Intervalo = 8
+            Intervalo = 8,
+            like = Aproximada, igual = Exata, Igual = Exata, IGUAL = Exata, Periodo = Intervalo
         }
         #endregion
 
@@ -1128,6 +1130,8 @@ namespace Utils.Classes
                         {
                             _Command.Parameters[nomeParametro].Value = DBNull.Value;
                         }
+                        if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.DentroDe)
+                            _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Split(',').Length;
                     }
 
                     _Adapter.Fill(dtPesq);
@@ -1306,6 +1310,8 @@ namespace Utils.Classes
                         {
                             _Command.Parameters[nomeParametro].Value = DBNull.Value;
                         }
+                        if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.DentroDe)
+                            _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Split(',').Length;
                     }
 
                     _Adapter.Fill(dtPesq);

@@ -4,7 +4,6 @@ using ControleAcesso.Classes.LogErro;
 using System;
 using System.Web.UI;
 using Utils.Classes;
-using Utils.SecurityService;
 
 #endregion
 

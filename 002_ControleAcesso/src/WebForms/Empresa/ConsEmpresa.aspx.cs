@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.Web.UI;
 using Utils.Classes;
-using Utils.Classes.Excecoes;
 using Utils.Controls;
 using DevExpress.Web;
 using ControleAcesso.Classes.Empresa;

@@ -5,20 +5,16 @@ using System.Data.OleDb;
 using System.Web.UI;
 using Utils.Classes;
 using ControleAcesso.Classes;
-using Utils.Classes.Excecoes;
 using Utils.Controls;
 using DevExpress.Web;
 using ControleAcesso.Classes.Modulo;
 using Lib;
-using ControleAcesso.Library.Util.Classes;
 using ControleAcesso.Classes.Perfil;
 using ControleAcesso.Classes.Usuario;
-using ControleAcesso.Classes.UsuarioPerfil;
 using DevExpress.XtraPrinting;
 using ControleAcesso.Classes.Auditoria;
 using System.Collections.Generic;
 using DevExpress.Web.ASPxTreeList;
-using ControleAcesso.Classes.GrupoMenu;
 
 namespace ControleAcesso.WebForms.ItemAcesso
 {

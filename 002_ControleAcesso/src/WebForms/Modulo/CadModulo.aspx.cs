@@ -138,9 +138,9 @@ namespace ControleAcesso.WebForms.Modulo
                 // TextoJusto is applied to the description after validation and before saving.
                 this.txtDesc.Text = Utils.Classes.Utilitarios.TextoJusto(this.txtDesc.Text);
 
-                using (System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
+                using (OleDbConnection conn = new OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
                 {
-                    System.Data.OleDb.OleDbTransaction trans = null;
+                    OleDbTransaction trans = null;
 
                     try
                     {

@@ -289,9 +289,9 @@ namespace ControleAcesso.WebForms.Perfil
             DsPERFIL.PERFILITEMACESSODataTable aux = new DsPERFIL.PERFILITEMACESSODataTable();
             aux.Merge(perfilItemAcesso.GetChanges(), true, System.Data.MissingSchemaAction.Ignore);
 
-            using (System.Data.OleDb.OleDbConnection DataBase = new System.Data.OleDb.OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
+            using (OleDbConnection DataBase = new OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
             {
-                System.Data.OleDb.OleDbTransaction Transaction = null;
+                OleDbTransaction Transaction = null;
                 try
                 {
                     DataBase.Open();

@@ -213,9 +213,9 @@ namespace ControleAcesso.WebForms.Perfil
                 DsPERFIL.PERFILRow row = (DsPERFIL.PERFILRow)grdConsulta.GetDataRow(grdConsulta.FocusedRowIndex);
                 decimal Codigo = row.IDPERFIL;
             
-                using (System.Data.OleDb.OleDbConnection DataBase = new System.Data.OleDb.OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
+                using (OleDbConnection DataBase = new OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
                 {
-                    System.Data.OleDb.OleDbTransaction Transaction = null;
+                    OleDbTransaction Transaction = null;
                     try
                     {
                         DataBase.Open();

@@ -17,7 +17,6 @@ using ControleAcesso.Classes.Usuario;
 using ControleAcesso.Classes.Perfil;
 using ControleAcesso.Classes.Usuario.DsUSUARIO;
 using ControleAcesso.Classes.Departamento;
-using ControleAcesso.Classes.Sistema;
 using ControleAcesso.Classes.Empresa;
 
 namespace ControleAcesso.WebForms.Usuario

@@ -13,7 +13,6 @@ using DevExpress.Web.Internal;
 using System.Configuration;
 using Lib;
 using Utils.Classes;
-using Utils.Interfaces;
 using ControleAcesso.Library.MasterPages;
 using ControleAcesso.Classes.Auditoria;
 using ControleAcesso.Classes.DominioCA;

@@ -122,7 +122,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public System.DateTime DATAHORA {
                 get {
-                    return this._DATAHORA;
+                    return this["DATAHORA"] as global::System.DateTime? ?? default(global::System.DateTime);
                 }
                 set {
                     this._DATAHORA = value;
@@ -133,7 +133,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string MENSAGEM {
                 get {
-                    return this._MENSAGEM;
+                    return this["MENSAGEM"] as string;
                 }
                 set {
                     this._MENSAGEM = value;
@@ -166,7 +166,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public decimal IDNOTIFICACAOENVIOMAIL {
                 get {
-                    return this._IDNOTIFICACAOENVIOMAIL;
+                    return global::System.Convert.ToDecimal(this["IDNOTIFICACAOENVIOMAIL"]);
                 }
                 set {
                     this._IDNOTIFICACAOENVIOMAIL = value;
@@ -199,7 +199,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string NOME {
                 get {
-                    return this._NOME;
+                    return this["NOME"] as string;
                 }
                 set {
                     this._NOME = value;
@@ -210,7 +210,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string MAIL {
                 get {
-                    return this._MAIL;
+                    return this["MAIL"] as string;
                 }
                 set {
                     this._MAIL = value;
@@ -277,7 +277,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public System.DateTime DATAHORA {
                 get {
-                    return this._DATAHORA;
+                    return this["DATAHORA"] as global::System.DateTime? ?? default(global::System.DateTime);
                 }
                 set {
                     this._DATAHORA = value;
@@ -288,7 +288,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string MENSAGEM {
                 get {
-                    return this._MENSAGEM;
+                    return this["MENSAGEM"] as string;
                 }
                 set {
                     this._MENSAGEM = value;
@@ -321,7 +321,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public decimal IDNOTIFICACAOENVIOSMS {
                 get {
-                    return this._IDNOTIFICACAOENVIOSMS;
+                    return global::System.Convert.ToDecimal(this["IDNOTIFICACAOENVIOSMS"]);
                 }
                 set {
                     this._IDNOTIFICACAOENVIOSMS = value;
@@ -354,7 +354,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string NOME {
                 get {
-                    return this._NOME;
+                    return this["NOME"] as string;
                 }
                 set {
                     this._NOME = value;
@@ -365,7 +365,7 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string CELULAR {
                 get {
-                    return this._CELULAR;
+                    return this["CELULAR"] as string;
                 }
                 set {
                     this._CELULAR = value;

@@ -1,0 +1,117 @@
+using System;
+using System.Data;
+using System.Data.OracleClient;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Utils.Classes;
+using Xunit;
+
+namespace Utils.Tests
+{
+    // The database started by scripts/db.sh; its settings come from the environment or scripts/settings.env.
+    static class Banco
+    {
+        static string Valor(string chave)
+        {
+            string valor = Environment.GetEnvironmentVariable(chave);
+            for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); valor == null && d != null; d = d.Parent)
+            {
+                string arquivo = Path.Combine(d.FullName, "scripts", "settings.env");
+                if (File.Exists(arquivo))
+                    valor = File.ReadAllLines(arquivo).Where(l => l.StartsWith(chave + "=")).Select(l => l.Substring(chave.Length + 1).Trim()).FirstOrDefault();
+            }
+            return valor;
+        }
+
+        public static string Oracle
+        {
+            get { return "Data Source=" + Valor("DB_HOST") + ":" + Valor("DB_PORT") + "/" + Valor("DB_NAME") + ";User Id=" + Valor("DB_USER") + ";Password=" + Valor("DB_PASSWORD") + ";"; }
+        }
+
+        public static string OleDb { get { return "Provider=OraOLEDB.Oracle.1;" + Oracle; } }
+
+        public static void Executar(string sql)
+        {
+            using (OracleConnection cn = new OracleConnection(Oracle))
+            {
+                cn.Open();
+                new OracleCommand(sql, cn).ExecuteNonQuery();
+            }
+        }
+
+        public static decimal[] Ids(DataTable dt, string coluna)
+        {
+            return dt.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[coluna])).OrderBy(i => i).ToArray();
+        }
+    }
+
+    public class ReadTests : IDisposable
+    {
+        public ReadTests()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+            Dispose();
+            Banco.Executar(@"INSERT INTO AGDAGENDAMENTO (IDAGENDAMENTO, IDUNIDADEATD, DATAHORA, NOME, CPF, SITUACAO) VALUES
+                (9001, 1, '2020-03-10 09:00', 'READ Maria', '1', 1), (9002, 1, '2020-03-20 10:00', 'READ Mario', '2', 2),
+                (9003, 1, '2020-03-15 09:00', 'READ Marta', '3', 0), (9004, 1, '2020-03-12 09:00', 'READ Joana', '4', 1),
+                (9005, 2, '2020-03-12 09:00', 'READ Marcos', '5', 1), (9006, 1, '2020-04-05 09:00', 'READ Marina', '6', 1),
+                (9007, 1, '2020-03-11 09:00', 'READ Marcia', NULL, 1)");
+        }
+
+        public void Dispose()
+        {
+            Banco.Executar("DELETE FROM AGDAGENDAMENTO WHERE IDAGENDAMENTO BETWEEN 9001 AND 9007");
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Pesquisar_CamposPesq2_FiltraPorLikeIgualIntervaloListaEWhere(bool oleDb)
+        {
+            READ.CamposPesq2 campos = new READ.CamposPesq2(4);
+            campos.ListaCampos[0].NomeCampo = "NOME";
+            campos.ListaCampos[0].ValorPesquisa = "READ Mar";
+            campos.ListaCampos[1].NomeCampo = "IDUNIDADEATD";
+            campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.Inteiro;
+            campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.Exata;
+            campos.ListaCampos[1].ValorPesquisa = "1";
+            campos.ListaCampos[2].NomeCampo = "DATAHORA";
+            campos.ListaCampos[2].TipoCampo = READ.DomTipoCampo.Data;
+            campos.ListaCampos[2].TipoPesquisa = READ.DomTipoPesq.Intervalo;
+            campos.ListaCampos[2].ValorPesquisa = "01/03/2020";
+            campos.ListaCampos[2].ValorPesquisaFinal = "31/03/2020";
+            campos.ListaCampos[3].NomeCampo = "SITUACAO";
+            campos.ListaCampos[3].TipoCampo = READ.DomTipoCampo.Inteiro;
+            campos.ListaCampos[3].TipoPesquisa = READ.DomTipoPesq.DentroDe;
+            campos.ListaCampos[3].ValorPesquisa = "1, 2";
+
+            DataTable dt = new DataTable("AGDAGENDAMENTO");
+            READ.Pesquisar(dt, "AGDAGENDAMENTO", campos, "IDAGENDAMENTO, NOME", "IDAGENDAMENTO", "CPF IS NOT NULL", oleDb ? Banco.OleDb : Banco.Oracle);
+
+            Assert.Equal(new[] { 9001m, 9002m }, Banco.Ids(dt, "IDAGENDAMENTO"));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Pesquisar_CamposPesq_FiltraPorLikeEWhere(bool oleDb)
+        {
+            READ.CamposPesq campos = new READ.CamposPesq();
+            campos.FieldName[0] = "NOME";
+            campos.FieldValue[0] = "READ Mar%";
+            campos.FieldName[1] = "IDUNIDADEATD";
+            campos.FieldValue[1] = "1";
+            string conexao = oleDb ? Banco.OleDb : Banco.Oracle;
+
+            DataTable comWhere = new DataTable();
+            READ.Pesquisar(comWhere, "AGDAGENDAMENTO", campos, "IDAGENDAMENTO", "IDAGENDAMENTO", "SITUACAO > 0", conexao);
+            DataTable semWhere = new DataTable();
+            READ.Pesquisar(semWhere, "AGDAGENDAMENTO", campos, "IDAGENDAMENTO", conexao);
+
+            Assert.Equal(new[] { 9001m, 9002m, 9006m, 9007m }, Banco.Ids(comWhere, "IDAGENDAMENTO"));
+            Assert.Equal(new[] { 9001m, 9002m, 9003m, 9006m, 9007m }, Banco.Ids(semWhere, "IDAGENDAMENTO"));
+        }
+    }
+}
