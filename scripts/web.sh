@@ -29,6 +29,7 @@ http {
     server {
         listen $WEB_HOST:$WEB_PORT;
         location /ControleAcesso {
+            charset utf-8;
             fastcgi_pass 127.0.0.1:$FASTCGI_PORT;
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";

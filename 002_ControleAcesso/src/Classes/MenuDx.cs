@@ -82,7 +82,7 @@ namespace ControleAcesso.Classes
         /// The order of entries is fixed: permitted items first, then password maintenance, home
         /// page, module switching, and logout, which is always last.
         /// </summary>
-        public void CarregarMenu(DsMENU.CarregaMenuDataTable menusLiberados, Page pagina, string siglaModuloLocal, DataTable modulos)
+        public void CarregarMenu(DsMENU.CarregaMenuDataTable menusLiberados, Page pagina, string siglaModuloLocal, DataTable modulos = null)
         {
             foreach (DsMENU.CarregaMenuRow itemMenu in menusLiberados.Rows)
             {

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web.Security;
+using System.Web.Configuration;
 using System.Configuration;
 using Utils.Classes;
 using System.Web.UI;
@@ -274,7 +275,7 @@ namespace ControleAcesso.Classes.Usuario
         }
 
         public decimal SalvarUsuario(DataRow dr, string LoginUsuario, string idEmpresaLogada, string idUsuarioLogado,
-                                        string SiglaModulo, string UserHostName, string Url, Control Pagina, DsUSUARIO.USUARIODEPARTAMENTODataTable UsuarioDepartamento, DsUSUARIO.USUARIOPERFILDataTable UsuarioPerfil, Utils.Classes.AcoesPagina Acao, decimal? idLocalEsc)
+                                        string SiglaModulo, string UserHostName, string Url, Control Pagina, DsUSUARIO.USUARIODEPARTAMENTODataTable UsuarioDepartamento, DsUSUARIO.USUARIOPERFILDataTable UsuarioPerfil, Utils.Classes.AcoesPagina Acao, decimal? idLocalEsc = null)
         {
             using (OleDbConnection cnx = new OleDbConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
             {
@@ -580,7 +581,7 @@ namespace ControleAcesso.Classes.Usuario
                 throw new System.Exception(e.Message);
             }
         }
-        public ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable GetItemAcessoByUsuario(decimal idUsuario, string idEmpresa, string idModulo)
+        public ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable GetItemAcessoByUsuario(decimal idUsuario, string idEmpresa, string idModulo = null)
         {
             try
             {
