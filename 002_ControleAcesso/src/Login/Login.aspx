@@ -9,7 +9,7 @@
     <form id="form1" runat="server">
         <h3>Controle de Acesso</h3>
         <p>
-            <asp:Label ID="lblLogin" runat="server" Text="Login" AssociatedControlID="txtUsuario" />
+            <asp:Label ID="lblLogin" runat="server" Text="Login" />
             <asp:TextBox ID="txtUsuario" runat="server" />
             <asp:Label ID="lblUsuario" runat="server" />
             <asp:ImageButton ID="LimparCookieLogin" runat="server" ImageUrl="data:," AlternateText="Limpar" ToolTip="Entrar com outro login" CausesValidation="false" OnClick="LimparCookieLogin_Click" />

@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Net;
+using System.Web;
 using Xunit;
 
 namespace ControleAcesso.Tests.Web
@@ -29,13 +32,13 @@ namespace ControleAcesso.Tests.Web
         public void LoginLembradoPedeSoASenhaAteLimpar()
         {
             Navegador n = new Navegador();
-            n.Cookies.Add(new System.Uri(n.Raiz), new System.Net.Cookie("__login", "admin", "/"));
+            n.Cookies.Add(new Uri(n.Raiz), new Cookie("__login", "admin", "/"));
             n.Abrir("Login/Login.aspx");
             Assert.DoesNotContain("txtUsuario", n.Campos.Keys);
             Assert.Contains(">admin</span>", n.Html);
             n.Clicar("LimparCookieLogin");
             Assert.Equal("", n.Campos["txtUsuario"]);
-            Assert.Null(n.Cookies.GetCookies(new System.Uri(n.Raiz))["__login"]);
+            Assert.Null(n.Cookies.GetCookies(new Uri(n.Raiz))["__login"]);
         }
 
         [Fact]
@@ -51,7 +54,7 @@ namespace ControleAcesso.Tests.Web
         {
             Navegador n = new Navegador().Entrar();
             Assert.EndsWith("/ControleAcesso/Default.aspx", n.Url);
-            string html = System.Web.HttpUtility.HtmlDecode(n.Html);
+            string html = HttpUtility.HtmlDecode(n.Html);
             foreach (string item in new[] { "Cadastros", "Empresas", "Usuários", "Consultas", "Agendamentos", "Manutenção de Senha", "Página Inicial", "Sair" })
                 Assert.Contains(">" + item + "</a>", html);
             Assert.DoesNotContain("Cadastro de Empresa", html);
@@ -62,7 +65,7 @@ namespace ControleAcesso.Tests.Web
         public void SenhaATrocarLevaAManutencaoDeSenha()
         {
             Navegador n = new Navegador().Entrar(alteraSenha: "S");
-            Assert.Equal("http://" + new System.Uri(n.Raiz).Authority + "/ControleAcesso/WebForms/Senha/ManutencaoSenha.aspx", n.Redirecionamentos.First());
+            Assert.Equal(n.Raiz + "WebForms/Senha/ManutencaoSenha.aspx", n.Redirecionamentos.First());
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace ControleAcesso.Tests.Web
 
         public Navegador Abrir(string url)
         {
-            return Enviar(new Uri(new Uri(Url ?? Raiz), url).ToString(), null);
+            return Enviar(new Uri(new Uri(Raiz), url).ToString(), null);
         }
 
         public Navegador Preencher(string campo, string valor)
@@ -86,7 +86,7 @@ namespace ControleAcesso.Tests.Web
                 throw new ArgumentException("link not in the page: " + texto);
             string href = HttpUtility.HtmlDecode(link.Groups[1].Value);
             Match postback = Regex.Match(href, @"^javascript:__doPostBack\('([^']*)','([^']*)'\)");
-            return postback.Success ? Postback(postback.Groups[1].Value, postback.Groups[2].Value) : Abrir(href);
+            return postback.Success ? Postback(postback.Groups[1].Value, postback.Groups[2].Value) : Enviar(new Uri(new Uri(Url), href).ToString(), null);
         }
 
         // The texts of the alert('...') calls the page runs.
