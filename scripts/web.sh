@@ -13,7 +13,7 @@ if [ "${1:-start}" = stop ]; then
     rm -f "$RUN/nginx.pid" "$RUN/fastcgi.pid"; exit 0
 fi
 . scripts/deps.sh
-deps mono-complete mono-fastcgi-server4 nginx-light
+deps mono-complete mono-fastcgi-server4 nginx-light curl
 scripts/db.sh
 scripts/mail.sh
 dotnet build 002_ControleAcesso/src -v q -nologo

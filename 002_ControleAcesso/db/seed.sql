@@ -30,7 +30,7 @@ INSERT INTO ITEMACESSO (IDITEMACESSO, DESCRICAO, SEQUENCIA, SITUACAO, IDPERMISSA
  (1, 'Cadastros', 1, 1, NULL, NULL, 1, 1, 0, NULL),
  (2, 'Empresas', 1, 1, 1, '/ControleAcesso/WebForms/Empresa/ConsEmpresa.aspx', 1, 1, 1, NULL),
  (3, 'Departamentos', 2, 1, 1, '/ControleAcesso/WebForms/Departamento/ConsDepartamento.aspx', 1, 1, 1, NULL),
- (4, 'Módulos', 3, 1, 1, '/ControleAcesso/WebForms/Modulo/CadModulo.aspx', 1, 1, 1, NULL),
+ (4, 'Módulos', 3, 1, 1, '/ControleAcesso/WebForms/Modulo/CadModulo.aspx?Acao=Incluir', 1, 1, 1, NULL),
  (5, 'Itens de Acesso', 4, 1, 1, '/ControleAcesso/WebForms/ItemAcesso/ConsItemAcesso.aspx', 1, 1, 1, NULL),
  (6, 'Perfis', 5, 1, 1, '/ControleAcesso/WebForms/Perfil/ConsPerfil.aspx', 1, 1, 1, NULL),
  (7, 'Usuários', 6, 1, 1, '/ControleAcesso/WebForms/Usuario/ConsUsuario.aspx', 1, 1, 1, NULL),
@@ -69,10 +69,14 @@ INSERT INTO AGDAGENDA (IDUNIDADEATD, DIASEM, HORARIO, QTDEATD)
 SELECT 1, d, TIMESTAMP '2000-01-01 00:00' + h * INTERVAL '1 hour', 2 FROM generate_series(2, 6) d, generate_series(9, 16) h;
 INSERT INTO AGDAGENDAMENTO (IDAGENDAMENTO, IDUNIDADEATD, DATAHORA, NOME, CPF, FONECEL, FONEFIXO, EMAIL, IP, DATACAD, SITUACAO)
 VALUES (1, 1, CURRENT_DATE + 1 + TIME '09:00', 'Maria Souza', '529.982.247-25', '(11) 99999-0001', NULL, 'maria@localhost', '127.0.0.1', LOCALTIMESTAMP(0), 1);
+-- A second unit with one booking: the consultation of appointments filters by unit.
+INSERT INTO AGDUNIDADEATD (IDUNIDADEATD, DESCRICAO, IDMUNICIPIO, ORDEM, SITUACAO) VALUES (2, 'Unidade Norte', 1, 2, 1);
+INSERT INTO AGDAGENDAMENTO (IDAGENDAMENTO, IDUNIDADEATD, DATAHORA, NOME, CPF, FONECEL, FONEFIXO, EMAIL, IP, DATACAD, SITUACAO)
+VALUES (2, 2, CURRENT_DATE + 1 + TIME '10:00', 'João Lima', '168.995.350-09', '(11) 99999-0002', NULL, 'joao@localhost', '127.0.0.1', LOCALTIMESTAMP(0), 1);
 INSERT INTO FERIADO (DATA, DESCRICAO, ESFERA, IDMUNICIPIO, FIXO, SITUACAO) VALUES (DATE '2026-12-25', 'Natal', 2, NULL, 1, 1);
 
--- 003_Notificador: pending e-mails (DATAHORA NULL) and SMS; Bruno is a vendor whose
--- notifications also go to Carla.
+-- 003_Notificador: two pending e-mails and two pending SMS (DATAHORA NULL), one of each already
+-- sent; Bruno is a vendor, with Carla as his transfer.
 INSERT INTO PESSOA (IDPESSOA, NOME, MAIL, CELULAR) VALUES
  (1, 'Ana Lima', 'ana@localhost', '11990000001'),
  (2, 'Bruno Reis', 'bruno@localhost', '11990000002'),
@@ -85,9 +89,19 @@ INSERT INTO NOTIFICACAOENVIOMAIL (IDNOTIFICACAOENVIOMAIL, IDNOTIFICACAO, IDPESSO
  (3, 1, 3, LOCALTIMESTAMP(0), 'Pedido aprovado[Pedido 1000 aprovado]', NULL);
 INSERT INTO NOTIFICACAOENVIOSMS (IDNOTIFICACAOENVIOSMS, IDNOTIFICACAO, IDPESSOA, DATAHORA, MENSAGEM, COMPLEMENTO) VALUES
  (1, 1, 1, NULL, 'Pedido 1001 aguardando aprovação', NULL),
- (2, 1, 3, LOCALTIMESTAMP(0), 'Pedido 1000 aprovado', NULL);
+ (2, 1, 2, NULL, 'Cadastro do vendedor vence em 30 dias', NULL),
+ (3, 1, 3, LOCALTIMESTAMP(0), 'Pedido 1000 aprovado', NULL);
 
 -- Ids generated from here on start after the seed's.
 SELECT setval('seq_empresa', 1), setval('seq_departamento', 1), setval('seq_usuario', 1), setval('seq_modulo', 2),
        setval('seq_perfil', 2), setval('seq_perfilempresa', 2), setval('seq_itemacesso', 20), setval('seq_parametro', 9),
-       setval('seq_agdagendamento', 1);
+       setval('seq_agdagendamento', 2);
+
+-- Buttons of CA (TIPOOBJ 2) that the consultations enable for the profiles that hold them.
+INSERT INTO ITEMACESSO (IDITEMACESSO, DESCRICAO, SEQUENCIA, SITUACAO, IDPERMISSAOPAI, URL, EXIBEMENU, IDMODULO, TIPOOBJ, NOMEOBJ) VALUES
+ (nextval('seq_itemacesso'), 'Itens de Acesso do Perfil', 1, 1, NULL, '/ControleAcesso/WebForms/Perfil/ConsPerfil.aspx', 0, 1, 2, 'btnItemAcesso'),
+ (nextval('seq_itemacesso'), 'Relacionar Perfis ao Usuário', 2, 1, NULL, '/ControleAcesso/WebForms/Usuario/ConsUsuario.aspx', 0, 1, 2, 'btnPerfil'),
+ (nextval('seq_itemacesso'), 'Relacionar Departamentos ao Usuário', 3, 1, NULL, '/ControleAcesso/WebForms/Usuario/ConsUsuario.aspx', 0, 1, 2, 'btnDepartamento'),
+ (nextval('seq_itemacesso'), 'Alterar Senha do Usuário', 4, 1, NULL, '/ControleAcesso/WebForms/Usuario/ConsUsuario.aspx', 0, 1, 2, 'btnAltSenha');
+INSERT INTO PERFILITEMACESSO (IDPERFIL, IDITEMACESSO, PERMITEVIS, PERMITEINC, PERMITEALT, PERMITEEXC)
+SELECT 1, IDITEMACESSO, 1, 1, 1, 1 FROM ITEMACESSO WHERE TIPOOBJ = 2 AND NOMEOBJ IN ('btnItemAcesso', 'btnPerfil', 'btnDepartamento', 'btnAltSenha');

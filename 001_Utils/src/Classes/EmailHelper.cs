@@ -106,8 +106,8 @@ namespace Utils.Classes
                            MailPriority prioridade,
                            string smtpHost, string userName,
                            string passWord, int? port,
-                           bool enableSsl,
-                           System.Collections.Generic.List<System.Net.Mail.Attachment> anexos)
+                           bool enableSsl = false,
+                           System.Collections.Generic.List<System.Net.Mail.Attachment> anexos = null)
         {
             // The display name is encoded in UTF-8 so accented sender names reach the mail header
             // intact.

@@ -2,7 +2,6 @@ namespace ControleAcesso.WebForms.Departamento
 {
     using System;
     using System.Collections;
-    using System.Data.OleDb;
     using System.Configuration;
     using System.Web.UI;
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using ControleAcesso.Classes.DominioCA;
+using static ControleAcesso.Classes.DominioCA;
 
 namespace ControleAcesso.WebForms.Modulo
 {
@@ -72,9 +72,10 @@ namespace ControleAcesso.WebForms.Modulo
 
                 codigo = Convert.ToDecimal(Request.QueryString["Id"]);
 
-                // Reads from the rows kept by the query page in DadosPesquisa, not from the
-                // database. An id missing there gives a null row, handled by PreparaAlteracao.
-                Classes.Modulo.DsMODULO.MODULORow row = ((Classes.Modulo.DsMODULO.MODULODataTable)DadosPesquisa).FindByIDMODULO(codigo);
+                // Reads from the rows kept by the query page in DadosPesquisa or, when no module
+                // search is kept there, from the database. An id missing there gives a null row,
+                // handled by PreparaAlteracao.
+                Classes.Modulo.DsMODULO.MODULORow row = ((DadosPesquisa as Classes.Modulo.DsMODULO.MODULODataTable) ?? new Classes.Modulo.MODULO().GetModulo(codigo, null, null, null)).FindByIDMODULO(codigo);
 
                 Utils.Classes.Utilitarios.PreparaAlteracao(this.Page, row);
             }
@@ -92,7 +93,7 @@ namespace ControleAcesso.WebForms.Modulo
 
                 codigo = Convert.ToDecimal(Request.QueryString["Id"]);
 
-                Classes.Modulo.DsMODULO.MODULORow row = ((Classes.Modulo.DsMODULO.MODULODataTable)DadosPesquisa).FindByIDMODULO(codigo);
+                Classes.Modulo.DsMODULO.MODULORow row = ((DadosPesquisa as Classes.Modulo.DsMODULO.MODULODataTable) ?? new Classes.Modulo.MODULO().GetModulo(codigo, null, null, null)).FindByIDMODULO(codigo);
 
                 Utils.Classes.Utilitarios.PreparaVisualizacao(this.Page, row);
 

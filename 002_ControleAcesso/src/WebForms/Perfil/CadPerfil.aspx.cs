@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data;
 using ControleAcesso.Classes;
 using ControleAcesso.Classes.Empresa;
-using ControleAcesso.Classes.DominioCA;
+using static ControleAcesso.Classes.DominioCA;
 using ControleAcesso.Classes.Perfil;
 using ControleAcesso.Classes.Modulo;
 using Lib;

@@ -64,7 +64,7 @@ namespace ControleAcesso.WebForms.Perfil
             Utilitarios.AddEnterActionTextBox(txtDesc, btnPesquisar);
             if (!this.IsPostBack)
             {
-                Seguranca.ControlaAcesso(this.Page, SessionsRep.GetSession(this.Page, Sessoes.Menu));
+                Seguranca.ControlaAcesso(this.Page, (System.Data.DataTable)SessionsRep.GetSession(this.Page, Sessoes.Menu));
                 btnIncluir.Enabled = PermiteIncluir;
                 CarregaModulos();
                 PreencheCombos();
@@ -261,7 +261,7 @@ namespace ControleAcesso.WebForms.Perfil
                 ddlEmpresa.Items.Clear();
                 EMPRESA empresa = new EMPRESA();
                 ddlEmpresa.Items.AddRange(empresa.GetListaEmpresaTodas(null, null, ativo, null));
-                MulTiplasEmpresa = Seguranca.ControlaOperacaoRestrita(this.Page, "ADM_MULT_EMP", null, SessionsRep.GetSession(this.Page, Sessoes.Menu));
+                MulTiplasEmpresa = Seguranca.ControlaOperacaoRestrita(this.Page, "ADM_MULT_EMP", null, (System.Data.DataTable)SessionsRep.GetSession(this.Page, Sessoes.Menu));
                 ddlEmpresa.SelectedValue = IdEmpresaLogada.ToString();
                 ddlEmpresa.Enabled = MulTiplasEmpresa;
             }

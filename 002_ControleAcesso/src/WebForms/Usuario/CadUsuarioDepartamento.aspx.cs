@@ -12,10 +12,10 @@ using Utils.Controls;
 using Utils.Classes;
 using ControleAcesso.Library.MasterPages;
 using ControleAcesso.Classes.Auditoria;
-using ControleAcesso.Classes.DominioCA;
+using static ControleAcesso.Classes.DominioCA;
 using ControleAcesso.Classes.Usuario;
 using ControleAcesso.Classes.Perfil;
-using ControleAcesso.Classes.Usuario.DsUSUARIO;
+using static ControleAcesso.Classes.Usuario.DsUSUARIO;
 using ControleAcesso.Classes.Departamento;
 using ControleAcesso.Classes.Empresa;
 

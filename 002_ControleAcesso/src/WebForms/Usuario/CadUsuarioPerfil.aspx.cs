@@ -15,11 +15,11 @@ using Lib;
 using Utils.Classes;
 using ControleAcesso.Library.MasterPages;
 using ControleAcesso.Classes.Auditoria;
-using ControleAcesso.Classes.DominioCA;
+using static ControleAcesso.Classes.DominioCA;
 using ControleAcesso.Classes.Usuario;
 using ControleAcesso.Classes.Perfil;
-using ControleAcesso.Classes.Perfil.DsPERFIL;
-using ControleAcesso.Classes.Usuario.DsUSUARIO;
+using static ControleAcesso.Classes.Perfil.DsPERFIL;
+using static ControleAcesso.Classes.Usuario.DsUSUARIO;
 
 namespace ControleAcesso.WebForms.Usuario
 {
