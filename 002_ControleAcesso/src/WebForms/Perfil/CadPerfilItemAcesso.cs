@@ -188,13 +188,15 @@ namespace ControleAcesso.WebForms.Perfil
             {
                 if (ddlItemAcesso.SelectedValue != string.Empty)
                 {
+                    // InserirItemAcesso clears the list's selection, so the name is read before.
+                    string operacao = ddlItemAcesso.SelectedItem.Text;
                     if (!InserirItemAcesso(decimal.Parse(ddlItemAcesso.SelectedValue), ddlItemAcesso.SelectedItem.Text, "OPERAÇÃO RESTRITA", null))
                     {
                         Utilitarios.Alerta(ddlItemAcesso, "A Operação Restrita: " + ddlItemAcesso.SelectedItem.Text + " já esta vinculada ao perfil atual.");
                     }
                     else
                     {
-                        Utilitarios.Alerta(ddlItemAcesso, "A Operação Restrita: " + ddlItemAcesso.SelectedItem.Text + " foi vinculada com sucesso.");
+                        Utilitarios.Alerta(ddlItemAcesso, "A Operação Restrita: " + operacao + " foi vinculada com sucesso.");
                     }
                 }
             }
