@@ -27,7 +27,7 @@ namespace ControleAcesso.Tests.Web
     public class Navegador
     {
         public readonly CookieContainer Cookies = new CookieContainer();
-        public readonly string Raiz = "http://" + Configuracao("WEB_HOST") + ":" + Configuracao("WEB_PORT") + "/ControleAcesso/";
+        public readonly string Raiz = "http://" + Banco.Valor("WEB_HOST") + ":" + Banco.Valor("WEB_PORT") + "/ControleAcesso/";
         public string Html { get; private set; }
         public string Url { get; private set; }
         public int Status { get; private set; }
@@ -197,18 +197,6 @@ namespace ControleAcesso.Tests.Web
             if (achado == null)
                 throw new ArgumentException("not in the page's form: " + nome);
             return achado;
-        }
-
-        static string Configuracao(string chave)
-        {
-            string valor = Environment.GetEnvironmentVariable(chave);
-            for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); valor == null && d != null; d = d.Parent)
-            {
-                string arquivo = Path.Combine(d.FullName, "scripts", "settings.env");
-                if (File.Exists(arquivo))
-                    valor = File.ReadAllLines(arquivo).Where(l => l.StartsWith(chave + "=")).Select(l => l.Substring(chave.Length + 1).Trim()).FirstOrDefault();
-            }
-            return valor;
         }
     }
 }
