@@ -54,7 +54,7 @@ namespace Utils.Controls
 
         /// <summary>
         /// Adding the style before base.Render puts the light yellow background on the select tag
-        /// whenever Required is set.
+        /// whenever Required is set. A list that isn't enabled is drawn disabled.
         /// </summary>
         protected override void Render(HtmlTextWriter writer)
         {
@@ -62,6 +62,7 @@ namespace Utils.Controls
             {
                 writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, "#FFFFCC");
             }
+            if (!IsEnabled) writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
 
             base.Render(writer);
         }

@@ -58,6 +58,7 @@ namespace ControleAcesso.Tests.Web
             foreach (string item in new[] { "Cadastros", "Empresas", "Usuários", "Consultas", "Agendamentos", "Manutenção de Senha", "Página Inicial", "Sair" })
                 Assert.Contains(">" + item + "</a>", html);
             Assert.DoesNotContain("Cadastro de Empresa", html);
+            Assert.DoesNotContain(">Auditoria</a>", html);
             Assert.Contains("Usuário Logado: Administrador", html);
         }
 

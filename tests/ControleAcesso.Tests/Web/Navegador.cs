@@ -72,7 +72,7 @@ namespace ControleAcesso.Tests.Web
 
         public Navegador Postback(string alvo, string argumento)
         {
-            IEnumerable<string> alvos = Regex.Matches(HttpUtility.HtmlDecode(Html), @"__doPostBack\('([^']*)'").Cast<Match>().Select(m => m.Groups[1].Value);
+            IEnumerable<string> alvos = Regex.Matches(HttpUtility.HtmlDecode(Html), @"__doPostBack\(\\?'([^'\\]*)").Cast<Match>().Select(m => m.Groups[1].Value);
             Campos["__EVENTTARGET"] = Nome(alvos.Distinct(), alvo);
             Campos["__EVENTARGUMENT"] = argumento;
             return Postar(new Dictionary<string, string>());

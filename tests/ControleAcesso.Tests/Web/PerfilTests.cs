@@ -73,5 +73,22 @@ namespace ControleAcesso.Tests.Web
             u.Abrir("WebForms/Usuario/ConsUsuario.aspx");
             Assert.StartsWith(u.Raiz + "Login/Login.aspx", u.Url);
         }
+
+        [Fact]
+        public void SemAdministrarVariasEmpresasAListaDeEmpresasFicaDesabilitada()
+        {
+            string login = Unico("empresa");
+            string perfil = Convert.ToString(Banco.Executar("INSERT INTO PERFIL (IDPERFIL, DESCRICAO, IDMODULO, SITUACAO) VALUES (nextval('SEQ_PERFIL'), '" + login + "', 1, 1) RETURNING IDPERFIL"));
+            string usuario = Convert.ToString(Banco.Executar("INSERT INTO USUARIO (IDUSUARIO, LOGIN, NOMECOMPLETO, SITUACAO, ALTSENHAPRXLOGIN, TIPOACESSO) VALUES (nextval('SEQ_USUARIO'), '" + login + "', 'Teste Empresa', 1, 0, 1) RETURNING IDUSUARIO"));
+            Banco.Executar("INSERT INTO PERFILEMPRESA (IDPERFILEMPRESA, IDPERFIL, IDEMPRESA) VALUES (nextval('SEQ_PERFILEMPRESA'), " + perfil + ", 1)");
+            Banco.Executar("INSERT INTO USUARIOPERFIL (IDUSUARIO, IDPERFIL) VALUES (" + usuario + ", " + perfil + ")");
+            Banco.Executar("INSERT INTO PERFILITEMACESSO (IDPERFIL, IDITEMACESSO, PERMITEVIS, PERMITEINC, PERMITEALT, PERMITEEXC) SELECT " + perfil + ", IDITEMACESSO, 1, 1, 1, 1 FROM ITEMACESSO WHERE IDITEMACESSO IN (1, 6, 7)");
+            const string desabilitada = @"<select(?=[^>]*\$ddlEmpresa"")[^>]*disabled=""disabled""";
+
+            Navegador u = new Navegador().Entrar(int.Parse(usuario), login, "Teste Empresa");
+            foreach (string pagina in new[] { "WebForms/Perfil/ConsPerfil.aspx", "WebForms/Usuario/ConsUsuario.aspx", "WebForms/Usuario/CadUsuario.aspx?Acao=2" })
+                Assert.Matches(desabilitada, u.Abrir(pagina).Html);
+            Assert.DoesNotMatch(desabilitada, new Navegador().Entrar().Abrir("WebForms/Perfil/ConsPerfil.aspx").Html);
+        }
     }
 }

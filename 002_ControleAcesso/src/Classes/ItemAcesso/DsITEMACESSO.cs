@@ -25,9 +25,14 @@ namespace ControleAcesso.Classes.ItemAcesso
                 Columns.Add("NOMEOBJ", typeof(string));
                 Columns.Add("SIGLAMODULO", typeof(string));
                 Columns.Add("DESCMODULO", typeof(string));
+                PrimaryKey = new[] { Columns["IDITEMACESSO"] };
             }
 
             public ITEMACESSORow this[int index] { get { return (ITEMACESSORow)Rows[index]; } }
+
+            public ITEMACESSORow NewITEMACESSORow() { return (ITEMACESSORow)NewRow(); }
+
+            public ITEMACESSORow FindByIDITEMACESSO(decimal idItemAcesso) { return (ITEMACESSORow)Rows.Find(idItemAcesso); }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) { return new ITEMACESSORow(builder); }
 

@@ -113,6 +113,11 @@ namespace ControleAcesso.Classes.ItemAcesso
             return GetListaByModulo(idModulo, DomTipoObjItemAcesso.Botão);
         }
 
+        public ListItem[] GetListaItemMenuByModulo(decimal idModulo)
+        {
+            return GetListaByModulo(idModulo, DomTipoObjItemAcesso.Item_de_Menu);
+        }
+
         private ListItem[] GetListaByModulo(decimal idModulo, DomTipoObjItemAcesso tipoObj)
         {
             try

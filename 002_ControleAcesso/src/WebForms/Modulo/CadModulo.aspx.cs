@@ -72,10 +72,9 @@ namespace ControleAcesso.WebForms.Modulo
 
                 codigo = Convert.ToDecimal(Request.QueryString["Id"]);
 
-                // Reads from the rows kept by the query page in DadosPesquisa or, when no module
-                // search is kept there, from the database. An id missing there gives a null row,
-                // handled by PreparaAlteracao.
-                Classes.Modulo.DsMODULO.MODULORow row = ((DadosPesquisa as Classes.Modulo.DsMODULO.MODULODataTable) ?? new Classes.Modulo.MODULO().GetModulo(codigo, null, null, null)).FindByIDMODULO(codigo);
+                // Reads from the rows kept by the query page in DadosPesquisa, not from the
+                // database. An id missing there gives a null row, handled by PreparaAlteracao.
+                Classes.Modulo.DsMODULO.MODULORow row = ((Classes.Modulo.DsMODULO.MODULODataTable)DadosPesquisa).FindByIDMODULO(codigo);
 
                 Utils.Classes.Utilitarios.PreparaAlteracao(this.Page, row);
             }
@@ -93,7 +92,7 @@ namespace ControleAcesso.WebForms.Modulo
 
                 codigo = Convert.ToDecimal(Request.QueryString["Id"]);
 
-                Classes.Modulo.DsMODULO.MODULORow row = ((DadosPesquisa as Classes.Modulo.DsMODULO.MODULODataTable) ?? new Classes.Modulo.MODULO().GetModulo(codigo, null, null, null)).FindByIDMODULO(codigo);
+                Classes.Modulo.DsMODULO.MODULORow row = ((Classes.Modulo.DsMODULO.MODULODataTable)DadosPesquisa).FindByIDMODULO(codigo);
 
                 Utils.Classes.Utilitarios.PreparaVisualizacao(this.Page, row);
 
