@@ -35,6 +35,7 @@ namespace ControleAcesso.Tests.Web
         public Dictionary<string, string> Campos { get; } = new Dictionary<string, string>();
         // Submit and image buttons of the form: name -> value (null for an image button).
         readonly Dictionary<string, string> botoes = new Dictionary<string, string>();
+        static readonly object Trava = new object();
 
         // Behind Login's licence check: the forms ticket Login.btnLogar_Click writes (same name, 80 minutes,
         // same UserData; the seed's admin by default), minted with the machineKey of App.config (that of
@@ -46,7 +47,9 @@ namespace ControleAcesso.Tests.Web
                 "&AlteraSenha=" + alteraSenha + "&idEmpresa=" + idEmpresa + "&nomeEmpresa=" + nomeEmpresa +
                 "&dataHoraLogon=" + DateTime.Now.ToString(new CultureInfo("pt-BR"));
             FormsAuthenticationTicket ticket = new FormsAuthenticationTicket(1, login, DateTime.Now, DateTime.Now.AddMinutes(80), false, dados);
-            Cookies.Add(new Uri(Raiz), new Cookie(FormsAuthentication.FormsCookieName, FormsAuthentication.Encrypt(ticket), FormsAuthentication.FormsCookiePath));
+            string valor;
+            lock (Trava) valor = FormsAuthentication.Encrypt(ticket); // Mono's machineKey HMAC is not thread-safe; test classes run in parallel
+            Cookies.Add(new Uri(Raiz), new Cookie(FormsAuthentication.FormsCookieName, valor, FormsAuthentication.FormsCookiePath));
             return Abrir("Default.aspx");
         }
 
