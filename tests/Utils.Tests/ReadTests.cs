@@ -56,6 +56,28 @@ namespace Utils.Tests
             Assert.Equal(new[] { 9001m, 9002m }, Banco.Ids(dt, "IDAGENDAMENTO"));
         }
 
+        // A list left empty filters nothing; a number list with text fails on the number, not on the SQL.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Pesquisar_CamposPesq2_ListaVaziaNaoFiltraEListaInvalidaERecusada(bool oleDb)
+        {
+            READ.CamposPesq2 campos = new READ.CamposPesq2(2);
+            campos.ListaCampos[0].NomeCampo = "NOME";
+            campos.ListaCampos[0].ValorPesquisa = "READ Mar";
+            campos.ListaCampos[1].NomeCampo = "SITUACAO";
+            campos.ListaCampos[1].TipoCampo = READ.DomTipoCampo.Inteiro;
+            campos.ListaCampos[1].TipoPesquisa = READ.DomTipoPesq.DentroDe;
+            campos.ListaCampos[1].ValorPesquisa = "";
+            DataTable dt = new DataTable("AGDAGENDAMENTO");
+            READ.Pesquisar(dt, "AGDAGENDAMENTO", campos, "IDAGENDAMENTO", "IDAGENDAMENTO", null, oleDb ? Banco.OleDb : Banco.Oracle);
+            Assert.Equal(new[] { 9001m, 9002m, 9003m, 9005m, 9006m, 9007m }, Banco.Ids(dt, "IDAGENDAMENTO"));
+
+            campos.ListaCampos[1].ValorPesquisa = "1, a";
+            Exception ex = Assert.Throws<Exception>(() => READ.Pesquisar(new DataTable("AGDAGENDAMENTO"), "AGDAGENDAMENTO", campos, "IDAGENDAMENTO", "IDAGENDAMENTO", null, oleDb ? Banco.OleDb : Banco.Oracle));
+            Assert.Equal("Input string was not in a correct format.", ex.Message);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]

@@ -31,7 +31,7 @@ namespace Utils.Tests
             h.LoadStruct(C400, 0, 0, "", "", "", "4321", "Empresa Ação", "237", "Bradesco", Gravacao, "", 7, 1);
             var t = new Remessa_Transacao_Bradesco();
             t.LoadStruct(C400, 0, "00090123400123456", "Controle", "000", true, 2m, "1234567", "P", 0, 2, false,
-                "DOC1", Vencto, 123.45m, "01", Gravacao, "00", "00", 0.5m, 0, 0, 0, "02", "12.345.678/0001-90",
+                "DOC1234567890", Vencto, 123.45m, "01", Gravacao, "00", "00", 0.5m, 0, 0, 0, "02", "12.345.678/0001-90",
                 "José Açaí", "Rua São João 10", "", "01234", "567", "", 2);
             var tr = new Remessa_Trailler_Bradesco();
             tr.LoadStruct(C400, 0, 3);
@@ -49,7 +49,7 @@ namespace Utils.Tests
             Assert.Equal("00090123400123456", Col(l[1], 21, 37));
             Assert.Equal("20200", Col(l[1], 66, 70));
             Assert.Equal("00001234567P", Col(l[1], 71, 82));
-            Assert.Equal("01DOC1      100326", Col(l[1], 109, 126));
+            Assert.Equal("01DOC1234567100326", Col(l[1], 109, 126));
             Assert.Equal("0000000012345", Col(l[1], 127, 139));
             Assert.Equal("0000000000050", Col(l[1], 161, 173));
             Assert.Equal("0212345678000190", Col(l[1], 219, 234));
@@ -68,7 +68,7 @@ namespace Utils.Tests
             h.LoadStruct(C400, 0, 0, "", "", "", "1234", "12345", "6", "Empresa Ação", "341", "Banco Itaú SA", Gravacao, 7, 1);
             var t = new Remessa_Transacao_Itau();
             t.LoadStruct(C400, 0, 2, "12.345.678/0001-90", "1234", "12345", "6", 0, "Controle", "1234567", 0, "109", "I", 1,
-                "DOC1", Vencto, 123.45m, "341", 0, "01", "N", Gravacao, "00", "00", 0.5m, DateTime.MinValue, 0, 0, 0,
+                "DOC1", Vencto, 123.45m, "341", 0, "01", "N", Gravacao, "00", "00", 0.5m, Vencto, 1m, 0, 0,
                 1, "111.222.333-44", "José Açaí", "Rua São João 10", "Centro", "01234-567", "São Paulo", "SP", "", Vencto, 0, 2);
             var tr = new Remessa_Trailler_Itau();
             tr.LoadStruct(C400, 0, 3);
@@ -87,6 +87,7 @@ namespace Utils.Tests
             Assert.Equal("I01DOC1      100326", Col(l[1], 108, 126));
             Assert.Equal("0000000012345341", Col(l[1], 127, 142));
             Assert.Equal("01N010326", Col(l[1], 148, 156));
+            Assert.Equal("100326" + "0000000000100", Col(l[1], 174, 192));
             Assert.Equal("0100011122233344", Col(l[1], 219, 234));
             Assert.Equal("JOSE ACAI".PadRight(30), Col(l[1], 235, 264));
             Assert.Equal("RUA SAO JOAO 10", Col(l[1], 275, 289));

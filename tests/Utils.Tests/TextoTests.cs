@@ -16,6 +16,8 @@ namespace Utils.Tests
         public void ValorPorExtenso()
         {
             Assert.Equal("UM MIL, DUZENTOS E TRINTA E QUATRO REAIS E CINQUENTA E SEIS CENTAVOS", Extenso.RetornaValorExtenso(1234.56m));
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal("UM MIL, DUZENTOS E TRINTA E QUATRO REAIS E CINQUENTA E SEIS CENTAVOS", Extenso.RetornaValorExtenso(1234.56m));
         }
 
         [Theory]

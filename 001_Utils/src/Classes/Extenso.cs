@@ -79,9 +79,9 @@ namespace Utils.Classes
             string Ret;
             // The words are those of the amount without its sign, as the digits read below.
             Valor = Math.Abs(Valor);
-            // The amount is formatted with two decimals and "." removed, e.g. 1234.56 in a culture
-            // using "." for thousands and "," for decimals gives "1234,56".
-            Reais = System.Convert.ToDecimal(Math.Abs(Valor)).ToString("N2").Replace(".", "");
+            // The amount is formatted with two decimals in pt-BR, whatever the current culture, and
+            // "." removed, e.g. 1234.56 gives "1234,56".
+            Reais = System.Convert.ToDecimal(Math.Abs(Valor)).ToString("N2", new System.Globalization.CultureInfo("pt-BR")).Replace(".", "");
             // Padding to 15 fixes the positions: digits 0-2 billions, 3-5 millions, 6-8 thousands,
             // 9-11 units, 12 the decimal separator, 13-14 cents; "1234,56" becomes
             // "000000001234,56".

@@ -28,7 +28,7 @@ namespace Utils.Classes
                 {
                     if (Indice > Campos.Count - 1)
                     {
-                        for (int i = 0; i < Indice; i++)
+                        for (int i = Campos.Count; i < Indice; i++)
                         {
                             Campos.Add("");
                         }
@@ -574,7 +574,7 @@ namespace Utils.Classes
 
             if (AdicionalWherePersonalizado != null && AdicionalWherePersonalizado != string.Empty)
             {
-                if (contador == 0)
+                if (PrimeiroWhere)
                 {
                     Where = Where + " WHERE " + AdicionalWherePersonalizado;
                 }
@@ -795,6 +795,9 @@ namespace Utils.Classes
 
         private static string FormataListaValores(Campo cp)
         {
+            // An empty list leaves the filter off: its parameter is null, and NULL keeps the IN valid.
+            if (string.IsNullOrEmpty(cp.ValorPesquisa))
+                return "NULL";
             string[] itens = cp.ValorPesquisa.Trim().Split(',');
             StringBuilder lista = new StringBuilder();
             for (int i = 0; i < itens.Length; i++)
@@ -917,9 +920,9 @@ namespace Utils.Classes
                     }
                 }
             }
-            catch
+            catch (Exception err)
             {
-                return null;
+                throw new Exception(err.Message);
             }
         }
 
@@ -1105,11 +1108,15 @@ namespace Utils.Classes
                                     _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Trim();
                                     _Command.Parameters[nomeParametro + "2"].Value = Fields.ListaCampos[i].ValorPesquisa.Trim();
                                 }
+                                // A number list is written into the clause; its parameter only turns the filter on.
+                                if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.DentroDe && Fields.ListaCampos[i].TipoCampo != DomTipoCampo.Texto)
+                                    _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Split(',').Length;
                             }
                             else
                             {
                                 if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.Intervalo)
                                 {
+                                    _Command.Parameters[nomeParametro].Value = DBNull.Value;
                                     if (Fields.ListaCampos[i].ValorPesquisaFinal != string.Empty && Fields.ListaCampos[i].ValorPesquisaFinal != null)
                                     {
                                         _Command.Parameters[nomeParametro + "2"].Value = Convert.ToDateTime(Fields.ListaCampos[i].ValorPesquisaFinal.Trim(), System.Globalization.CultureInfo.CurrentCulture);
@@ -1126,12 +1133,11 @@ namespace Utils.Classes
                                 }
                             }
                         }
-                        catch
+                        catch (Exception err)
                         {
-                            _Command.Parameters[nomeParametro].Value = DBNull.Value;
+                            // A value that does not parse stops the search instead of leaving the filter out.
+                            throw new Exception(err.Message);
                         }
-                        if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.DentroDe)
-                            _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Split(',').Length;
                     }
 
                     _Adapter.Fill(dtPesq);
@@ -1284,11 +1290,15 @@ namespace Utils.Classes
                                 {
                                     _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Trim();
                                 }
+                                // A number list is written into the clause; its parameter only turns the filter on.
+                                if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.DentroDe && Fields.ListaCampos[i].TipoCampo != DomTipoCampo.Texto)
+                                    _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Split(',').Length;
                             }
                             else
                             {
                                 if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.Intervalo)
                                 {
+                                    _Command.Parameters[nomeParametro].Value = DBNull.Value;
                                     _Command.Parameters.Add(nomeParametro + "2", GetTipoCampoOracle(Fields.ListaCampos[i].TipoCampo));
                                     _Command.Parameters[nomeParametro + "2"].SourceColumn = (Fields.ListaCampos[i].NomeParametro != null ? Fields.ListaCampos[i].NomeParametro.Trim() : Fields.ListaCampos[i].NomeCampo.Trim());
                                     if (Fields.ListaCampos[i].ValorPesquisaFinal != string.Empty && Fields.ListaCampos[i].ValorPesquisaFinal != null)
@@ -1306,12 +1316,11 @@ namespace Utils.Classes
                                 }
                             }
                         }
-                        catch
+                        catch (Exception err)
                         {
-                            _Command.Parameters[nomeParametro].Value = DBNull.Value;
+                            // A value that does not parse stops the search instead of leaving the filter out.
+                            throw new Exception(err.Message);
                         }
-                        if (Fields.ListaCampos[i].TipoPesquisa == DomTipoPesq.DentroDe)
-                            _Command.Parameters[nomeParametro].Value = Fields.ListaCampos[i].ValorPesquisa.Split(',').Length;
                     }
 
                     _Adapter.Fill(dtPesq);

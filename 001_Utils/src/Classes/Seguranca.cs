@@ -15,7 +15,7 @@ namespace Utils.Classes
         /// <returns>Se o ticket de autenticação é válido ou não</returns>
         /// <remarks>
         /// Rebuilds the Session keys from the Forms Authentication cookie. Returns false when the
-        /// cookie is missing, cannot be decrypted or cannot be parsed.
+        /// cookie is missing, cannot be decrypted, has expired or cannot be parsed.
         /// </remarks>
         public static bool ObterCookieAutenticacao(Page pagina)
         {
@@ -39,7 +39,8 @@ namespace Utils.Classes
                 return false;
             }
 
-            if (authTicket == null)
+            // An expired ticket is not authenticated.
+            if (authTicket == null || authTicket.Expired)
             {
                 return false;
             }
@@ -285,9 +286,9 @@ namespace Utils.Classes
                             ((ConsultaBase)pagina).PermiteVisualizar = dtPermissoes.Rows[i]["PERMITEVIS"].ToString() == "1";
                         }
 
-                        // The loop stops at the first matching page or tab row. Type 2 rows that
-                        // come after it are never added to the specific-action list.
-                        break;
+                        // The loop goes on, so type 2 rows that come after it are still added to
+                        // the specific-action list.
+                        continue;
                     }
                 }
 
@@ -300,14 +301,15 @@ namespace Utils.Classes
                     // Foi Colocado este IF para controlar os botões de ação específica dentro de uma pagina que e herança de um consulta padrão
                     // Sendo assim os botões (Incluir, Alterar, Excluir, Visualizar) e seus objetos (Facebox, iframe, reset dos campos, etc.) são atualizados corretamente
                     // quando for permitido este direito para acada grupo
-                    // The page must be a ConsultaBase, otherwise this cast throws. The same list
-                    // instance is assigned again for each matching row.
+                    // Only a ConsultaBase keeps the list. The same list instance is assigned
+                    // again for each matching row.
                     // Add o objeto na coleção de Ação Especifica
                     botao = new BotaoAcao();
                     botao.nomeBotao = dtPermissoes.Rows[i]["NOMEOBJ"].ToString();
                     listaBotEspecifico.Add(botao);
                     // Seta a Propriedades dos botões de Ação Especifica na coleção
-                    ((ConsultaBase)pagina).BotoesAcaoEspecifica = listaBotEspecifico;
+                    if (pagina is ConsultaBase)
+                        ((ConsultaBase)pagina).BotoesAcaoEspecifica = listaBotEspecifico;
                 }
             }
             // With no matching page or tab row, the user is signed out. Response.Redirect ends the
@@ -439,10 +441,11 @@ namespace Utils.Classes
                 {
                     for (int i = 0; i < dtPermissao.Rows.Count; i++)
                     {
-                        // A case-sensitive substring test on rows of any TIPOOBJ. A null url
-                        // throws here and returns false.
+                        // A case-sensitive test on rows of any TIPOOBJ: the address, without its
+                        // query string, must end with the row's URL. A null url throws here and
+                        // returns false.
                         if (dtPermissao.Rows[i]["URL"].ToString() != string.Empty &&
-                            url.Contains(dtPermissao.Rows[i]["URL"].ToString()))
+                            url.Split('?')[0].EndsWith(dtPermissao.Rows[i]["URL"].ToString()))
                         {
                             autoriza = true;
                             break;

@@ -225,7 +225,7 @@ namespace Utils.Controls
 
             if (useHttp)
             {
-                if (!url.ToLower().StartsWith("http://"))
+                if (!url.ToLower().StartsWith("http://") && !url.ToLower().StartsWith("https://"))
                 {
                     url = "http://" + url;
                 }
@@ -261,7 +261,7 @@ namespace Utils.Controls
 
             if (useHttp)
             {
-                if (!url.ToLower().StartsWith("http://"))
+                if (!url.ToLower().StartsWith("http://") && !url.ToLower().StartsWith("https://"))
                 {
                     url = "http://" + url;
                 }
@@ -285,7 +285,7 @@ namespace Utils.Controls
 
             if (useHttp)
             {
-                if (!url.ToLower().StartsWith("http://"))
+                if (!url.ToLower().StartsWith("http://") && !url.ToLower().StartsWith("https://"))
                 {
                     url = "http://" + url;
                 }
@@ -310,12 +310,12 @@ namespace Utils.Controls
                 return "no";
         }
         /// <summary>
-        /// The onClick handler is added at render time, after the base output is written. The
-        /// target is looked up in this control's naming container.
+        /// The onClick handler is added before any control renders, so a target placed before
+        /// this control gets it too. The target is looked up in this control's naming container.
         /// </summary>
-        protected override void Render(HtmlTextWriter writer)
+        protected override void OnPreRender(EventArgs e)
         {
-            base.Render(writer);
+            base.OnPreRender(e);
 
             Control attachToControl = this.FindControl(this.ControlToAttach);
 

@@ -86,7 +86,7 @@ namespace Utils.Controls
         private void ChangeImage()
         {
             if (this.Enabled)
-                this.ImageUrl = this.ViewState["_ImageUrl"].ToString();
+                this.ImageUrl = Convert.ToString(this.ViewState["_ImageUrl"]);
             else if (!string.IsNullOrEmpty(this.DisabledImageUrl))
                 this.ImageUrl = this.DisabledImageUrl;
         }

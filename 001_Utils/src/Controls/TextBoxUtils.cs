@@ -355,7 +355,7 @@ namespace Utils.Controls
 
                 // The placeholder text is put straight into the script with quotes around it and
                 // is not escaped. Setting Text here makes the empty box show the placeholder when
-                // rendered.
+                // rendered; a typed value is kept.
                 if (!string.IsNullOrEmpty(this.TextoLostFocus))
                 {
                     string onBlur = "this.value==''?this.value='" + this.TextoLostFocus + "':0";
@@ -363,7 +363,8 @@ namespace Utils.Controls
 
                     writer.AddAttribute("onblur", onBlur);
                     writer.AddAttribute("onfocus", onFocus);
-                    this.Text = this.TextoLostFocus;
+                    if (string.IsNullOrEmpty(this.Text))
+                        this.Text = this.TextoLostFocus;
                 }
             }
         }

@@ -96,9 +96,8 @@ namespace Utils.Classes.Cobranca.Bradesco
                         sbOutput.Append(_06codigoEmpresa.PadLeft(20, '0'));
                         // The name is padded and then cut to exactly 30 characters.
                         sbOutput.Append(_07nomeEmpresa.ToUpper().PadRight(30, ' ').Substring(0, 30));
-                        // The bank code is written as given, with no padding, so a code shorter
-                        // than 3 characters shifts every column after it.
-                        sbOutput.Append(_08codBanco);
+                        // The bank code is zero-filled on the left to 3 characters.
+                        sbOutput.Append(_08codBanco.PadLeft(3, '0'));
                         sbOutput.Append(_09nomeBancoExtenso.ToUpper().PadRight(15, ' '));
                         sbOutput.Append(_10dataGravacaoArq.ToString("ddMMyy"));
                         sbOutput.Append(_11branco.PadRight(8, ' '));

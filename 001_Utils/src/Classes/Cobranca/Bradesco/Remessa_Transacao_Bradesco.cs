@@ -138,11 +138,10 @@ namespace Utils.Classes.Cobranca.Bradesco
                         sbOutput.Append(string.Empty.PadRight(4, ' '));
                         // "01" is written as a constant for every title.
                         sbOutput.Append("01");
-                        // The document number is padded but not cut, so more than 10 characters
-                        // breaks the layout.
-                        sbOutput.Append(_12numeroDocumento.ToUpper().PadRight(10, ' '));
+                        // The document number is padded and then cut to exactly 10 characters.
+                        sbOutput.Append(_12numeroDocumento.ToUpper().PadRight(10, ' ').Substring(0, 10));
                         sbOutput.Append(_13dataVenctoTitulo.ToString("ddMMyy"));
-                        sbOutput.Append((System.Convert.ToInt32(_14valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
+                        sbOutput.Append((System.Convert.ToInt64(_14valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
                         sbOutput.Append("000");
                         sbOutput.Append("00000");
                         sbOutput.Append(_15especieTitulo.PadLeft(2, '0'));

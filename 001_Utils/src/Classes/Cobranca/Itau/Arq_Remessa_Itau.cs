@@ -163,8 +163,7 @@ namespace Utils.Classes.Cobranca.Itau
                 }
                 if ((codBanco == null) || (codBanco.Equals(string.Empty)) || (codBanco.Length > 3))
                 {
-                    // The bank code is written with no padding, so a code shorter than 3
-                    // characters makes the header shorter.
+                    // The bank code is zero-filled to 3 characters when written.
                     throw new Exception("O valor da Propriedade [codBanco] deve conter entre 1 e 3 digítos inteiros !");
                 }
                 if ((nomeBancoExtenso == null) || (nomeBancoExtenso.Equals(string.Empty)) || (nomeBancoExtenso.Length > 15))
@@ -233,7 +232,7 @@ namespace Utils.Classes.Cobranca.Itau
                     sb.Append(this._08digitoConta);
                     sb.Append(this._15branco.PadRight(8, ' '));
                     sb.Append(this._09nomeEmpresa.ToUpper().PadRight(30, ' ').Substring(0, 30));
-                    sb.Append(this._10codBanco);
+                    sb.Append(this._10codBanco.PadLeft(3, '0'));
                     sb.Append(this._11nomeBancoExtenso.ToUpper().PadRight(15, ' '));
                     sb.Append(this._12dataGravacaoArq.ToString("ddMMyy"));
                     // This is the blank filler before the 6-digit sequence number at the end of
@@ -747,9 +746,9 @@ namespace Utils.Classes.Cobranca.Itau
                     // width.
                     sb.Append(this._15codigoCarteira);
                     sb.Append(this._16codigoOcorrencia.ToString().PadLeft(2, '0'));
-                    sb.Append(this._17numeroDocumento.ToUpper().PadRight(10, ' '));
+                    sb.Append(this._17numeroDocumento.ToUpper().PadRight(10, ' ').Substring(0, 10));
                     sb.Append(this._18dataVenctoTitulo.ToString("ddMMyy"));
-                    sb.Append((Convert.ToInt32(this._19valorTitulo * 100)).ToString().PadLeft(13, '0'));
+                    sb.Append((Convert.ToInt64(this._19valorTitulo * 100)).ToString().PadLeft(13, '0'));
                     sb.Append(this._20codigoBanco.ToString().PadLeft(3, '0'));
                     sb.Append(this._21codigoAgenciaCobradora.ToString().PadLeft(5, '0'));
                     sb.Append(this._22especieTitulo.ToUpper().PadRight(2, ' '));
@@ -759,9 +758,8 @@ namespace Utils.Classes.Cobranca.Itau
                     sb.Append(this._26codInstrucao2.PadLeft(2, '0'));
                     // Interest in cents padded to 13 digits: 1.50 becomes 0000000000150.
                     sb.Append((Convert.ToInt32(this._27valorJurosDia * 100)).ToString().PadLeft(13, '0'));
-                    // These six zeros sit where the discount-limit date would go; the stored date
-                    // is never written.
-                    sb.Append("000000");
+                    // The discount-limit date, or six zeros when none is given.
+                    sb.Append(this._28dataLimiteDesconto == DateTime.MinValue ? "000000" : this._28dataLimiteDesconto.ToString("ddMMyy"));
                     sb.Append((Convert.ToInt32(this._29valorDesconto * 100)).ToString().PadLeft(13, '0'));
                     sb.Append((Convert.ToInt32(this._30valorIOF * 100)).ToString().PadLeft(13, '0'));
                     sb.Append((Convert.ToInt32(this._31valorAbatimento * 100)).ToString().PadLeft(13, '0'));

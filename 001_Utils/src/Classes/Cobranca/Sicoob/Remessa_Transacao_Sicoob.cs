@@ -597,11 +597,10 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append("     ");
                     strLinha.Append(this._23carteiraModalidade.PadLeft(2, '0'));
                     strLinha.Append(this._24comandoMovimento.PadLeft(2, '0'));
-                    strLinha.Append(this._25numeroDocumento.ToUpper().PadRight(10, ' '));
+                    strLinha.Append(this._25numeroDocumento.ToUpper().PadRight(10, ' ').Substring(0, 10));
                     strLinha.Append(this._26dataVenctoTitulo.ToString("ddMMyy"));
-                    // Convert.ToInt32 rounds to the nearest even number on a tie and overflows
-                    // above about 21 million in value.
-                    strLinha.Append((Convert.ToInt32(this._27valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
+                    // Convert.ToInt64 rounds to the nearest even number on a tie.
+                    strLinha.Append((Convert.ToInt64(this._27valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
                     strLinha.Append(this._28codBanco.PadLeft(3, '0'));
                     strLinha.Append(this._29codAgenciaCobradora.PadLeft(4, '0'));
                     strLinha.Append(this._30digAgenciaCobradora);
