@@ -32,14 +32,8 @@ namespace DevExpress.Web
         public MenuItemCollection Items { get; } = new MenuItemCollection();
     }
 
-    /// <summary>An item is held once: adding an item the collection already holds leaves it where it is.</summary>
     public class MenuItemCollection : Collection<MenuItem>
     {
-        protected override void InsertItem(int index, MenuItem item)
-        {
-            if (!Contains(item))
-                base.InsertItem(index, item);
-        }
     }
 
     public class ASPxMenu : WebControl, IPostBackEventHandler

@@ -266,5 +266,15 @@ namespace ControleAcesso.Tests
             Assert.Contains(new AUDITORIA().GetAuditoria(null, null, null, "CA", 3, "PARAMETRO", "I", null, null, null, null, null, null, null, null, null),
                 a => ((string)a["DADOS"]).Contains(nome));
         }
+
+        // Each domain lists its own functionalities, one item a code.
+        [Fact]
+        public void DominioDeFuncionalidadesDoModulo()
+        {
+            System.Web.UI.WebControls.ListItem[] itens = ControleAcesso.Classes.DominioCA.GetDominio(ControleAcesso.Classes.DominioCA.Dominios.DomFuncionalidadeModuloPOS);
+            Assert.Equal("Cadastrar Regioes", itens[0].Text);
+            Assert.Equal(itens.Length, itens.Select(i => i.Value).Distinct().Count());
+            Assert.Contains(itens, i => i.Text == "Configurar Acao Movimento");
+        }
     }
 }

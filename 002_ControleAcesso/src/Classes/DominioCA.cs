@@ -84,6 +84,8 @@ namespace ControleAcesso.Classes
                     return typeof(DomFuncionalidadeModuloHS);
                 case Dominios.DomFuncionalidadeModuloIT:
                     return typeof(DomFuncionalidadeModuloIT);
+                case Dominios.DomFuncionalidadeModuloPOS:
+                    return typeof(DomFuncionalidadeModuloPOS);
                 default:
                     return typeof(DomFuncionalidadeModuloVT);
             }
@@ -197,7 +199,7 @@ namespace ControleAcesso.Classes
             Cadastrar_Status_Movimento = 13,
             Cadastrar_Acao_Movimento = 14,
             Cadastrar_Tipo_Movimento = 15,
-            Configurar_Acao_Movimento = 14
+            Configurar_Acao_Movimento = 16
 
 
 

@@ -158,8 +158,9 @@ namespace ControleAcesso.Classes
                 }
                 else
                 {
+                    // AdicionarNodeFilho already hangs the new item under item; its children go under it.
                     MenuItem menuItemNovo = AdicionarNodeFilho(item, itemMenu, pagina);
-                    item.Items.Add(AdicionarNodes(menuItemNovo, itemMenu, menusLiberados, pagina));
+                    AdicionarNodes(menuItemNovo, itemMenu, menusLiberados, pagina);
                 }
             }
 
@@ -179,14 +180,14 @@ namespace ControleAcesso.Classes
                 {
                     // This avoids adding the application path a second time. For example, with
                     // ApplicationPath "/CA", the URL "Pages/X.aspx" becomes "/CA/Pages/X.aspx",
-                    // while "/CA/Pages/X.aspx" is kept as is.
-                    if (linhaItemMenu.URL.Contains(pagina.Request.ApplicationPath))
+                    // while "/CA/Pages/X.aspx" is kept as is; at the site root "/" it is "/Pages/X.aspx".
+                    if (linhaItemMenu.URL.StartsWith(pagina.Request.ApplicationPath.TrimEnd('/') + "/"))
                     {
                         temp.NavigateUrl = linhaItemMenu.URL;
                     }
                     else
                     {
-                        temp.NavigateUrl = pagina.Request.ApplicationPath + "/" + linhaItemMenu.URL;
+                        temp.NavigateUrl = pagina.Request.ApplicationPath.TrimEnd('/') + "/" + linhaItemMenu.URL;
                     }
                 }
                 temp.Target = this.NomeIframePrincipal;

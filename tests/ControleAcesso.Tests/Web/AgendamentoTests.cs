@@ -28,11 +28,12 @@ namespace ControleAcesso.Tests.Web
         }
 
         [Fact]
-        public void PeriodoVazioOuInvertidoERecusado()
+        public void PeriodoVazioInvertidoOuInvalidoERecusado()
         {
             Navegador n = Consulta();
             Assert.Equal(new[] { "O Período de Agendamento deve ser Preenchido !" }, Pesquisar(n, "", "", "31/12/2099").Alertas);
             Assert.Equal(new[] { "A Data Inicial deve ser Menor ou Igual a Data Final !" }, Pesquisar(n, "", "02/01/2000", "01/01/2000").Alertas);
+            Assert.Equal(new[] { "O Período de Agendamento deve conter Datas Válidas !" }, Pesquisar(n, "", "31/02/2000", "01/03/2000").Alertas);
         }
 
         [Fact]

@@ -61,5 +61,21 @@ namespace ControleAcesso.Tests.Web
             Assert.Equal(0L, Convert.ToInt64(Banco.Executar("SELECT COUNT(*) FROM EMPRESA WHERE IDEMPRESA = " + id)));
             Assert.Contains("Nenhum registro.", n.Html);
         }
+
+        // Each history popup keeps showing its own record after a postback.
+        [Fact]
+        public void DoisHistoricosAbertosNaMesmaSessao()
+        {
+            string a = Guid.NewGuid().ToString("N").Substring(0, 8), b = Guid.NewGuid().ToString("N").Substring(0, 8);
+            foreach (string chave in new[] { a, b })
+                Banco.Executar("INSERT INTO AUDITORIA (IDAUDITORIA, DATAHORA, IDUSUARIO, SIGLAMODULO, IDFUNCIONALIDADE, TABELA, OPERACAO, ID1, DADOS) " +
+                    "VALUES (nextval('SEQ_AUDITORIA'), LOCALTIMESTAMP, 1, 'CA', 1, 'EMPRESA', 'A', '" + chave + "', 'dados " + chave + "')");
+            const string Popup = "WebForms/Auditoria/ConsAuditoria.aspx?Sigla=CA&Func=1&GeraPostBackVolta=n&Id1=";
+            Navegador n = new Navegador().Entrar().Abrir(Popup + a);
+            n.OutraAba().Abrir(Popup + b);
+            n.Clicar("btnFechar");
+            Assert.Contains("dados " + a, n.Html);
+            Assert.DoesNotContain("dados " + b, n.Html);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
@@ -60,6 +61,26 @@ namespace ControleAcesso.Tests.Web
             Assert.DoesNotContain("Cadastro de Empresa", html);
             Assert.DoesNotContain(">Auditoria</a>", html);
             Assert.Contains("Usuário Logado: Administrador", html);
+        }
+
+        // A menu, its page and the page's own entry, given to a user and a profile of their own.
+        [Fact]
+        public void MenuDeTresNiveisMostraCadaItemUmaVez()
+        {
+            string nome = "Menu" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string perfil = Convert.ToString(Banco.Executar("INSERT INTO PERFIL (IDPERFIL, DESCRICAO, IDMODULO, SITUACAO) VALUES (nextval('SEQ_PERFIL'), '" + nome + "', 1, 1) RETURNING IDPERFIL"));
+            string usuario = Convert.ToString(Banco.Executar("INSERT INTO USUARIO (IDUSUARIO, LOGIN, NOMECOMPLETO, SITUACAO, ALTSENHAPRXLOGIN, TIPOACESSO) VALUES (nextval('SEQ_USUARIO'), '" + nome + "', 'Teste Menu', 1, 0, 1) RETURNING IDUSUARIO"));
+            Banco.Executar("INSERT INTO PERFILEMPRESA (IDPERFILEMPRESA, IDPERFIL, IDEMPRESA) VALUES (nextval('SEQ_PERFILEMPRESA'), " + perfil + ", 1)");
+            Banco.Executar("INSERT INTO USUARIOPERFIL (IDUSUARIO, IDPERFIL) VALUES (" + usuario + ", " + perfil + ")");
+            string pai = null;
+            foreach (string nivel in new[] { "Raiz", "Meio", "Folha" })
+                pai = Convert.ToString(Banco.Executar("INSERT INTO ITEMACESSO (IDITEMACESSO, DESCRICAO, SEQUENCIA, SITUACAO, IDPERMISSAOPAI, URL, EXIBEMENU, IDMODULO, TIPOOBJ) VALUES (nextval('SEQ_ITEMACESSO'), '" +
+                    nome + nivel + "', 1, 1, " + (pai ?? "NULL") + ", " + (pai == null ? "NULL" : "'/ControleAcesso/" + nivel + ".aspx'") + ", 1, 1, " + (pai == null ? 0 : 1) + ") RETURNING IDITEMACESSO"));
+            Banco.Executar("INSERT INTO PERFILITEMACESSO (IDPERFIL, IDITEMACESSO, PERMITEVIS, PERMITEINC, PERMITEALT, PERMITEEXC) SELECT " + perfil + ", IDITEMACESSO, 1, 1, 1, 1 FROM ITEMACESSO WHERE DESCRICAO LIKE '" + nome + "%'");
+
+            string html = new Navegador().Entrar(int.Parse(usuario), nome, "Teste Menu").Html;
+            foreach (string nivel in new[] { "Raiz", "Meio", "Folha" })
+                Assert.Single(Regex.Matches(html, ">" + nome + nivel + "</a>").Cast<Match>());
         }
 
         [Fact]

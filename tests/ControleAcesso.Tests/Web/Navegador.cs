@@ -18,6 +18,7 @@ namespace ControleAcesso.Tests.Web
     //   var n = new Navegador();
     //   n.Entrar();                                    // logged in behind the licence check (see Entrar)
     //   n.Abrir("WebForms/Usuario/ConsUsuario.aspx");  // GET, relative to /ControleAcesso/ (or an absolute path)
+    //   n.OutraAba()                                   // another tab in the same session
     //   n.Preencher("txtDesc", "Adm");                 // a form field by its name or its id (ctl00$ContentFiltros$txtDesc)
     //   n.Clicar("btnPesquisar");                      // a button's click (an image button posts name.x/name.y)
     //   n.ClicarLink("Sair");                          // a link by its text: __doPostBack links post back, others are opened
@@ -51,6 +52,14 @@ namespace ControleAcesso.Tests.Web
             lock (Trava) valor = FormsAuthentication.Encrypt(ticket); // Mono's machineKey HMAC is not thread-safe; test classes run in parallel
             Cookies.Add(new Uri(Raiz), new Cookie(FormsAuthentication.FormsCookieName, valor, FormsAuthentication.FormsCookiePath));
             return Abrir("Default.aspx");
+        }
+
+        // A second tab of the same browser: the same cookies, so the same session.
+        public Navegador OutraAba()
+        {
+            Navegador aba = new Navegador();
+            aba.Cookies.Add(Cookies.GetCookies(new Uri(Raiz)));
+            return aba;
         }
 
         public Navegador Abrir(string url)

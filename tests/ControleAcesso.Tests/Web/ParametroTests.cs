@@ -27,6 +27,8 @@ namespace ControleAcesso.Tests.Web
             Assert.Contains("/ControleAcesso/Default.aspx", n.Url);
             Assert.Equal(nome, Campo(Parametros(n), "txtEmailNomeRemetente"));
             Assert.Equal("1", Campo(n, "ddlDepUsuarioEscolar"));
+            // The copy address, which the page does not show, is kept.
+            Assert.Equal("admin@localhost", Banco.Executar("SELECT VALORPARAMETRO FROM PARAMETRO WHERE NOMEPARAMETRO = 'CADUSUARIOEMAILCOPIA' AND IDEMPRESA = 1"));
             n.Preencher("txtEmailNomeRemetente", original).Clicar("btnSalvarFechar");
         }
 

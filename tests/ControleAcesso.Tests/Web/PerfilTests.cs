@@ -75,6 +75,14 @@ namespace ControleAcesso.Tests.Web
         }
 
         [Fact]
+        public void SalvarItensSemMudancaVoltaAConsulta()
+        {
+            Navegador n = new Navegador().Entrar().Abrir("WebForms/Perfil/CadPerfilItemAcesso.aspx?Acao=3&Id=1&Desc=P&IdModulo=1").Clicar("btnSalvarFechar");
+            Assert.Equal(200, n.Status);
+            Assert.Contains("/ControleAcesso/WebForms/Perfil/ConsPerfil.aspx", n.Url);
+        }
+
+        [Fact]
         public void SemAdministrarVariasEmpresasAListaDeEmpresasFicaDesabilitada()
         {
             string login = Unico("empresa");

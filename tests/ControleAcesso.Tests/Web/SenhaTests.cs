@@ -75,7 +75,7 @@ namespace ControleAcesso.Tests.Web
             Assert.Equal(new[] { "Login Informado não corresponde a um Usuário!" }, n.Alertas);
 
             n.Preencher("txtLogin", login).Clicar("btnEnviar");
-            Assert.Equal(new[] { "A nova senha foi enviada para o email " + login + "@teste.local" }, n.Alertas);
+            Assert.Equal(new[] { "A nova senha foi enviada para o email cadastrado." }, n.Alertas);
             Assert.Contains("window.parent.popUp.Hide();", n.Html);
             string corpo = Corpo(login + "@teste.local");
             string senha = Regex.Match(corpo, @"Nova Senha: (\S+)").Groups[1].Value;

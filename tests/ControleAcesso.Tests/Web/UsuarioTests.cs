@@ -85,6 +85,25 @@ namespace ControleAcesso.Tests.Web
         }
 
         [Fact]
+        public void SalvarPerfisSemMudancaVoltaAConsulta()
+        {
+            string login, id = NovoUsuario(out login);
+            Navegador n = Pesquisar(login).Clicar("btnPerfil").Clicar("btnSalvarFechar");
+            Assert.Contains("ConsUsuario.aspx?Acao=6&Id=" + id, n.Url);
+        }
+
+        // Each tab edits the departments of its own user.
+        [Fact]
+        public void DepartamentosDeDoisUsuariosEmDuasAbas()
+        {
+            string loginA, a = NovoUsuario(out loginA), loginB, b = NovoUsuario(out loginB);
+            Navegador n = new Navegador().Entrar().Abrir("WebForms/Usuario/CadUsuarioDepartamento.aspx?Acao=3&Id=" + a + "&Desc=A");
+            n.OutraAba().Abrir("WebForms/Usuario/CadUsuarioDepartamento.aspx?Acao=3&Id=" + b + "&Desc=B");
+            Marcar(n, "grdItem", a + "1").Clicar("btnExcluir").Clicar("btnSalvarFechar");
+            Assert.Equal("0 1", Banco.Executar("SELECT string_agg(COALESCE(IDDEPARTAMENTO, 0)::text, ' ' ORDER BY U.IDUSUARIO) FROM USUARIO U LEFT JOIN USUARIODEPARTAMENTO D ON D.IDUSUARIO = U.IDUSUARIO WHERE U.IDUSUARIO IN (" + a + ", " + b + ")"));
+        }
+
+        [Fact]
         public void RelacionaDepartamentoEMudaASituacaoNaGrade()
         {
             string login, id = NovoUsuario(out login);

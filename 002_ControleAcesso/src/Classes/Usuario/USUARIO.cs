@@ -495,6 +495,12 @@ namespace ControleAcesso.Classes.Usuario
                     catch { }
                     throw new System.Exception(e.Message);
                 }
+                finally
+                {
+                    // A connection opened here is closed here.
+                    if (con && cnx != null)
+                        cnx.Dispose();
+                }
             }
             return true;
         }

@@ -116,8 +116,14 @@ namespace ControleAcesso.WebForms.Agendamento
                 Utilitarios.Alerta(txtDataIni, "O Período de Agendamento deve ser Preenchido !");
                 return;
             }
+            DateTime dataIni, dataFim;
+            if (!DateTime.TryParse(txtDataIni.Text, out dataIni) || !DateTime.TryParse(txtDataFim.Text, out dataFim))
+            {
+                Utilitarios.Alerta(txtDataIni, "O Período de Agendamento deve conter Datas Válidas !");
+                return;
+            }
             //Crítica que a Data Final não pode ser Menor do q a Data Inicial
-            if (Convert.ToDateTime(txtDataIni.Text) > Convert.ToDateTime(txtDataFim.Text))
+            if (dataIni > dataFim)
             {
                 Utilitarios.Alerta(txtDataIni, "A Data Inicial deve ser Menor ou Igual a Data Final !");
                 return;

@@ -29,7 +29,7 @@ namespace ControleAcesso.WebForms.Auditoria
         }
 
         /// <summary>
-        /// The ViewState key is "historico". It shares its name with the session key below, but the
+        /// The ViewState key is "historico". The session key below starts with the same name, but the
         /// two are kept in different stores.
         /// </summary>
         private string SiglaModulo
@@ -45,18 +45,18 @@ namespace ControleAcesso.WebForms.Auditoria
         }
 
         /// <summary>
-        /// The history is kept in session, so postbacks rebind without querying again. Every popup
-        /// in the same session shares this entry.
+        /// The history is kept in session, so postbacks rebind without querying again. The entry
+        /// is named after the popup's query string, so each record's popup keeps its own.
         /// </summary>
         private DsAUDITORIA.AUDITORIADataTable historico
         {
             get
             {
-                return Utils.Classes.Utilitarios.GetSession<DsAUDITORIA.AUDITORIADataTable>(this.Page, "historico", false);
+                return Utils.Classes.Utilitarios.GetSession<DsAUDITORIA.AUDITORIADataTable>(this.Page, "historico" + Request.QueryString, false);
             }
             set
             {
-                Utils.Classes.Utilitarios.AddSession(this.Page, "historico", value);
+                Utils.Classes.Utilitarios.AddSession(this.Page, "historico" + Request.QueryString, value);
             }
         }
 

@@ -164,7 +164,8 @@ namespace ControleAcesso.WebForms.Departamento
                     }
                     catch (Exception ex)
                     {
-                        trans.Rollback();
+                        if (trans != null)
+                            trans.Rollback();
                         Utils.Classes.Utilitarios.Alerta(this.txtCodigo, Utils.Classes.Utilitarios.MensagemErro(ex));
                         return;
                     }

@@ -193,7 +193,8 @@ namespace ControleAcesso.WebForms.Departamento
                     }
                     catch (Exception ex)
                     {
-                        trans.Rollback();
+                        if (trans != null)
+                            trans.Rollback();
                         // The error is rethrown after rollback so the outer catch shows a single
                         // alert.
                         throw new Exception(Utils.Classes.Utilitarios.MensagemErro(ex));

@@ -154,7 +154,7 @@ namespace ControleAcesso.WebForms.Parametro
             else
                return string.Empty;
          }
-         // Unknown names give null, which Salvar treats like empty and never inserts.
+         // Unknown names give null, which Salvar neither inserts nor writes over a stored value.
          return null;
       }
 
@@ -293,7 +293,8 @@ namespace ControleAcesso.WebForms.Parametro
                }
                ++IDPARAMETRO;
             }
-            else if (!parametroObject[0]["VALORPARAMETRO"].ToString().Equals(ObtemValorObjeto(pNome)))
+            // A parameter this page does not show (null) keeps its stored value.
+            else if (ObtemValorObjeto(pNome) != null && !parametroObject[0]["VALORPARAMETRO"].ToString().Equals(ObtemValorObjeto(pNome)))
             {
                parametroObject[0]["VALORPARAMETRO"] = ObtemValorObjeto(pNome);
                // Reloading the changed item array through LoadDataRow with acceptChanges false

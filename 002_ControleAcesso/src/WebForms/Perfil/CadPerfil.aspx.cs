@@ -201,9 +201,10 @@ namespace ControleAcesso.WebForms.Perfil
                 PERFIL perfil = new PERFIL();
                 PerfilEmpresa = perfil.GetEmpresasByPerfil(codigo.ToString());
 
+                Visualizacao = true;
                 BindPerfilEmpresa();
 
-                // In view mode the grid is still bound, but saving and adding are switched off.
+                // In view mode the grid is still bound, but saving, adding and removing are switched off.
                 btnSalvarFechar.Enabled = false;
                 btnSalvarNovo.Enabled = false;
                 btnAdd.Enabled = false;

@@ -289,7 +289,8 @@ namespace ControleAcesso.WebForms.Perfil
         private void Salvar()
         {
             DsPERFIL.PERFILITEMACESSODataTable aux = new DsPERFIL.PERFILITEMACESSODataTable();
-            aux.Merge(perfilItemAcesso.GetChanges(), true, System.Data.MissingSchemaAction.Ignore);
+            if (perfilItemAcesso.GetChanges() != null)
+                aux.Merge(perfilItemAcesso.GetChanges(), true, System.Data.MissingSchemaAction.Ignore);
 
             using (OleDbConnection DataBase = new OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
             {

@@ -36,7 +36,14 @@ namespace ControleAcesso.WebForms.Senha
         /// <param name="e"></param>
         protected void btnEnviar_Click(object sender, EventArgs e)
         {
-            Enviar();
+            try
+            {
+                Enviar();
+            }
+            catch (Exception ex)
+            {
+                Utilitarios.Alerta(txtLogin, Utilitarios.MensagemErro(ex));
+            }
         }
 
         /// <summary>
@@ -128,7 +135,7 @@ namespace ControleAcesso.WebForms.Senha
 
                                         // Enviar Email para usuário com a nova senha
                                         EnviarEmailUsuario(dsUsuario[0].IDUSUARIO.ToString(), dsUsuario[0].LOGIN, usuario.GerarSenha(), dsUsuario[0].EMAIL, emailRemetente, emailNomeRemetente, emailSMTP, emailUsuarioAut, emailSenhaAut, dsUsuario[0].NOMECOMPLETO, idEmpresaLogadoConverted.ToString(), idUsuarioLogadoConverted.ToString());
-                                        Utilitarios.Alerta(txtLogin, "A nova senha foi enviada para o email " + dsUsuario[0].EMAIL);
+                                        Utilitarios.Alerta(txtLogin, "A nova senha foi enviada para o email cadastrado.");
                                     }
                                     else
                                     {

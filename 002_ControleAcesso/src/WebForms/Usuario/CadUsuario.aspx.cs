@@ -331,9 +331,11 @@ namespace ControleAcesso.WebForms.Usuario
                             Utils.Classes.Utilitarios.Alerta(txtLogin, "ATENÇÃO: As Configurações para o cadastro de Usuários Externos não foram definidas! Contate o Administrador do Sistema.");
                             return;
                         }
-                        //Associa o departamento e perfil
-                        usuarioDepartamento.AddUSUARIODEPARTAMENTORow(idUsuario, decimal.Parse(departUsuarioExt), 1, "XX", "XX", idUsuario.ToString() + departUsuarioExt);
-                        usuarioPerfil.AddUSUARIOPERFILRow(idUsuario, decimal.Parse(perfilUsuarioExt), "XX", "XX", idUsuario.ToString() + perfilUsuarioExt);
+                        //Associa o departamento e perfil (once: a save tried again finds them already in the lists)
+                        if (usuarioDepartamento.FindByCompositeKey(idUsuario.ToString() + departUsuarioExt) == null)
+                            usuarioDepartamento.AddUSUARIODEPARTAMENTORow(idUsuario, decimal.Parse(departUsuarioExt), 1, "XX", "XX", idUsuario.ToString() + departUsuarioExt);
+                        if (usuarioPerfil.FindByCompositeKey(idUsuario.ToString() + perfilUsuarioExt) == null)
+                            usuarioPerfil.AddUSUARIOPERFILRow(idUsuario, decimal.Parse(perfilUsuarioExt), "XX", "XX", idUsuario.ToString() + perfilUsuarioExt);
                     }
                 }
 

@@ -42,13 +42,13 @@ namespace ControleAcesso.WebForms.Usuario
         protected ASPxButton btnFechar;
 
         /// <summary>
-        /// The working copy lives in session, so adds, removals and status edits survive postbacks
-        /// until saved or abandoned.
+        /// The working copy lives in session, under the user's id, so adds, removals and status
+        /// edits survive postbacks until saved or abandoned.
         /// </summary>
         private USUARIODEPARTAMENTODataTable usuarioDepartamento
         {
-            get { return Utilitarios.GetSession<USUARIODEPARTAMENTODataTable>(Page, "usuarioDepartamento", false); }
-            set { Utilitarios.AddSession(Page, "usuarioDepartamento", value); }
+            get { return Utilitarios.GetSession<USUARIODEPARTAMENTODataTable>(Page, "usuarioDepartamento" + Request.QueryString["Id"], false); }
+            set { Utilitarios.AddSession(Page, "usuarioDepartamento" + Request.QueryString["Id"], value); }
         }
 
         /// <summary>
@@ -195,8 +195,8 @@ namespace ControleAcesso.WebForms.Usuario
                 grdItem.DataSource = usuarioDepartamento;
                 grdItem.DataBind();
 
-                // Excluir is enabled only when the table exists and holds at least one row.
-                btnExcluir.Enabled = usuarioDepartamento != null && usuarioDepartamento.Rows.Count > 0;
+                // Excluir is enabled only when the table exists and holds at least one row not deleted.
+                btnExcluir.Enabled = usuarioDepartamento != null && usuarioDepartamento.Select().Length > 0;
             }
             catch (Exception ex)
             {

@@ -46,8 +46,8 @@ namespace ControleAcesso.WebForms.Usuario
 
         private USUARIOPERFILDataTable usuarioPerfil
         {
-            get { return Utilitarios.GetSession<USUARIOPERFILDataTable>(Page, "usuarioPerfil", false); }
-            set { Utilitarios.AddSession(Page, "usuarioPerfil", value); }
+            get { return Utilitarios.GetSession<USUARIOPERFILDataTable>(Page, "usuarioPerfil" + Request.QueryString["Id"], false); }
+            set { Utilitarios.AddSession(Page, "usuarioPerfil" + Request.QueryString["Id"], value); }
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace ControleAcesso.WebForms.Usuario
                 grdItem.ExpandAll();
                 grdItem.DataBind();
 
-                btnExcluir.Enabled = usuarioPerfil != null && usuarioPerfil.Rows.Count > 0;
+                btnExcluir.Enabled = usuarioPerfil != null && usuarioPerfil.Select().Length > 0;
             }
             catch (Exception ex)
             {
@@ -255,8 +255,9 @@ namespace ControleAcesso.WebForms.Usuario
             USUARIOPERFILDataTable dataSave = new USUARIOPERFILDataTable();
 
             // Only added, changed or deleted rows are copied to dataSave, so unchanged links are
-            // not written again.
-            dataSave.Merge(usuarioPerfil.GetChanges(), true, MissingSchemaAction.Ignore);
+            // not written again; with none, nothing is written.
+            if (usuarioPerfil.GetChanges() != null)
+                dataSave.Merge(usuarioPerfil.GetChanges(), true, MissingSchemaAction.Ignore);
 
             using (OleDbConnection con = new OleDbConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
             {

@@ -341,7 +341,7 @@ namespace ControleAcesso.WebForms.Usuario
         /// </summary>
         private void GuardaFiltros()
         {
-            FiltrosPesquisa = new string[] { txtDesc.Text, txtLogin.Text, ddlEmpresa.SelectedValue };
+            FiltrosPesquisa = new string[] { txtDesc.Text, txtLogin.Text, ddlEmpresa.SelectedValue, rbTipoAcesso.SelectedValue, rbSit.SelectedValue };
         }
 
         /// <summary>
@@ -351,7 +351,9 @@ namespace ControleAcesso.WebForms.Usuario
         {
             txtDesc.Text = FiltrosPesquisa[0];
             txtLogin.Text = FiltrosPesquisa[1];
-            ddlEmpresa.SelectedValue = FiltrosPesquisa[2];            
+            ddlEmpresa.SelectedValue = FiltrosPesquisa[2];
+            rbTipoAcesso.SelectedValue = FiltrosPesquisa[3];
+            rbSit.SelectedValue = FiltrosPesquisa[4];
         }
 
         #endregion      
