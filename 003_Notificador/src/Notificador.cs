@@ -43,6 +43,8 @@ namespace Notificador {
         private string emailDestinatarioErro { get { return Convert.ToString(config.AppSettings.Settings["emailDestinatarioErro"].Value); } }
 
         private string metodoErro;
+        // Set by OnStop, so a run still in progress does not start the timer again.
+        private bool parado;
 
         protected readonly IUnitOfWorkAPI UnitOfWorkAPI;
         private DsNOTIFICACAO.NOTIFICACAOENVIOMAILDataTable dtNotificacaoEmail = new DsNOTIFICACAO.NOTIFICACAOENVIOMAILDataTable();
@@ -68,15 +70,17 @@ namespace Notificador {
                 timer.Enabled = true;
                 this.EventLog.WriteEntry("O serviço " + this.ServiceName + " foi iniciado.", EventLogEntryType.Information);
             } catch (Exception ex) {
-                // The error is only logged. OnStart still returns normally, so the service shows
-                // as running even though no timer is active.
+                // The error is logged and passed on, so the service fails to start instead of
+                // showing as running with no timer.
                 this.EventLog.WriteEntry("Ocorreu um erro no serviço " + this.ServiceName + " Erro Original: " + ex.Message + " " + ex.StackTrace, EventLogEntryType.Error);
+                throw;
             }
         }
 
         protected override void OnStop() {
             try {
                 base.OnStop();
+                parado = true;
                 // If OnStart failed before the timer was created, this line throws, and the stop
                 // e-mail below is not sent.
                 timer.Enabled = false;
@@ -125,8 +129,9 @@ namespace Notificador {
                 EnviarEmailErro("Ocorreu um erro no serviço " + ServiceName + " no método: " + metodoErro + ": " + err.Message + " Detalhe: " + err.StackTrace);
             }
             // This line sits outside the try, so the timer restarts after both success and
-            // failure.
-            timer.Enabled = true;
+            // failure, unless the service was stopped meanwhile.
+            if (!parado)
+                timer.Enabled = true;
         }
         private void EnviarEmailNotificacao(decimal idNotificacaoEnvioEmail, string nomeDestinatario, string emailDestinatario, string msg, DateTime dataHoraGerNotificacao) {
             try {

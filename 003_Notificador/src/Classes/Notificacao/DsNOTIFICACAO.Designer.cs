@@ -125,7 +125,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["DATAHORA"] as global::System.DateTime? ?? default(global::System.DateTime);
                 }
                 set {
-                    this._DATAHORA = value;
+                    this["DATAHORA"] = value;
                 }
             }
 
@@ -136,7 +136,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["MENSAGEM"] as string;
                 }
                 set {
-                    this._MENSAGEM = value;
+                    this["MENSAGEM"] = value;
                 }
             }
 
@@ -144,10 +144,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string COMPLEMENTO {
                 get {
-                    return this._COMPLEMENTO;
+                    return this["COMPLEMENTO"] as string;
                 }
                 set {
-                    this._COMPLEMENTO = value;
+                    this["COMPLEMENTO"] = value;
                 }
             }
 
@@ -155,10 +155,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public decimal IDPESSOA {
                 get {
-                    return this._IDPESSOA;
+                    return global::System.Convert.ToDecimal(this["IDPESSOA"]);
                 }
                 set {
-                    this._IDPESSOA = value;
+                    this["IDPESSOA"] = value;
                 }
             }
 
@@ -169,7 +169,7 @@ namespace Notificador.Classes.Notificacao {
                     return global::System.Convert.ToDecimal(this["IDNOTIFICACAOENVIOMAIL"]);
                 }
                 set {
-                    this._IDNOTIFICACAOENVIOMAIL = value;
+                    this["IDNOTIFICACAOENVIOMAIL"] = value;
                 }
             }
 
@@ -177,10 +177,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public decimal IDNOTIFICACAO {
                 get {
-                    return this._IDNOTIFICACAO;
+                    return global::System.Convert.ToDecimal(this["IDNOTIFICACAO"]);
                 }
                 set {
-                    this._IDNOTIFICACAO = value;
+                    this["IDNOTIFICACAO"] = value;
                 }
             }
 
@@ -188,10 +188,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public byte TIPO {
                 get {
-                    return this._TIPO;
+                    return global::System.Convert.ToByte(this["TIPO"]);
                 }
                 set {
-                    this._TIPO = value;
+                    this["TIPO"] = value;
                 }
             }
 
@@ -202,7 +202,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["NOME"] as string;
                 }
                 set {
-                    this._NOME = value;
+                    this["NOME"] = value;
                 }
             }
 
@@ -213,7 +213,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["MAIL"] as string;
                 }
                 set {
-                    this._MAIL = value;
+                    this["MAIL"] = value;
                 }
             }
         }
@@ -280,7 +280,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["DATAHORA"] as global::System.DateTime? ?? default(global::System.DateTime);
                 }
                 set {
-                    this._DATAHORA = value;
+                    this["DATAHORA"] = value;
                 }
             }
 
@@ -291,7 +291,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["MENSAGEM"] as string;
                 }
                 set {
-                    this._MENSAGEM = value;
+                    this["MENSAGEM"] = value;
                 }
             }
 
@@ -299,10 +299,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public string COMPLEMENTO {
                 get {
-                    return this._COMPLEMENTO;
+                    return this["COMPLEMENTO"] as string;
                 }
                 set {
-                    this._COMPLEMENTO = value;
+                    this["COMPLEMENTO"] = value;
                 }
             }
 
@@ -310,10 +310,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public decimal IDPESSOA {
                 get {
-                    return this._IDPESSOA;
+                    return global::System.Convert.ToDecimal(this["IDPESSOA"]);
                 }
                 set {
-                    this._IDPESSOA = value;
+                    this["IDPESSOA"] = value;
                 }
             }
 
@@ -324,7 +324,7 @@ namespace Notificador.Classes.Notificacao {
                     return global::System.Convert.ToDecimal(this["IDNOTIFICACAOENVIOSMS"]);
                 }
                 set {
-                    this._IDNOTIFICACAOENVIOSMS = value;
+                    this["IDNOTIFICACAOENVIOSMS"] = value;
                 }
             }
 
@@ -332,10 +332,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public decimal IDNOTIFICACAO {
                 get {
-                    return this._IDNOTIFICACAO;
+                    return global::System.Convert.ToDecimal(this["IDNOTIFICACAO"]);
                 }
                 set {
-                    this._IDNOTIFICACAO = value;
+                    this["IDNOTIFICACAO"] = value;
                 }
             }
 
@@ -343,10 +343,10 @@ namespace Notificador.Classes.Notificacao {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
             public byte TIPO {
                 get {
-                    return this._TIPO;
+                    return global::System.Convert.ToByte(this["TIPO"]);
                 }
                 set {
-                    this._TIPO = value;
+                    this["TIPO"] = value;
                 }
             }
 
@@ -357,7 +357,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["NOME"] as string;
                 }
                 set {
-                    this._NOME = value;
+                    this["NOME"] = value;
                 }
             }
 
@@ -368,7 +368,7 @@ namespace Notificador.Classes.Notificacao {
                     return this["CELULAR"] as string;
                 }
                 set {
-                    this._CELULAR = value;
+                    this["CELULAR"] = value;
                 }
             }
         }
