@@ -93,24 +93,6 @@ namespace Notificador.Classes.Notificacao {
         ///Represents the strongly named DataRow class.
         ///</summary>
         public partial class NOTIFICACAOENVIOMAILRow : global::System.Data.DataRow {
-        
-            private global::System.DateTime _DATAHORA;
-
-            private string _MENSAGEM;
-        
-            private string _COMPLEMENTO;
-        
-            private decimal _IDPESSOA;
-        
-            private decimal _IDNOTIFICACAOENVIOMAIL;
-        
-            private decimal _IDNOTIFICACAO;
-        
-            private byte _TIPO;
-        
-            private string _NOME;
-        
-            private string _MAIL;
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
@@ -248,24 +230,6 @@ namespace Notificador.Classes.Notificacao {
         ///Represents the strongly named DataRow class.
         ///</summary>
         public partial class NOTIFICACAOENVIOSMSRow : global::System.Data.DataRow {
-
-            private global::System.DateTime _DATAHORA;
-
-            private string _MENSAGEM;
-
-            private string _COMPLEMENTO;
-
-            private decimal _IDPESSOA;
-
-            private decimal _IDNOTIFICACAOENVIOSMS;
-
-            private decimal _IDNOTIFICACAO;
-
-            private byte _TIPO;
-
-            private string _NOME;
-
-            private string _CELULAR;
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "14.0.0.0")]
