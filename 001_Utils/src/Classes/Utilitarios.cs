@@ -19,7 +19,7 @@ namespace Utils.Classes
     /// <summary>
     /// Rotinas de uso geral do sistema.
     /// </summary>
-    public static partial class Utilitarios
+    public static class Utilitarios
     {
         public static void AddViewState(StateBag state, string name, object value)
         {
