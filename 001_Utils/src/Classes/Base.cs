@@ -61,7 +61,6 @@ namespace Utils.Classes
         /// </summary>
         public int IdUsuarioLogado
         {
-            // A missing or non-int session value falls back to -1 rather than throwing.
             get
             {
                 try
@@ -213,8 +212,7 @@ namespace Utils.Classes
                     // that case.
                     if (this.Page.Session["Filtros_Pesquisa"] == null)
                     {
-                        string[] FiltrosNull = null;
-                        this.Page.Session.Add("Filtros_Pesquisa", FiltrosNull);
+                        this.Page.Session.Add("Filtros_Pesquisa", null);
                     }
                     return (string[])this.Page.Session["Filtros_Pesquisa"];
                 }
@@ -233,17 +231,11 @@ namespace Utils.Classes
         /// Verifica se o usuario pode realizar a operação escolhida
         /// Carrega os direitos do funcionario na página.
         /// </summary>
-        /// <param name="incluir">Operação Incluir</param>
         /// <param name="incluir">Número do direito de incluir da página que está sendo trabalhada</param>
-        /// <param name="alterar">Operação Alterar</param>
         /// <param name="alterar">Número do direito de alterar da página que está sendo trabalhada</param>
-        /// <param name="excluir">Operação Excluir</param>
         /// <param name="excluir">Número do direito de excluir da página que está sendo trabalhada</param>
-        /// <param name="visualizar">Operação Visualizar</param>
         /// <param name="visualizar">Número do direito de visualizar da página que está sendo trabalhada</param>
-        /// <param name="log">Operação Log</param>
         /// <param name="log">Número do direito de log da página que está sendo trabalhada</param>
-        /// <param name="dt">Tabela de direitos do usuario</param>
         /// <param name="dt">DataTable direito atribuido ao usuário logado.
         /// <para>Esse DataTable deve ser populado na página que está sendo carregada.</para></param>
         public void LoadRights(int incluir, int alterar, int excluir, int visualizar, int log, System.Data.DataTable dt)
@@ -256,8 +248,6 @@ namespace Utils.Classes
             PermiteVisualizar = Seguranca.GetRight(visualizar, dt);
             PermiteLog = Seguranca.GetRight(log, dt);
 
-            // A user with none of the five rights is signed out, has the session cleared, and is
-            // sent to the start page. Response.Redirect ends the request there.
             // With none of the five rights, the session is emptied, the forms ticket dropped
             // and the user sent to ~/Default.aspx. Redirect ends the request, so the caller's
             // code after LoadRights does not run.

@@ -10,10 +10,9 @@ namespace Utils.Classes
         public bool ControlaSessaomodulo()
         {
             //Verifica se o usuário está Autenticado, caso o cookie exista, o usuario tem acesso ao sistema. 
-            bool existeCookeAutenticado = false;
-            existeCookeAutenticado = Seguranca.ObterCookieAutenticacao(this.Page);
+            bool existeCookieAutenticado = Seguranca.ObterCookieAutenticacao(this.Page);
 
-            if (!existeCookeAutenticado)
+            if (!existeCookieAutenticado)
                 Response.Redirect("/ControleAcesso/Login/Login.aspx");
 
             if (Session["Sigla_Modulo"] == null)

@@ -146,7 +146,7 @@ namespace Utils.Classes
             _eMail.Priority = prioridade;
 
             // Without a port, 25 is used, e.g. null gives 25 and 587 gives 587.
-            int numeroPorta = port == null ? 25 : int.Parse(port.ToString());
+            int numeroPorta = port ?? 25;
             _smtpCliente = new SmtpClient(smtpHost, numeroPorta);
             _smtpCliente.EnableSsl = enableSsl;
             // Credentials are always set, even when userName and passWord are null.

@@ -23,47 +23,39 @@ namespace Utils.Classes
         /// </summary>
         private static string Ext3(string Parte)
         {
-            var RetTmp = "";
-            var Parte1 = "";
-            int centena;
-
-            centena = Convert.ToInt32(Parte[0].ToString());
-            Parte1 = (centena).Equals(0) ? "" : Centenas[centena - 1];
+            int centena = Convert.ToInt32(Parte[0].ToString());
+            var texto = centena == 0 ? "" : Centenas[centena - 1];
             // Exactly 100 is "CEM"; anything from 101 to 199 uses "CENTO".
             if (centena == 1 && Convert.ToDecimal(Parte) > 100)
-                Parte1 = "CENTO";
+                texto = "CENTO";
 
-            int Ctemp;
-
-            Ctemp = Convert.ToInt32(Parte[1].ToString());
+            int digito = Convert.ToInt32(Parte[1].ToString());
             // A tens digit of 1 picks from Dez by the units digit, e.g. "017" gives Dez[7],
             // "DEZESSETE".
-            if (Ctemp.Equals(1))
+            if (digito == 1)
             {
-                Ctemp = Convert.ToInt32(Parte[2].ToString());
-                if (Parte1 != "")
-                    Parte1 = Parte1 + " E ";
-                Parte1 = Parte1 + Dez[Ctemp];
+                digito = Convert.ToInt32(Parte[2].ToString());
+                if (texto != "")
+                    texto = texto + " E ";
+                texto = texto + Dez[digito];
             }
             else
             {
-                if (Parte1 != "" && Ctemp > 0)
-                    Parte1 = Parte1 + " E ";
+                if (texto != "" && digito > 0)
+                    texto = texto + " E ";
 
-                if (Ctemp > 1)
-                    Parte1 = Parte1 + Dezenas[Ctemp - 2];
+                if (digito > 1)
+                    texto = texto + Dezenas[digito - 2];
 
-                Ctemp = Convert.ToInt32(Parte[2].ToString());
-                if (Ctemp > 0)
+                digito = Convert.ToInt32(Parte[2].ToString());
+                if (digito > 0)
                 {
-                    if (Parte1 != "")
-                        Parte1 = Parte1 + " E ";
-                    Parte1 = Parte1 + Unidades[Ctemp - 1];
+                    if (texto != "")
+                        texto = texto + " E ";
+                    texto = texto + Unidades[digito - 1];
                 }
             }
-            RetTmp = Parte1;
-
-            return RetTmp;
+            return texto;
         }
 
         /// <summary>
@@ -81,7 +73,7 @@ namespace Utils.Classes
             Valor = Math.Abs(Valor);
             // The amount is formatted with two decimals in pt-BR, whatever the current culture, and
             // "." removed, e.g. 1234.56 gives "1234,56".
-            Reais = System.Convert.ToDecimal(Math.Abs(Valor)).ToString("N2", new System.Globalization.CultureInfo("pt-BR")).Replace(".", "");
+            Reais = Valor.ToString("N2", new System.Globalization.CultureInfo("pt-BR")).Replace(".", "");
             // Padding to 15 fixes the positions: digits 0-2 billions, 3-5 millions, 6-8 thousands,
             // 9-11 units, 12 the decimal separator, 13-14 cents; "1234,56" becomes
             // "000000001234,56".
@@ -140,7 +132,7 @@ namespace Utils.Classes
 
             // Only the integer part decides singular, e.g. 1.50 gives "UM REAL E CINQUENTA
             // CENTAVOS".
-            if (System.Convert.ToDecimal(Math.Truncate(Valor)) == 1)
+            if (Math.Truncate(Valor) == 1)
                 Ret = " REAL";
             else if (Valor > 1)
                 Ret = " REAIS";
@@ -152,7 +144,7 @@ namespace Utils.Classes
             Extenso = Extenso + Ret;
             //caso caia nesse if, é pq o valor é menor que um real, porem ainda existe um valor referente aos CENTAVOS,
             //então zera o texto extenso para ser construido do inicio restando apenas os CENTAVOS
-            if (System.Convert.ToDecimal(Math.Round(System.Convert.ToDecimal(Valor), 0)) == 0)
+            if (Math.Round(Valor, 0) == 0)
             {
                 Extenso = "";
             }

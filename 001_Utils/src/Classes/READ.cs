@@ -248,7 +248,6 @@ namespace Utils.Classes
 
             public Campo()
             {
-                _TipoPesquisa = 0;
                 _Tipo = new TipoCampo();
                 _TipoPesq = new TipoPesquisa();
                 _TipoCampo = DomTipoCampo.Texto;
@@ -258,7 +257,6 @@ namespace Utils.Classes
 
             public Campo(string nome)
             {
-                _TipoPesquisa = 0;
                 _NomeCampo = nome;
                 _Tipo = new TipoCampo();
                 _TipoPesq = new TipoPesquisa();
@@ -558,7 +556,7 @@ namespace Utils.Classes
             {
                 if (Fields.FieldName[i] != string.Empty)
                 {
-                    if (PrimeiroWhere == true)
+                    if (PrimeiroWhere)
                     {
                         WherePesq = " WHERE";
                         PrimeiroWhere = false;
@@ -601,7 +599,7 @@ namespace Utils.Classes
 
                 _Command.Connection = _Connection;
                 _Command.CommandType = CommandType.Text;
-                _Command.CommandText = Where.ToString();
+                _Command.CommandText = Where;
 
                 _Connection.Open();
                 try
@@ -626,7 +624,7 @@ namespace Utils.Classes
 
                 _Command.Connection = _Connection;
                 _Command.CommandType = CommandType.Text;
-                _Command.CommandText = Where.ToString();
+                _Command.CommandText = Where;
 
                 _Connection.Open();
                 try
@@ -651,7 +649,7 @@ namespace Utils.Classes
             {
                 if (Fields.FieldName[i] != string.Empty)
                 {
-                    if (PrimeiroWhere == true)
+                    if (PrimeiroWhere)
                     {
                         WherePesq = " WHERE";
                         PrimeiroWhere = false;
@@ -682,7 +680,7 @@ namespace Utils.Classes
 
                 _Command.Connection = _Connection;
                 _Command.CommandType = CommandType.Text;
-                _Command.CommandText = Where.ToString();
+                _Command.CommandText = Where;
 
                 _Connection.Open();
                 try
@@ -707,7 +705,7 @@ namespace Utils.Classes
 
                 _Command.Connection = _Connection;
                 _Command.CommandType = CommandType.Text;
-                _Command.CommandText = Where.ToString();
+                _Command.CommandText = Where;
 
                 _Connection.Open();
                 try
@@ -995,7 +993,7 @@ namespace Utils.Classes
                             break;
                         }
 
-                        if (PrimeiroWhere == true)
+                        if (PrimeiroWhere)
                         {
                             WherePesq = " WHERE";
                             PrimeiroWhere = false;
@@ -1195,7 +1193,7 @@ namespace Utils.Classes
                             break;
                         }
 
-                        if (PrimeiroWhere == true)
+                        if (PrimeiroWhere)
                         {
                             WherePesq = " WHERE";
                             PrimeiroWhere = false;

@@ -50,10 +50,6 @@ namespace Utils.Classes
                 // The login name is stored before UserData is parsed, so it is set even if parsing
                 // fails.
                 pagina.Session["LoginUsuario_Logado"] = authTicket.Name;
-                // UserData is read by position: module, user id, full name, password-change flag,
-                // company id, company name and logon time, in that order and split on '&'. If
-                // there are fewer than seven parts, the catch below returns false, and any session
-                // values already written stay set.
                 // UserData is read by position, not by key: index 0 is idModulo, then idUsuario,
                 // NomeCompleto, AlteraSenha, idEmpresa, nomeEmpresa and dataHoraLogon. For example
                 // "idModulo=PortalUsuario&idUsuario=7&..." gives idModulo at 0. With fewer than 7
@@ -201,7 +197,7 @@ namespace Utils.Classes
                         {
                             // A case-insensitive substring test, so the stored URL may be just the
                             // page file name.
-                            if (!pagina.Request.Path.ToString().ToLower().Contains(linhaTabela[0]["URL"].ToString().ToLower()))
+                            if (!pagina.Request.Path.ToLower().Contains(linhaTabela[0]["URL"].ToString().ToLower()))
                             {
                                 linhaTabela = null;
                             }
@@ -273,7 +269,7 @@ namespace Utils.Classes
                         //Valida se a página atual possui alguma permissão diferente de "Ação Especifica":
                         // The request path is matched by case-insensitive substring, so a short
                         // URL in the table can match many pages.
-                        if (!pagina.Page.Request.Path.ToString().ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower())) continue;
+                        if (!pagina.Page.Request.Path.ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower())) continue;
 
                         autorizado = true;
                         // Permission flags are "1" for allowed; any other value, including empty,
@@ -296,7 +292,7 @@ namespace Utils.Classes
                 if (dtPermissoes.Rows[i]["URL"].ToString() != string.Empty &&
                     dtPermissoes.Rows[i]["TIPOOBJ"].ToString() == "2" &&
                     dtPermissoes.Rows[i]["NOMEOBJ"].ToString() != string.Empty &&
-                    pagina.Page.Request.Path.ToString().ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower()))
+                    pagina.Page.Request.Path.ToLower().Contains(dtPermissoes.Rows[i]["URL"].ToString().ToLower()))
                 {
                     // Foi Colocado este IF para controlar os botões de ação específica dentro de uma pagina que e herança de um consulta padrão
                     // Sendo assim os botões (Incluir, Alterar, Excluir, Visualizar) e seus objetos (Facebox, iframe, reset dos campos, etc.) são atualizados corretamente
@@ -337,10 +333,8 @@ namespace Utils.Classes
         {
             try
             {
-                DataTable dt = new DataTable();
-                // The new DataTable above is replaced at once. Without an application "BOTOES"
-                // table nothing is changed.
-                dt = (DataTable)pagina.Page.Application["BOTOES"];
+                // Without an application "BOTOES" table nothing is changed.
+                DataTable dt = (DataTable)pagina.Page.Application["BOTOES"];
 
                 if (dt != null)
                 {
@@ -348,7 +342,7 @@ namespace Utils.Classes
                     // every request that reads it.
                     dt.CaseSensitive = false;
 
-                    string url = pagina.Page.Request.Path.ToString();
+                    string url = pagina.Page.Request.Path;
                     // This LIKE is reversed: a row matches when the current request path contains
                     // its URL, compared without case. For example,
                     // "/Cadastro/CadastroCliente.aspx" matches "CadastroCliente.aspx".
@@ -372,58 +366,58 @@ namespace Utils.Classes
         }
 
         /// <summary>Troca dinâmicamente as imagens dos botões de acordo com a configurada na tabela "MODURLBOTAO"</summary>
-        /// <param name="pagina">Página atual</param>
+        /// <param name="botao">Botão da página</param>
         /// <param name="linha">Linha da operação restrita com as informações das imagens dos botões</param>
-        private static void TrocaImagemBotao(Control pagina, DataRow linha)
+        private static void TrocaImagemBotao(Control botao, DataRow linha)
         {
             // The ID is compared to NOMEOBJ without case. Each empty image column leaves that
             // image unchanged.
-            if (((HoverImageButton)pagina).ID.ToUpper() == linha["NOMEOBJ"].ToString().ToUpper())
+            if (((HoverImageButton)botao).ID.ToUpper() == linha["NOMEOBJ"].ToString().ToUpper())
             {
                 if (linha["IMAGEMATIVA"] != DBNull.Value && linha["IMAGEMATIVA"].ToString() != string.Empty)
                 {
-                    ((HoverImageButton)pagina).ImageUrl = linha["IMAGEMATIVA"].ToString();
+                    ((HoverImageButton)botao).ImageUrl = linha["IMAGEMATIVA"].ToString();
                 }
 
                 if (linha["IMAGEMDESAT"] != DBNull.Value && linha["IMAGEMDESAT"].ToString() != string.Empty)
                 {
-                    ((HoverImageButton)pagina).DisabledImageUrl = linha["IMAGEMDESAT"].ToString();
+                    ((HoverImageButton)botao).DisabledImageUrl = linha["IMAGEMDESAT"].ToString();
                 }
 
                 if (linha["IMAGEMHOVER"] != DBNull.Value && linha["IMAGEMHOVER"].ToString() != string.Empty)
                 {
-                    ((HoverImageButton)pagina).HoverImageUrl = linha["IMAGEMHOVER"].ToString();
+                    ((HoverImageButton)botao).HoverImageUrl = linha["IMAGEMHOVER"].ToString();
                 }
             }
         }
 
         /// <summary>Busca todos botões contidos na página</summary>
-        /// <param name="pagina">Página atual</param>
+        /// <param name="controle">Página atual, ou controle dentro dela</param>
         /// <param name="linha">Linha da operação restrita com as informações das imagens dos botões</param>
-        private static void ProcuraBotao(Control pagina, DataRow linha)
+        private static void ProcuraBotao(Control controle, DataRow linha)
         {
             // This walks the control tree depth-first, looking for HoverImageButton controls to
             // pass to TrocaImagemBotao.
             //Se essa página contiver controles
-            if (pagina.Controls.Count > 0)
+            if (controle.Controls.Count > 0)
             {
-                foreach (Control controles in pagina.Controls)
+                foreach (Control filho in controle.Controls)
                 {
                     // The test is on the container and not on the child. Only the exact
                     // HoverImageButton type matches; derived types are searched as containers.
-                    if (pagina.GetType() == typeof(HoverImageButton))
+                    if (controle.GetType() == typeof(HoverImageButton))
                     {
-                        TrocaImagemBotao(pagina, linha);
+                        TrocaImagemBotao(controle, linha);
                     }
                     else
                     {
-                        ProcuraBotao(controles, linha);
+                        ProcuraBotao(filho, linha);
                     }
                 }
             }
-            else if (pagina.GetType() == typeof(HoverImageButton))
+            else if (controle.GetType() == typeof(HoverImageButton))
             {
-                TrocaImagemBotao(pagina, linha);
+                TrocaImagemBotao(controle, linha);
             }
         }
 

@@ -251,18 +251,18 @@ namespace Utils.Controls
         /// </summary>
         public static object GetViewState(StateBag state, string name, bool criar, object valor)
         {
-            object obj2 = null;
+            object guardado = null;
             if (state != null)
             {
                 name = "__" + name;
-                obj2 = state[name];
-                if ((obj2 == null) & criar)
+                guardado = state[name];
+                if (guardado == null && criar)
                 {
                     state[name] = valor;
-                    obj2 = valor;
+                    guardado = valor;
                 }
             }
-            return obj2;
+            return guardado;
         }
 
 
@@ -415,7 +415,7 @@ namespace Utils.Controls
         protected override void Render(HtmlTextWriter writer)
         {
             InserirFormatacao(writer);
-            if (Required && AutoIncremento==false)
+            if (Required && !AutoIncremento)
             {
                 writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, "#FFFFCC");                            
             }

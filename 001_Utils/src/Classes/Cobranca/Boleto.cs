@@ -299,7 +299,7 @@ namespace Utils.Classes.Cobranca
             _codigoBanco = CodigoBanco;
             // GetBancoDigito returns -1 for Sicredi, which prints "X". Unlisted banks get 0 from
             // GetBancoDigito and so print "0", not "X".
-            _digitoBanco = (EnumCobranca.GetBancoDigito(CodigoBanco) != -1) ? EnumCobranca.GetBancoDigito(CodigoBanco).GetHashCode().ToString() : "X";
+            _digitoBanco = (EnumCobranca.GetBancoDigito(CodigoBanco) != -1) ? EnumCobranca.GetBancoDigito(CodigoBanco).ToString() : "X";
             _localPagamento = LocalPagamento;
             _nomeCedente = NomeCedente;
             _cnpjCedente = CnpjCedente;
@@ -360,11 +360,10 @@ namespace Utils.Classes.Cobranca
             // Posição 6 a 9 = Fator de Vencimento 
             // Posição 10 a 19 = Valor do boleto, sem edições e sem pontos, para valores abaixo de R$1000 serão 
             // utilizados zeros a esquerda, de forma que todos os boletos tenham 10 posições. 
-            string _bancod = codigoBanco.ToString().PadLeft(3, '0'); // Completa com zeros a esqueda, utilizando PadLeft para colocar "0". 
+            string _bancod = codigoBanco.PadLeft(3, '0'); // Completa com zeros a esqueda, utilizando PadLeft para colocar "0". 
             string _moedad = "9"; // Em todos os casos sera "9". 
             string _fatord = GetFatorVencimentoCodBarras(dataVencimentoDocumento); // Fator de Vencimento. 
-            // The amount is in cents and truncated by Convert.ToInt32 rounding. 123.45 becomes
-            // 0000012345. Values at or above about 21.4 million overflow int and throw.
+            // The amount is in cents: 123.45 becomes 0000012345.
             // Convert.ToInt32 rounds fractions of a cent to the nearest even value and throws
             // OverflowException above 21474836.47.
             string _valord = Convert.ToInt32((valorDocumento * 100)).ToString().PadLeft(10, '0'); // Valor sem pontos e com 10 posições.
@@ -428,13 +427,13 @@ namespace Utils.Classes.Cobranca
                 // 20 a 22 - Carteira
                 _camposLivres.Append(carteira.ToString().PadLeft(3, '0'));
                 // 23 a 30 - Nosso Número
-                _camposLivres.Append(nossoNumero.ToString().PadLeft(8, '0'));
+                _camposLivres.Append(nossoNumero.PadLeft(8, '0'));
                 // 31 - DAC que amarra agência/conta/carteira/nosso-número
                 _camposLivres.Append(nossoNumeroDigito.ToString());
                 // 32 a 35 - Agência do cedente - Sem traço e dígito
-                _camposLivres.Append(agenciaNumero.ToString().PadLeft(4, '0'));
+                _camposLivres.Append(agenciaNumero.PadLeft(4, '0'));
                 // 36 a 40 - Conta Corrente - Sem o digito
-                _camposLivres.Append(contaCorrenteNumero.ToString().PadLeft(5, '0'));
+                _camposLivres.Append(contaCorrenteNumero.PadLeft(5, '0'));
                 // 41 - Dígito da conta corrente
                 _camposLivres.Append(contaCorrenteDigito.ToString());
                 // 42 a 44 - Zeros (Inativo no cálculo do código de barras)
@@ -448,13 +447,13 @@ namespace Utils.Classes.Cobranca
                 // 21 - Fixo: 1
                 _camposLivres.Append("1");
                 // 22 a 30 - Nosso Número - nodosso ano de 2013 inicia em 1 012 345 acresentar A/D
-                _camposLivres.Append(nossoNumero.ToString().PadLeft(8, '0') + nossoNumeroDigito.ToString());
+                _camposLivres.Append(nossoNumero.PadLeft(8, '0') + nossoNumeroDigito.ToString());
                 // 31 a 34 - Agência do cedente - Sem traço e dígito            
-                _camposLivres.Append(agenciaNumero.ToString().PadLeft(4, '0'));
+                _camposLivres.Append(agenciaNumero.PadLeft(4, '0'));
                 // 35 a 36 - Fixo: 07
                 _camposLivres.Append("07");
                 // 37 a 41 - Código do Cedente - padrão FEBRABAN - Conta corrente sem o dígito
-                _camposLivres.Append(codigoEmpresa.ToString().PadLeft(5, '0'));
+                _camposLivres.Append(codigoEmpresa.PadLeft(5, '0'));
                 // 42 - 1 quando o documento tem valor, senão 0
                 _camposLivres.Append(valorDocumento > 0 ? "1" : "0");
                 // 43 a 43 - Fixo: 0
@@ -491,8 +490,8 @@ namespace Utils.Classes.Cobranca
                 if ((codigoBanco == EnumCobranca.BANCO.BRADESCO.GetHashCode().ToString()) || (codigoBanco == EnumCobranca.BANCO.ITAU.GetHashCode().ToString()) || (codigoBanco == EnumCobranca.BANCO.SICREDI.GetHashCode().ToString()))
                 {
                     //O fator de vencimento do boleto é a diferença de dias entre 07/10/1997 e o vencimento do boleto.
-                    DateTime _dataInicioFatorVencimentoBradesco = new DateTime(1997, 10, 7);
-                    TimeSpan d = dataVencto - _dataInicioFatorVencimentoBradesco;
+                    DateTime _dataInicioFatorVencimento = new DateTime(1997, 10, 7);
+                    TimeSpan d = dataVencto - _dataInicioFatorVencimento;
                     // The day count is not padded, so it fills the 4 barcode positions only while
                     // it lies between 1000 and 9999.
                     return (d.Days > 9999 ? (d.Days - 10000) % 9000 + 1000 : d.Days).ToString();
@@ -502,8 +501,6 @@ namespace Utils.Classes.Cobranca
                     // Calcula o fator de vencimento para os demais bancos
                     //O fator de vencimento do boleto é a diferença de dias entre 03/07/2000+1000 e o vencimento do boleto.
                     DateTime _dataInicioFatorVencimentoOutros = new DateTime(2000, 07, 3);
-                    // Adding 1000 days and then measuring from 2000-07-03 gives 1000 on that date,
-                    // the same result as the 1997 base for dates before the addition overflows.
                     // Adding 1000 days makes a due date equal to this base yield "1000". Like the
                     // branch above, the result is not padded.
                     DateTime _dataVencimentoOutros = dataVencto.AddDays(1000);
@@ -542,7 +539,6 @@ namespace Utils.Classes.Cobranca
             int _multiplicador = 2;
             for (int i = seq.Length; i > 0; i--)
             {
-                // Any non-digit character throws a FormatException here.
                 // Mid is 1-based, so n walks from the last character to the first with weights 2,
                 // 3 … b, then back to 2. A non-digit character throws FormatException.
                 _soma += (Convert.ToInt32(Microsoft.VisualBasic.Strings.Mid(seq, i, 1))) * _multiplicador;
@@ -584,7 +580,7 @@ namespace Utils.Classes.Cobranca
                 for (int i = seq.Length - 1; i >= 0; i--)
                 {
                     int num = Convert.ToInt32(seq[i].ToString());
-                    total += Convert.ToInt32(num * peso);
+                    total += num * peso;
 
                     if (peso >= base_calculo)
                     {
@@ -635,7 +631,7 @@ namespace Utils.Classes.Cobranca
         /// </summary>
         private string GetLinhaDigitavelCampo1()
         {
-            string _bancod = codigoBanco.ToString().PadLeft(3, '0'); // Completa com zeros a esqueda, utilizando PadLeft para colocar "0". 
+            string _bancod = codigoBanco.PadLeft(3, '0'); // Completa com zeros a esqueda, utilizando PadLeft para colocar "0". 
             string _moedad = "9"; // Em todos os casos sera "9". 
             // The free field is rebuilt on every call to GetCampoLivreCodBarras, which is called
             // once for the barcode and again for each of fields 1-3.

@@ -123,14 +123,14 @@ namespace Utils.Classes.Cobranca.Bradesco
                         // point implied: 2.5% gives 0250, and 123.45 gives 0000000012345.
                         // Convert.ToInt32 rounds half to even, and values of 21,474,836.48 or more
                         // overflow.
-                        sbOutput.Append((System.Convert.ToInt32(_06percMulta * (decimal)100)).ToString().PadLeft(4, '0'));
+                        sbOutput.Append((System.Convert.ToInt32(_06percMulta * 100)).ToString().PadLeft(4, '0'));
                         // The 11-digit number is zero-filled on the left but never cut, so a
                         // longer value widens the line.
                         sbOutput.Append(_07nossoNumero.PadLeft(11, '0'));
                         // The check digit is written as given and is expected to be exactly one
                         // character.
                         sbOutput.Append(_08nossoNumeroDigito.ToUpper());
-                        sbOutput.Append((System.Convert.ToInt32(_09descontoBonificacaoDia * (decimal)100)).ToString().PadLeft(10, '0'));
+                        sbOutput.Append((System.Convert.ToInt32(_09descontoBonificacaoDia * 100)).ToString().PadLeft(10, '0'));
                         sbOutput.Append(_10condicaoEmissaoPapeletaCobranca);
                         // The flag's meaning is inverted: true writes "0", false writes "N".
                         sbOutput.Append(_11emiteBoletoDebitoAutomatico ? "0" : "N");
@@ -141,7 +141,7 @@ namespace Utils.Classes.Cobranca.Bradesco
                         // The document number is padded and then cut to exactly 10 characters.
                         sbOutput.Append(_12numeroDocumento.ToUpper().PadRight(10, ' ').Substring(0, 10));
                         sbOutput.Append(_13dataVenctoTitulo.ToString("ddMMyy"));
-                        sbOutput.Append((System.Convert.ToInt64(_14valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
+                        sbOutput.Append((System.Convert.ToInt64(_14valorTitulo * 100)).ToString().PadLeft(13, '0'));
                         sbOutput.Append("000");
                         sbOutput.Append("00000");
                         sbOutput.Append(_15especieTitulo.PadLeft(2, '0'));
@@ -149,11 +149,11 @@ namespace Utils.Classes.Cobranca.Bradesco
                         sbOutput.Append(_16dataEmissaoTitulo.ToString("ddMMyy"));
                         sbOutput.Append(_17codInstrucao1.PadLeft(2, '0'));
                         sbOutput.Append(_17codInstrucao2.PadLeft(2, '0'));
-                        sbOutput.Append((System.Convert.ToInt32(_18valorJurosDia * (decimal)100)).ToString().PadLeft(13, '0'));
+                        sbOutput.Append((System.Convert.ToInt32(_18valorJurosDia * 100)).ToString().PadLeft(13, '0'));
                         sbOutput.Append("000000");
-                        sbOutput.Append((System.Convert.ToInt32(_19valorDesconto * (decimal)100)).ToString().PadLeft(13, '0'));
-                        sbOutput.Append((System.Convert.ToInt32(_20valorIOF * (decimal)100)).ToString().PadLeft(13, '0'));
-                        sbOutput.Append((System.Convert.ToInt32(_21valorAbatimento * (decimal)100)).ToString().PadLeft(13, '0'));
+                        sbOutput.Append((System.Convert.ToInt32(_19valorDesconto * 100)).ToString().PadLeft(13, '0'));
+                        sbOutput.Append((System.Convert.ToInt32(_20valorIOF * 100)).ToString().PadLeft(13, '0'));
+                        sbOutput.Append((System.Convert.ToInt32(_21valorAbatimento * 100)).ToString().PadLeft(13, '0'));
                         sbOutput.Append(_22identificacaoTipoSacado.PadLeft(2, '0'));
                         // Punctuation is stripped from the document number before zero-filling it
                         // to 14 digits, so "12.345.678/0001-90" becomes 12345678000190.

@@ -440,8 +440,7 @@ namespace Utils.Classes.Cobranca.Itau
 
         #region 19 Valor do Título
         /// <summary>
-        /// Written in cents: 99.90 becomes 9990, padded to 13 digits. Convert.ToInt32 overflows
-        /// above about 21 million.
+        /// Written in cents: 99.90 becomes 9990, padded to 13 digits.
         /// </summary>
         public Decimal _19valorTitulo { get; set; }
         #endregion
@@ -729,9 +728,9 @@ namespace Utils.Classes.Cobranca.Itau
                     sb.Append(this._01identificacaoRegistro);
                     sb.Append(this._02tipoInscricaoEmpresa.ToString().PadLeft(2, '0'));
                     sb.Append(this._03cpfcnpjEmpresa.Replace(".", "").Replace("-", "").Replace("/", "").PadLeft(14, '0').Substring(0, 14));
-                    sb.Append(this._04codigoAgencia.ToString().PadLeft(4, '0'));
+                    sb.Append(this._04codigoAgencia.PadLeft(4, '0'));
                     sb.Append(this._05zeros.ToString().PadLeft(2, '0'));
-                    sb.Append(this._06numeroContaCorrente.ToString().PadLeft(5, '0'));
+                    sb.Append(this._06numeroContaCorrente.PadLeft(5, '0'));
                     sb.Append(this._07digitoContaCorrente.ToString());
                     sb.Append(this._08brancos.PadRight(4, ' '));
                     sb.Append(this._09codigoInstrucaoAlegacao.ToString().PadLeft(4, '0'));
@@ -740,8 +739,8 @@ namespace Utils.Classes.Cobranca.Itau
                     // The quantity is written with decimal.ToString, so a fractional value brings
                     // a culture decimal separator into a numeric field.
                     sb.Append(this._12qtdeMoeda.ToString().PadLeft(13, '0'));
-                    sb.Append(this._13numeroCarteira.ToString().PadLeft(3, '0'));
-                    sb.Append(this._14brancos.ToString().PadRight(21, ' '));
+                    sb.Append(this._13numeroCarteira.PadLeft(3, '0'));
+                    sb.Append(this._14brancos.PadRight(21, ' '));
                     // Appended raw, so the caller's value must already have the field's exact
                     // width.
                     sb.Append(this._15codigoCarteira);
@@ -749,7 +748,7 @@ namespace Utils.Classes.Cobranca.Itau
                     sb.Append(this._17numeroDocumento.ToUpper().PadRight(10, ' ').Substring(0, 10));
                     sb.Append(this._18dataVenctoTitulo.ToString("ddMMyy"));
                     sb.Append((Convert.ToInt64(this._19valorTitulo * 100)).ToString().PadLeft(13, '0'));
-                    sb.Append(this._20codigoBanco.ToString().PadLeft(3, '0'));
+                    sb.Append(this._20codigoBanco.PadLeft(3, '0'));
                     sb.Append(this._21codigoAgenciaCobradora.ToString().PadLeft(5, '0'));
                     sb.Append(this._22especieTitulo.ToUpper().PadRight(2, ' '));
                     sb.Append(this._23aceite.ToUpper());
@@ -779,7 +778,7 @@ namespace Utils.Classes.Cobranca.Itau
                     // Written as ddMMyy; a default DateTime gives 010101.
                     sb.Append(this._43dataMora.ToString("ddMMyy"));
                     sb.Append(this._44prazos.ToString().PadLeft(2, '0'));
-                    sb.Append(this._45brancos.ToString().PadRight(1, ' '));
+                    sb.Append(this._45brancos.PadRight(1, ' '));
                     // The 6-digit record counter takes the last columns of the line.
                     sb.Append(this._46numeroSequencialRegistro.ToString().PadLeft(6, '0')); 
                 }

@@ -600,7 +600,7 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append(this._25numeroDocumento.ToUpper().PadRight(10, ' ').Substring(0, 10));
                     strLinha.Append(this._26dataVenctoTitulo.ToString("ddMMyy"));
                     // Convert.ToInt64 rounds to the nearest even number on a tie.
-                    strLinha.Append((Convert.ToInt64(this._27valorTitulo * (decimal)100)).ToString().PadLeft(13, '0'));
+                    strLinha.Append((Convert.ToInt64(this._27valorTitulo * 100)).ToString().PadLeft(13, '0'));
                     strLinha.Append(this._28codBanco.PadLeft(3, '0'));
                     strLinha.Append(this._29codAgenciaCobradora.PadLeft(4, '0'));
                     strLinha.Append(this._30digAgenciaCobradora);
@@ -609,13 +609,13 @@ namespace Utils.Classes.Cobranca.Sicoob
                     strLinha.Append(this._33dataEmissaoTitulo.ToString("ddMMyy"));
                     strLinha.Append(this._34codInstrucao1.PadLeft(2, '0'));
                     strLinha.Append(this._35codInstrucao2.PadLeft(2, '0'));
-                    strLinha.Append((Convert.ToInt32(this._36valorJurosDia * (decimal)100)).ToString().PadLeft(6, '0'));
-                    strLinha.Append((Convert.ToInt32(this._37percMulta * (decimal)100)).ToString().PadLeft(6, '0'));
+                    strLinha.Append((Convert.ToInt32(this._36valorJurosDia * 100)).ToString().PadLeft(6, '0'));
+                    strLinha.Append((Convert.ToInt32(this._37percMulta * 100)).ToString().PadLeft(6, '0'));
                     strLinha.Append(" ");
                     strLinha.Append("      ");
                     strLinha.Append("             ");
-                    strLinha.Append((Convert.ToInt32(this._41valorIOF * (decimal)100)).ToString().PadLeft(13, '0'));
-                    strLinha.Append((Convert.ToInt32(this._42valorAbatimento * (decimal)100)).ToString().PadLeft(13, '0'));
+                    strLinha.Append((Convert.ToInt32(this._41valorIOF * 100)).ToString().PadLeft(13, '0'));
+                    strLinha.Append((Convert.ToInt32(this._42valorAbatimento * 100)).ToString().PadLeft(13, '0'));
                     strLinha.Append(this._43tipoInscricaoSacado.PadLeft(2, '0'));
                     strLinha.Append(this._44numInscricaoSacado.Replace(".", "").Replace("-", "").Replace("/", "").PadLeft(14, '0'));
                     // PadRight then Substring gives exactly 40 columns whether the name is short
