@@ -47,6 +47,23 @@ namespace DevExpress.Web
         public bool ShowEditButton { get; set; }
     }
 
+    public enum GridViewPagerMode
+    {
+        ShowPager,
+        ShowAllRecords
+    }
+
+    public class ASPxGridViewPagerSettings
+    {
+        public GridViewPagerMode Mode { get; set; }
+        public int PageSize { get; set; } = 10;
+    }
+
+    public class ASPxGridViewBehaviorSettings
+    {
+        public bool AllowFocusedRow { get; set; }
+    }
+
     public class GridViewSelection
     {
         private readonly ASPxGridView grade;
@@ -80,7 +97,6 @@ namespace DevExpress.Web
         public ASPxGridView() : base(HtmlTextWriterTag.Div)
         {
             Selection = new GridViewSelection(this);
-            PageSize = 10;
         }
 
         public event ASPxDataUpdatingEventHandler RowUpdating;
@@ -90,10 +106,8 @@ namespace DevExpress.Web
 
         public object DataSource { get; set; }
         public string KeyFieldName { get; set; }
-        public bool AllowFocusedRow { get; set; }
-
-        /// <summary>Rows per page; 0 shows all rows on one page.</summary>
-        public int PageSize { get; set; }
+        public ASPxGridViewBehaviorSettings SettingsBehavior { get; } = new ASPxGridViewBehaviorSettings();
+        public ASPxGridViewPagerSettings SettingsPager { get; } = new ASPxGridViewPagerSettings();
         public int PageIndex { get; set; }
         public GridViewSelection Selection { get; private set; }
 
@@ -214,10 +228,10 @@ namespace DevExpress.Web
         protected override void RenderContents(HtmlTextWriter w)
         {
             string id = ClientID;
-            int tamanho = PageSize > 0 ? PageSize : Math.Max(linhas.Count, 1);
+            int tamanho = SettingsPager.Mode == GridViewPagerMode.ShowPager ? SettingsPager.PageSize : Math.Max(linhas.Count, 1);
             int paginas = (linhas.Count + tamanho - 1) / tamanho;
             int pagina = Math.Max(0, Math.Min(PageIndex, paginas - 1));
-            int focada = AllowFocusedRow ? FocusedRowIndex : -1;
+            int focada = SettingsBehavior.AllowFocusedRow ? FocusedRowIndex : -1;
             if (chaveEdicao != null && Indice(chaveEdicao) < 0)
                 chaveEdicao = null;
 
@@ -225,7 +239,7 @@ namespace DevExpress.Web
             Apoio.Oculto(w, UniqueID + "$f", id + "_f", focada >= 0 ? Chave(focada) : "");
             Apoio.Oculto(w, UniqueID + "$e", null, chaveEdicao);
             w.Write("<style>#" + id + " tr.dxgvF td{background:#cfe0f5}</style><table class=\"dxgv\" border=\"1\" cellspacing=\"0\" cellpadding=\"3\"");
-            if (AllowFocusedRow)
+            if (SettingsBehavior.AllowFocusedRow)
                 w.Write(" onclick=\"var r=event.target.closest('tr[data-k]');if(r){var o=this.querySelector('tr.dxgvF');if(o)o.className='';" +
                     "r.className='dxgvF';document.getElementById('" + id + "_f').value=r.getAttribute('data-k')}\"");
             w.Write("><tr>");

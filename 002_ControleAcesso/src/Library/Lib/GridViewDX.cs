@@ -17,7 +17,7 @@ namespace Lib
             {
                 if (System.Convert.ToString(grid.GetRowValues(i, grid.KeyFieldName)) == chave)
                 {
-                    grid.PageIndex = grid.PageSize > 0 ? i / grid.PageSize : 0;
+                    grid.PageIndex = grid.SettingsPager.Mode == GridViewPagerMode.ShowPager ? i / grid.SettingsPager.PageSize : 0;
                     grid.FocusedRowIndex = i;
                     return;
                 }

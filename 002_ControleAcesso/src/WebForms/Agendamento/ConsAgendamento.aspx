@@ -16,7 +16,7 @@
     </p>
 </asp:Content>
 <asp:Content ID="Grid" ContentPlaceHolderID="ContentGrid" runat="server">
-    <dx:ASPxGridView ID="grdConsulta" runat="server" AllowFocusedRow="true">
+    <dx:ASPxGridView ID="grdConsulta" runat="server" SettingsBehavior-AllowFocusedRow="true">
         <Columns>
             <dx:GridViewDataColumn FieldName="DATAHORA" Caption="Data/Hora" />
             <dx:GridViewDataColumn FieldName="NOME" Caption="Nome" />

@@ -5,7 +5,7 @@
         <dx:ASPxButton ID="btnPesquisar" runat="server" Text="Pesquisar" OnClick="btnPesquisar_Click" /></p>
 </asp:Content>
 <asp:Content ID="Content2" ContentPlaceHolderID="ContentGrid" runat="server">
-    <dx:ASPxGridView ID="grdConsulta" runat="server" AllowFocusedRow="true">
+    <dx:ASPxGridView ID="grdConsulta" runat="server" SettingsBehavior-AllowFocusedRow="true">
         <Columns>
             <dx:GridViewDataColumn FieldName="IDEMPRESA" Caption="Código" />
             <dx:GridViewDataColumn FieldName="CNPJ" Caption="CNPJ" />

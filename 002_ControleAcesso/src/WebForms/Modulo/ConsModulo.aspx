@@ -12,7 +12,7 @@
         </asp:RadioButtonList></p>
 </asp:Content>
 <asp:Content ID="Content2" ContentPlaceHolderID="ContentGrid" runat="server">
-    <dx:ASPxGridView ID="grdConsulta" runat="server" AllowFocusedRow="true">
+    <dx:ASPxGridView ID="grdConsulta" runat="server" SettingsBehavior-AllowFocusedRow="true">
         <Columns>
             <dx:GridViewDataColumn FieldName="IDMODULO" Caption="Código" />
             <dx:GridViewDataColumn FieldName="SIGLA" Caption="Sigla" />

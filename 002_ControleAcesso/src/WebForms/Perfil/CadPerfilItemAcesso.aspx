@@ -19,7 +19,7 @@
         </dx:ASPxPageControl>
     </dx:PanelContent></dx:ASPxRoundPanel>
     <dx:ASPxRoundPanel ID="Painel" runat="server" HeaderText="Itens de Acesso do Perfil"><dx:PanelContent ID="PanelContent2" runat="server">
-        <dx:ASPxGridView ID="grdItem" runat="server" PageSize="0" OnRowUpdating="grdItem_RowUpdating">
+        <dx:ASPxGridView ID="grdItem" runat="server" SettingsPager-Mode="ShowAllRecords" OnRowUpdating="grdItem_RowUpdating">
             <Columns>
                 <dx:GridViewCommandColumn ShowSelectCheckbox="true" ShowEditButton="true" />
                 <dx:GridViewDataColumn FieldName="IDITEMACESSO" Caption="Código" ReadOnly="true" />

@@ -11,7 +11,7 @@
     </p>
 </asp:Content>
 <asp:Content ID="Grade" ContentPlaceHolderID="ContentGrid" runat="server">
-    <dx:ASPxGridView ID="grdConsulta" runat="server" AllowFocusedRow="true">
+    <dx:ASPxGridView ID="grdConsulta" runat="server" SettingsBehavior-AllowFocusedRow="true">
         <Columns>
             <dx:GridViewDataColumn FieldName="IDPERFIL" Caption="Código" />
             <dx:GridViewDataColumn FieldName="DESCRICAO" Caption="Descrição" />

@@ -35,7 +35,7 @@
                 <asp:Label ID="Label11" runat="server" Text="Departamento" />
                 <utils:DropDownListUtils ID="ddlDepartamento" runat="server" />
                 <dx:ASPxButton ID="btnAdd" runat="server" Text="Adicionar" OnClick="btnAdd_Click" /></p>
-            <dx:ASPxGridView ID="grdItem" runat="server" PageSize="0" OnRowUpdating="grdItem_RowUpdating">
+            <dx:ASPxGridView ID="grdItem" runat="server" SettingsPager-Mode="ShowAllRecords" OnRowUpdating="grdItem_RowUpdating">
                 <Columns>
                     <dx:GridViewCommandColumn ShowSelectCheckbox="true" ShowEditButton="true" />
                     <dx:GridViewDataColumn FieldName="IDDEPARTAMENTO" Caption="Código" ReadOnly="true" />

@@ -5,7 +5,7 @@
         <asp:Label ID="Label6" runat="server" Text="Departamento" />
         <utils:DropDownListUtils ID="ddlDepartamento" runat="server" />
         <dx:ASPxButton ID="btnAdd" runat="server" Text="Adicionar" OnClick="btnAdd_Click" /></p>
-    <dx:ASPxGridView ID="grdItem" runat="server" PageSize="0" OnRowUpdating="grdItem_RowUpdating">
+    <dx:ASPxGridView ID="grdItem" runat="server" SettingsPager-Mode="ShowAllRecords" OnRowUpdating="grdItem_RowUpdating">
         <Columns>
             <dx:GridViewCommandColumn ShowSelectCheckbox="true" ShowEditButton="true" />
             <dx:GridViewDataColumn FieldName="IDDEPARTAMENTO" Caption="Código" ReadOnly="true" />

@@ -7,7 +7,7 @@
         <dx:ASPxButton ID="btnAdd" runat="server" Text="Adicionar" OnClick="btnAdd_Click" />
     </dx:PanelContent></dx:ASPxRoundPanel>
     <dx:ASPxRoundPanel ID="ASPxRoundPanel1" runat="server" HeaderText="Perfis do Usuário"><dx:PanelContent ID="PanelContent2" runat="server">
-        <dx:ASPxGridView ID="grdItem" runat="server" PageSize="0">
+        <dx:ASPxGridView ID="grdItem" runat="server" SettingsPager-Mode="ShowAllRecords">
             <Columns>
                 <dx:GridViewCommandColumn ShowSelectCheckbox="true" />
                 <dx:GridViewDataColumn FieldName="DESCRICAOMODULO" Caption="Módulo" />

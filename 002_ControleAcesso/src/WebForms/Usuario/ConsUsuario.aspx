@@ -25,7 +25,7 @@
     </p>
 </asp:Content>
 <asp:Content ID="Grade" ContentPlaceHolderID="ContentGrid" runat="server">
-    <dx:ASPxGridView ID="grdConsulta" runat="server" AllowFocusedRow="true">
+    <dx:ASPxGridView ID="grdConsulta" runat="server" SettingsBehavior-AllowFocusedRow="true">
         <Columns>
             <dx:GridViewDataColumn FieldName="IDUSUARIO" Caption="Código" />
             <dx:GridViewDataColumn FieldName="LOGIN" Caption="Login" />
