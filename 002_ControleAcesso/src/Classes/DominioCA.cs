@@ -21,22 +21,22 @@ namespace ControleAcesso.Classes
             // underlying type. GetValues returns members sorted by value, not in declaration
             // order. For example, DomFuncionalidadeModuloCC lists values 1 to 8 before 18, 19 and
             // 20.
-            int[] intsTipoCampo = (int[])(Enum.GetValues(tipoDominio));
+            int[] valoresDominio = (int[])(Enum.GetValues(tipoDominio));
 
             // There is one ListItem per enum value, so the array length always equals the number
             // of enum members.
-            ListItem[] litens = new ListItem[intsTipoCampo.Length];
+            ListItem[] litens = new ListItem[valoresDominio.Length];
 
-            for (int i = 0; i < intsTipoCampo.Length; i++)
+            for (int i = 0; i < valoresDominio.Length; i++)
             {
                 var liItem = new ListItem();
                 // The value is the numeric code, such as "4" for Cadastrar_Item_Acesso. The text
                 // becomes the label the user sees.
-                liItem.Value = intsTipoCampo[i].ToString();
+                liItem.Value = valoresDominio[i].ToString();
 
                 // Underscores become spaces, so Cadastrar_Item_Acesso displays as "Cadastrar Item
                 // Acesso". Accented member names such as Página are shown as written.
-                liItem.Text = Enum.GetName(tipoDominio, intsTipoCampo[i]).Replace('_', ' ');
+                liItem.Text = Enum.GetName(tipoDominio, valoresDominio[i]).Replace('_', ' ');
                 // A member named EmBranco turns into an empty text and value pair. This lets a
                 // domain offer a blank first option in a drop-down.
                 if (liItem.Text == "EmBranco")
@@ -45,9 +45,8 @@ namespace ControleAcesso.Classes
                     liItem.Value = "";
                 }
 
-                // The item is stored at the same index as its enum value, which keeps the sorted
-                // order from GetValues.
-                litens.SetValue(liItem, i);
+                // The item is stored at its position in the sorted values from GetValues.
+                litens[i] = liItem;
             }
 
             return litens;

@@ -91,7 +91,7 @@ namespace ControleAcesso.Classes
                 if (itemMenu.EXIBEMENU != 0)
                 {
                     // se o item for da página e nao for pai (significa que a página é um item de menu), exibimos ele aqui no primeiro nivel.
-                    if (itemMenu.TIPOOBJ == 0 || (itemMenu.TIPOOBJ == 1))
+                    if (itemMenu.TIPOOBJ == (int)DominioCA.DomTipoObjItemAcesso.Item_de_Menu || itemMenu.TIPOOBJ == (int)DominioCA.DomTipoObjItemAcesso.Página)
                     {
                         //caso não possua id de referencia (idpermissaoPai)
                         if (itemMenu.IsIDPERMISSAOPAINull())

@@ -85,7 +85,7 @@ namespace ControleAcesso.Login
 
             // A visible company list means credentials were accepted on an earlier post, so the
             // password is not checked again and the selected company is used.
-            if (ddlEmpresa.Visible == false)
+            if (!ddlEmpresa.Visible)
                 logar = Logar();
             else
                 logar = 1; //vem de novo para o método logar para buscar as empresas relacionadas ao usuario
@@ -147,11 +147,10 @@ namespace ControleAcesso.Login
                 cookie.Expires = DateTime.Now.AddDays(7);
                 Response.Cookies.Add(cookie);
 
-                ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable dtMenu = new ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable();
                 ControleAcesso.Classes.Usuario.USUARIO usuario = new ControleAcesso.Classes.Usuario.USUARIO();
 
                 //carregando na session as opções de menu do sistema
-                dtMenu = usuario.GetItemAcessoByUsuario(IdUsuarioLogado, IdEmpresaLogada.ToString());
+                ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable dtMenu = usuario.GetItemAcessoByUsuario(IdUsuarioLogado, IdEmpresaLogada.ToString());
                 ControleAcesso.Classes.SessionsRep.AddSession(this.Page, ControleAcesso.Classes.Sessoes.Menu, dtMenu);
 
                 // GetRedirectUrl takes the ReturnUrl from the query string; when it points back to
@@ -240,7 +239,7 @@ namespace ControleAcesso.Login
             txtUsuario.Text = valueLogin;
             txtUsuario.Visible = !lblLoginVisivel;
 
-            if (lblLoginVisivel == false)
+            if (!lblLoginVisivel)
                 txtUsuario.Focus();
             else
                 txtSenha.Focus();
@@ -256,9 +255,8 @@ namespace ControleAcesso.Login
 
             try
             {
-                ControleAcesso.Classes.Usuario.DsUSUARIO.USUARIODataTable dt = new ControleAcesso.Classes.Usuario.DsUSUARIO.USUARIODataTable();
                 ControleAcesso.Classes.Usuario.USUARIO usuario = new ControleAcesso.Classes.Usuario.USUARIO();
-                dt = usuario.AutenticarUsuario(LoginAtual, senha);
+                ControleAcesso.Classes.Usuario.DsUSUARIO.USUARIODataTable dt = usuario.AutenticarUsuario(LoginAtual, senha);
 
                 if (dt.Rows.Count > 0)
                 {
@@ -305,7 +303,7 @@ namespace ControleAcesso.Login
         /// </summary>
         private int ExibirEmpresas()
         {
-            if (ddlEmpresa.Visible == false)
+            if (!ddlEmpresa.Visible)
             {
                 ControleAcesso.Classes.Usuario.USUARIO usuario = new ControleAcesso.Classes.Usuario.USUARIO();
                 ddlEmpresa.Items.Clear();

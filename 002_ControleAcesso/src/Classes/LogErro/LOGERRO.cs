@@ -22,7 +22,7 @@ namespace ControleAcesso.Classes.LogErro
 
                 // A null Control is passed here; the connection string is read from configuration
                 // on every call.
-                Utilitarios.Gravar((Control)null, logErroTable[0], AcoesPagina.Inserir, System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString);
+                Utilitarios.Gravar(null, logErroTable[0], AcoesPagina.Inserir, System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString);
             }
             catch (Exception ex)
             {

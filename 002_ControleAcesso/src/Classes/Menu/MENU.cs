@@ -119,11 +119,11 @@ namespace ControleAcesso.Classes.Menu
         
         private MenuItem AdicionarNodes(DsMENU.CarregaMenuRow menuPai, DsMENU.CarregaMenuDataTable menusLiberados)
         {
-            MenuItem _nomepai = new MenuItem();
-            _nomepai.Text = menuPai.DESCRICAO;
-            _nomepai.Value = menuPai.DESCRICAO;
+            MenuItem itemPai = new MenuItem();
+            itemPai.Text = menuPai.DESCRICAO;
+            itemPai.Value = menuPai.DESCRICAO;
             // Group nodes only expand; their Value holds the description rather than a URL.
-            _nomepai.Selectable = false;
+            itemPai.Selectable = false;
             
             // Children are found by filtering the same table on IDPERMISSAOPAI, so nesting depth
             // is bounded only by the data; a row that is its own ancestor would recurse without
@@ -138,25 +138,25 @@ namespace ControleAcesso.Classes.Menu
                     //caso o item esteja marcado com exibemenu = 1 ela irá exibir o menu
                     if (menu.EXIBEMENU == 1)
                     {
-                        MenuItem _nodes = new MenuItem();
+                        MenuItem itemFilho = new MenuItem();
 
-                        _nodes.Text = menu.DESCRICAO.ToString();
-                        _nodes.Value = menu.URL;
+                        itemFilho.Text = menu.DESCRICAO.ToString();
+                        itemFilho.Value = menu.URL;
                         // Leaf pages open in the frame named by the menu's Target, captured in the
                         // constructor.
-                        _nodes.Target = NomeIframePrincipal;
-                        _nodes.ToolTip = menu.DESCRICAO;
+                        itemFilho.Target = NomeIframePrincipal;
+                        itemFilho.ToolTip = menu.DESCRICAO;
 
-                        _nomepai.ChildItems.Add(_nodes);
+                        itemPai.ChildItems.Add(itemFilho);
                     }
                     
                 }
                 else
                 {
-                    _nomepai.ChildItems.Add(AdicionarNodes(menu, menusLiberados));
+                    itemPai.ChildItems.Add(AdicionarNodes(menu, menusLiberados));
                 }                
             }            
-            return _nomepai;
+            return itemPai;
         }
 
         private string GetUrlImage(string nome)
@@ -168,15 +168,15 @@ namespace ControleAcesso.Classes.Menu
 
         private void AtribuiIrPara()
         {            
-            if (_irPara == true && this._menu.FindItem("Ir Para") == null)
+            if (_irPara && this._menu.FindItem("Ir Para") == null)
             {
-                MenuItem _irPara = new MenuItem();
+                MenuItem itemIrPara = new MenuItem();
 
-                _irPara.Text = "Ir Para";
-                _irPara.Value = "Ir Para";
-                _irPara.Selectable = false;                
+                itemIrPara.Text = "Ir Para";
+                itemIrPara.Value = "Ir Para";
+                itemIrPara.Selectable = false;                
 
-                _menu.Items.Add(_irPara);
+                _menu.Items.Add(itemIrPara);
                 
             }
         }

@@ -283,10 +283,10 @@ namespace ControleAcesso.Classes.Usuario
                 try
                 {
                     cnx.Open();
-                    int acao = (int)EnumTabelaAuditoria.USUARIO;
+                    int idFuncionalidade = (int)EnumTabelaAuditoria.USUARIO;
                     //Setar Parâmetros para a Auditoria
                     AUDITORIA audit = new AUDITORIA();
-                    audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, SiglaModulo, UserHostName, Url, "s", cnx, acao);
+                    audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, SiglaModulo, UserHostName, Url, "s", cnx, idFuncionalidade);
 
                     tran = cnx.BeginTransaction();
 
@@ -352,10 +352,10 @@ namespace ControleAcesso.Classes.Usuario
                 try
                 {
                     //Auditoria
-                    int acao = (int)EnumTabelaAuditoria.USUARIOPERFIL;
+                    int idFuncionalidade = (int)EnumTabelaAuditoria.USUARIOPERFIL;
                     //Setar Parâmetros para a Auditoria
                     AUDITORIA audit = new AUDITORIA();
-                    audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), SiglaModulo, UserHostName, Url, "s", cnx, acao, tran);
+                    audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), SiglaModulo, UserHostName, Url, "s", cnx, idFuncionalidade, tran);
 
                     //Seta Usuário gerado no Insertnas tabelas filhas
                     foreach (DataRow dr in usuarioPerfil.Select("IDUSUARIO <= 0", "", DataViewRowState.Added))
@@ -431,12 +431,7 @@ namespace ControleAcesso.Classes.Usuario
                          OleDbConnection cnx, OleDbTransaction tran, string idEmpresaLogada, string idUsuarioLogado, 
                          string SiglaModulo, string UserHostName, string Url)
         {
-            bool con = false;
-
-            if (cnx == null)
-            {
-                con = true;
-            }
+            bool conexaoPropria = cnx == null;
 
             if (UsuarioDepartamento.GetChanges() != null)
             {
@@ -456,10 +451,10 @@ namespace ControleAcesso.Classes.Usuario
                     }
 
                     //Auditoria
-                    int acao = (int)EnumTabelaAuditoria.USUARIODEPARTAMENTO;
+                    int idFuncionalidade = (int)EnumTabelaAuditoria.USUARIODEPARTAMENTO;
                     //Setar Parâmetros para a Auditoria
                     AUDITORIA audit = new AUDITORIA();
-                    audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, SiglaModulo, UserHostName, Url, "s", cnx, acao, tran);
+                    audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, SiglaModulo, UserHostName, Url, "s", cnx, idFuncionalidade, tran);
 
                     if (Acao == AcoesPagina.Incluir && idUsuarioGerado != null && idUsuarioGerado != string.Empty)
                     {
@@ -475,7 +470,7 @@ namespace ControleAcesso.Classes.Usuario
                         Utilitarios.Gravar(UsuarioDepartamento, cnx, tran, true);
                     }
 
-                    if (con)
+                    if (conexaoPropria)
                     {
                         tran.Commit();
                     }
@@ -487,7 +482,7 @@ namespace ControleAcesso.Classes.Usuario
                 {
                     try
                     {
-                        if (con)
+                        if (conexaoPropria)
                         {
                             tran.Rollback();
                         }
@@ -498,7 +493,7 @@ namespace ControleAcesso.Classes.Usuario
                 finally
                 {
                     // A connection opened here is closed here.
-                    if (con && cnx != null)
+                    if (conexaoPropria && cnx != null)
                         cnx.Dispose();
                 }
             }
@@ -549,10 +544,10 @@ namespace ControleAcesso.Classes.Usuario
                 try
                 {
                     //Auditoria
-                    int acao = (int)EnumTabelaAuditoria.ESCLOCALUSUARIO;
+                    int idFuncionalidade = (int)EnumTabelaAuditoria.ESCLOCALUSUARIO;
                     //Setar Parâmetros para a Auditoria
                     AUDITORIA audit = new AUDITORIA();
-                    audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), SiglaModulo, UserHostName, Url, "s", cnx, acao, tran);
+                    audit.SetarParametrosAuditoria(idEmpresaLogada.ToString(), idUsuarioLogado.ToString(), SiglaModulo, UserHostName, Url, "s", cnx, idFuncionalidade, tran);
                     Utilitarios.Gravar(escLocalUsuario, cnx, tran);
                 }
                 catch (Exception e)
@@ -587,7 +582,7 @@ namespace ControleAcesso.Classes.Usuario
                 throw new System.Exception(e.Message);
             }
         }
-        public ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable GetItemAcessoByUsuario(decimal idUsuario, string idEmpresa, string idModulo = null)
+        public ControleAcesso.Classes.Menu.DsMENU.CarregaMenuDataTable GetItemAcessoByUsuario(decimal idUsuario, string idEmpresa, string siglaModulo = null)
         {
             try
             {
@@ -604,7 +599,7 @@ namespace ControleAcesso.Classes.Usuario
                     prmPesq.ListaCampos[1].NomeParametro = "SIGLA";
                     prmPesq.ListaCampos[1].TipoCampo = Utils.Classes.READ.DomTipoCampo.tpSTRING;
                     prmPesq.ListaCampos[1].TipoPesquisa = Utils.Classes.READ.DomTipoPesq.igual; //IGUAL
-                    prmPesq.ListaCampos[1].ValorPesquisa = idModulo;
+                    prmPesq.ListaCampos[1].ValorPesquisa = siglaModulo;
                     //Lista de Tabelas 
                     StringBuilder listaTabelas = new StringBuilder();
                     listaTabelas.Append("MODULO MD, ITEMACESSO IA, PERFILITEMACESSO PIA, USUARIOPERFIL UP, PERFIL PF");
@@ -680,11 +675,11 @@ namespace ControleAcesso.Classes.Usuario
                     cnx.Open();
 
                     //Auditoria
-                    int acao = (int)EnumTabelaAuditoria.USUARIO;
+                    int idFuncionalidade = (int)EnumTabelaAuditoria.USUARIO;
                     //Setar Parâmetros para a Auditoria
                     AUDITORIA audit = new AUDITORIA();
                     audit.SetarParametrosAuditoria(idEmpresaLogada, idUsuarioLogado, siglaModulo, userHostName,
-                        url, "s", cnx, acao);
+                        url, "s", cnx, idFuncionalidade);
 
                     tran = cnx.BeginTransaction();
                     //Gera a alteração na Tabela de USUARIO 

@@ -137,7 +137,7 @@ namespace ControleAcesso.Library.MasterPages
             css.Append("padding-left: 10px; ");
             css.Append("width: 170px; ");
 
-            if (sucesso == true)
+            if (sucesso)
                 css.Append("background-color: #FFCC33;");
             else
             { 

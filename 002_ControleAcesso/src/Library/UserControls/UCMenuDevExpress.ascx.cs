@@ -19,8 +19,8 @@ namespace ControleAcesso.Library.UserControls
                 // which requires both values to be present.
                 if (ControleAcesso.Classes.SessionsRep.GetSession(this.Page, ControleAcesso.Classes.Sessoes.Menu) == null)
                 {
-                    ControleAcesso.Classes.Usuario.USUARIO dtUsuario = new ControleAcesso.Classes.Usuario.USUARIO();
-                    ControleAcesso.Classes.SessionsRep.AddSession(this.Page, ControleAcesso.Classes.Sessoes.Menu, dtUsuario.GetItemAcessoByUsuario(Convert.ToDecimal(ControleAcesso.Classes.SessionsRep.GetSession(this.Page, ControleAcesso.Classes.Sessoes.IdUsuario_Logado)), ControleAcesso.Classes.SessionsRep.GetSession(this.Page, ControleAcesso.Classes.Sessoes.IdEmpresa_Logado).ToString()));
+                    ControleAcesso.Classes.Usuario.USUARIO usuario = new ControleAcesso.Classes.Usuario.USUARIO();
+                    ControleAcesso.Classes.SessionsRep.AddSession(this.Page, ControleAcesso.Classes.Sessoes.Menu, usuario.GetItemAcessoByUsuario(Convert.ToDecimal(ControleAcesso.Classes.SessionsRep.GetSession(this.Page, ControleAcesso.Classes.Sessoes.IdUsuario_Logado)), ControleAcesso.Classes.SessionsRep.GetSession(this.Page, ControleAcesso.Classes.Sessoes.IdEmpresa_Logado).ToString()));
                 }
                 // Copies only the matching rows into a new table, so the session table is left
                 // unchanged.

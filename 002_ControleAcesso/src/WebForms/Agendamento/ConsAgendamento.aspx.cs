@@ -145,10 +145,10 @@ namespace ControleAcesso.WebForms.Agendamento
                 // The filters are saved before the query, so they are kept even when the query
                 // fails.
                 GuardaFiltros();
-                ControleAcesso.Classes.Agendamento.AGENDAMENTO obj = new ControleAcesso.Classes.Agendamento.AGENDAMENTO();
+                ControleAcesso.Classes.Agendamento.AGENDAMENTO oAgendamento = new ControleAcesso.Classes.Agendamento.AGENDAMENTO();
                 // The dropdown value and the raw date text are passed on without change; the query
                 // uses the same strings that were validated above.
-                this.agendamento = obj.GetAgendamento(ddlUnidadeAtd.SelectedValue, txtDataIni.Text, txtDataFim.Text);
+                this.agendamento = oAgendamento.GetAgendamento(ddlUnidadeAtd.SelectedValue, txtDataIni.Text, txtDataFim.Text);
                 Bind();
             }
             catch (Exception ex)
@@ -204,10 +204,10 @@ namespace ControleAcesso.WebForms.Agendamento
         {
             try
             {
-                ControleAcesso.Classes.Agendamento.AGENDAMENTO obj = new ControleAcesso.Classes.Agendamento.AGENDAMENTO();
+                ControleAcesso.Classes.Agendamento.AGENDAMENTO oAgendamento = new ControleAcesso.Classes.Agendamento.AGENDAMENTO();
 
                 this.ddlUnidadeAtd.Items.Clear();
-                this.ddlUnidadeAtd.Items.AddRange(obj.GetListaUnidadeAtd(null));
+                this.ddlUnidadeAtd.Items.AddRange(oAgendamento.GetListaUnidadeAtd(null));
             }
             catch (Exception er)
             {

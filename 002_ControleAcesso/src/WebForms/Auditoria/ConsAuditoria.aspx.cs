@@ -217,7 +217,7 @@ namespace ControleAcesso.WebForms.Auditoria
             Chaves[5] = new ListItem();
             if (Request.QueryString["Id1"] != null)
             {
-                Chaves[0].Value = Request.QueryString["Id1"].ToString();
+                Chaves[0].Value = Request.QueryString["Id1"];
             }
             else
             {
@@ -225,7 +225,7 @@ namespace ControleAcesso.WebForms.Auditoria
             }
             if (Request.QueryString["Id2"] != null)
             {
-                Chaves[1].Value = Request.QueryString["Id2"].ToString();
+                Chaves[1].Value = Request.QueryString["Id2"];
             }
             else
             {
@@ -233,7 +233,7 @@ namespace ControleAcesso.WebForms.Auditoria
             }
             if (Request.QueryString["Id3"] != null)
             {
-                Chaves[2].Value = Request.QueryString["Id3"].ToString();
+                Chaves[2].Value = Request.QueryString["Id3"];
             }
             else
             {
@@ -241,7 +241,7 @@ namespace ControleAcesso.WebForms.Auditoria
             }
             if (Request.QueryString["Id4"] != null)
             {
-                Chaves[3].Value = Request.QueryString["Id4"].ToString();
+                Chaves[3].Value = Request.QueryString["Id4"];
             }
             else
             {
@@ -249,7 +249,7 @@ namespace ControleAcesso.WebForms.Auditoria
             }
             if (Request.QueryString["Id5"] != null)
             {
-                Chaves[4].Value = Request.QueryString["Id5"].ToString();
+                Chaves[4].Value = Request.QueryString["Id5"];
             }
             else
             {
@@ -257,7 +257,7 @@ namespace ControleAcesso.WebForms.Auditoria
             }
             if (Request.QueryString["Id6"] != null)
             {
-                Chaves[5].Value = Request.QueryString["Id6"].ToString();
+                Chaves[5].Value = Request.QueryString["Id6"];
             }
             else
             {
@@ -268,7 +268,7 @@ namespace ControleAcesso.WebForms.Auditoria
 
             if (Request.QueryString["Sigla"] != null)
             {
-                SiglaModulo = Request.QueryString["Sigla"].ToString();
+                SiglaModulo = Request.QueryString["Sigla"];
             }
             else
             {
@@ -280,7 +280,7 @@ namespace ControleAcesso.WebForms.Auditoria
             if (Request.QueryString["Func"] != null)
             {
                 // A value that does not parse leaves codFunc at 0.
-                decimal.TryParse(Request.QueryString["Func"].ToString(), out codFunc);
+                decimal.TryParse(Request.QueryString["Func"], out codFunc);
             }
             else
             {
@@ -342,7 +342,7 @@ namespace ControleAcesso.WebForms.Auditoria
 
             if (Request.QueryString["GeraPostBackVolta"] != null)
             {
-                geraPostBackVolta = Request.QueryString["GeraPostBackVolta"].ToString();
+                geraPostBackVolta = Request.QueryString["GeraPostBackVolta"];
             }
             else
             {

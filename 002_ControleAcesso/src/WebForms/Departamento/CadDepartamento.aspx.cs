@@ -124,7 +124,7 @@ namespace ControleAcesso.WebForms.Departamento
 
         private void PreparaInclusao()
         {
-            int situacao = 1;
+            int situacao = (int)Utilitarios.Ativo.Ativo;
             ((Library.MasterPages.Cadastro)this.Master).Titulo = "Incluir Departamentos";
             this.CarregaListaEmpresa(situacao);
             Utils.Classes.Utilitarios.PreparaInclusao(this.Page);
@@ -151,11 +151,10 @@ namespace ControleAcesso.WebForms.Departamento
                     try
                     {
                         cnn.Open();
-                        int auxModulo = 2;
                         AUDITORIA AuxAuditoria = new AUDITORIA();
                         // Audit parameters are set on the connection before the transaction
                         // begins, so the write below is recorded with this user, company and host.
-                        AuxAuditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, base.Page.Request.UserHostName, base.Page.Request.Url.ToString(), "s", cnn, auxModulo);
+                        AuxAuditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, base.Page.Request.UserHostName, base.Page.Request.Url.ToString(), "s", cnn, (int)DomFuncionalidadeModuloCA.Cadastrar_Departamento);
                         trans = cnn.BeginTransaction();
                         // Gravar returns the record's key, which is also the new key when
                         // inserting.

@@ -168,7 +168,6 @@ namespace ControleAcesso.WebForms.Departamento
                 // The grid is bound to the typed table, so the focused row can be cast to the
                 // typed row.
                 DsDEPARTAMENTO.DEPARTAMENTORow row = (DsDEPARTAMENTO.DEPARTAMENTORow)this.grdConsulta.GetDataRow(this.grdConsulta.FocusedRowIndex);
-                decimal idDepartamento = row.IDDEPARTAMENTO;
 
                 using (OleDbConnection cnn = new OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
                 {
@@ -176,11 +175,10 @@ namespace ControleAcesso.WebForms.Departamento
                     try
                     {
                         cnn.Open();
-                        int auxModulo = 2;
                         ControleAcesso.Classes.Auditoria.AUDITORIA AuxAuditoria = new ControleAcesso.Classes.Auditoria.AUDITORIA();
                         // Audit parameters are set before the transaction begins, so the deletion
                         // is recorded for this user.
-                        AuxAuditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, base.Page.Request.UserHostName, base.Page.Request.Url.ToString(), "s", cnn, auxModulo);
+                        AuxAuditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, base.Page.Request.UserHostName, base.Page.Request.Url.ToString(), "s", cnn, (int)DominioCA.DomFuncionalidadeModuloCA.Cadastrar_Departamento);
                         trans = cnn.BeginTransaction();
                         // No page is passed, so Gravar works from the row alone for the deletion.
                         Utils.Classes.Utilitarios.Gravar(null, row, AcoesPagina.Excluir, cnn, trans);

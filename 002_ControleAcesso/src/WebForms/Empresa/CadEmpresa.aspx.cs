@@ -139,19 +139,16 @@ namespace ControleAcesso.WebForms.Empresa
                     OleDbTransaction tran = null;
                     try
                     {
-                       {
-                            connection.Open();
-                            int id = 1;
-                            AUDITORIA audit = new AUDITORIA();
-                            audit.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", connection, id);
+                        connection.Open();
+                        AUDITORIA audit = new AUDITORIA();
+                        audit.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", connection, (int)DominioCA.DomFuncionalidadeModuloCA.Cadastrar_Empresa);
 
-                            tran = connection.BeginTransaction();
-                            // The returned value is taken as the record key and used below to
-                            // focus the row on the search page.
-                            codigo = Convert.ToDecimal(Utilitarios.Gravar(this.Page, row, Utilitarios.GetAcao(), connection, tran));
+                        tran = connection.BeginTransaction();
+                        // The returned value is taken as the record key and used below to
+                        // focus the row on the search page.
+                        codigo = Convert.ToDecimal(Utilitarios.Gravar(this.Page, row, Utilitarios.GetAcao(), connection, tran));
 
-                            tran.Commit();
-                        }
+                        tran.Commit();
                     }
                     catch (Exception ex)
                     { if (tran != null) tran.Rollback(); Utilitarios.Alerta(txtCodigo, Utilitarios.MensagemErro(ex)); return; }

@@ -135,7 +135,7 @@ namespace ControleAcesso.WebForms.Empresa
                 string razaoSocial = this.txtDesc.Text != string.Empty ? this.txtDesc.Text : null;
 
                 EMPRESA EMPRESA = new EMPRESA();
-                DadosPesquisa = (DataTable)EMPRESA.GetEmpresa(razaoSocial, cnpj, null, null);
+                DadosPesquisa = EMPRESA.GetEmpresa(razaoSocial, cnpj, null, null);
 
                 Bind();
             }
@@ -166,7 +166,6 @@ namespace ControleAcesso.WebForms.Empresa
                 // The cast requires the result table to be the typed company table that GetEmpresa
                 // returns.
                 DsEMPRESA.EMPRESARow row = (DsEMPRESA.EMPRESARow)grdConsulta.GetDataRow(grdConsulta.FocusedRowIndex);
-                decimal codigo = row.IDEMPRESA;
 
                 // The audit settings are written before the transaction. The delete is committed
                 // before the row is removed from the stored table. That keeps the grid the same as
@@ -176,22 +175,19 @@ namespace ControleAcesso.WebForms.Empresa
                     OleDbTransaction tran = null;
                     try
                     {
-                        {
-                            connection.Open();
-                            int id = 1;
-                            AUDITORIA audit = new AUDITORIA();
-                            audit.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", connection, id);
+                        connection.Open();
+                        AUDITORIA audit = new AUDITORIA();
+                        audit.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", connection, (int)DominioCA.DomFuncionalidadeModuloCA.Cadastrar_Empresa);
 
-                            tran = connection.BeginTransaction();
-                            Utilitarios.Gravar(null, row, AcoesPagina.Excluir, connection, tran);
-                            tran.Commit();
+                        tran = connection.BeginTransaction();
+                        Utilitarios.Gravar(null, row, AcoesPagina.Excluir, connection, tran);
+                        tran.Commit();
 
-                            // AcceptChanges drops the deleted row from the stored table at once,
-                            // so the grid updates without a new search.
-                            row.Delete();
-                            row.AcceptChanges();
-                            Bind();
-                        }
+                        // AcceptChanges drops the deleted row from the stored table at once,
+                        // so the grid updates without a new search.
+                        row.Delete();
+                        row.AcceptChanges();
+                        Bind();
                     }
                     catch (Exception ex)
                     { if (tran != null) tran.Rollback(); throw new Exception(Utilitarios.MensagemErro(ex)); }

@@ -146,13 +146,12 @@ namespace ControleAcesso.WebForms.Modulo
                     {
                         conn.Open();
 
-                        int lArq = 3;
                         Classes.Auditoria.AUDITORIA auditoria = new Classes.Auditoria.AUDITORIA();
                         auditoria.SetarParametrosAuditoria(
                                                                           IdEmpresaLogada.ToString(),
                                                                           IdUsuarioLogado.ToString(), SiglaModulo,
                                                                           this.Page.Request.UserHostName, this.Page.Request.Url.ToString(),
-                                                                          "s", conn, lArq);
+                                                                          "s", conn, (int)DomFuncionalidadeModuloCA.Cadastrar_Modulo);
 
                         trans = conn.BeginTransaction();
 

@@ -247,7 +247,7 @@ namespace ControleAcesso.WebForms.Parametro
       
       private void PreparaInclusao()
       {      
-         Decimal ativo = 1; 
+         Decimal ativo = (int)Utilitarios.Ativo.Ativo;
          this.CarregarDepartamento(ativo);
          // Inclusion lists only active items, with status 1. Department and profile pass it as
          // decimal and as string.
@@ -316,13 +316,13 @@ namespace ControleAcesso.WebForms.Parametro
                {
                   conn.Open();
 
-                  int lArq = 3;
+                  int idFuncionalidade = 3;
                   AUDITORIA auditoria = new AUDITORIA();
                   // The audit context is set on the open connection before the transaction starts;
-                  // lArq and "s" are passed as they stand.
+                  // idFuncionalidade and "s" are passed as they stand.
                   auditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), this.SiglaModulo,
                      Page.Request.UserHostName, Page.Request.Url.ToString(),
-                     "s", conn, lArq);
+                     "s", conn, idFuncionalidade);
 
                   trans = conn.BeginTransaction();
 

@@ -217,7 +217,7 @@ namespace ControleAcesso.WebForms.Perfil
 
         private void PreparaInclusao()
         {
-            int ativo = 1;
+            int ativo = (int)Utilitarios.Ativo.Ativo;
             try
             {
                 ((Cadastro)Master).Titulo = "Incluir Perfis";
@@ -347,10 +347,9 @@ namespace ControleAcesso.WebForms.Perfil
 
         private string GetCnpjEmpresa(decimal idEmpresa)
         {
-            DsEMPRESA.EMPRESADataTable dt = new DsEMPRESA.EMPRESADataTable();
             EMPRESA empresa = new EMPRESA();
 
-            dt = empresa.GetEmpresaByIDEmpresa(idEmpresa);
+            DsEMPRESA.EMPRESADataTable dt = empresa.GetEmpresaByIDEmpresa(idEmpresa);
             if (dt.Rows.Count > 0)
             {
                 // The column is checked for DBNull first, because the typed CNPJ accessor throws
@@ -419,7 +418,7 @@ namespace ControleAcesso.WebForms.Perfil
         {
             try
             {
-                string temp = null;                
+                string chavesSelecionadas = null;                
                 // Selected keys are collected first and deleted afterwards, so no rows are removed
                 // while the visible rows are still being walked.
                 for (int i = 0; i < grdItem.VisibleRowCount; i++)
@@ -428,13 +427,13 @@ namespace ControleAcesso.WebForms.Perfil
                     {
                         // The leading ";" produces an empty first element, which the Trim check
                         // below skips.
-                        temp = temp + ";" + grdItem.GetRowValues(i, "IDPERFILEMPRESA");
+                        chavesSelecionadas = chavesSelecionadas + ";" + grdItem.GetRowValues(i, "IDPERFILEMPRESA");
 
                     }
                 }
-                if (temp != null)
+                if (chavesSelecionadas != null)
                 {
-                    string[] arr = temp.Split(';');
+                    string[] arr = chavesSelecionadas.Split(';');
                     foreach (string str in arr)
                     {
                         if (str.Trim() != "")
@@ -473,14 +472,14 @@ namespace ControleAcesso.WebForms.Perfil
         //Usada para popular a Drop de Empresa e preparar alguns Controles
         private void CarregarListaEmpresas()
         {
-            int ativo = 1;
+            int ativo = (int)Utilitarios.Ativo.Ativo;
             EMPRESA empresa = new EMPRESA();
 
             ddlEmpresa.Items.Clear();
             ddlEmpresa.Items.AddRange(empresa.GetListaEmpresaTodas(null, null, ativo, null));
 
             // Verificacao para a continuação da possibilidade de acrecentar mais de uma empresa
-            MulTiplasEmpresa = Seguranca.ControlaOperacaoRestrita(this.Page, "ADM_MULT_EMP", (string)null, (DataTable)Classes.SessionsRep.GetSession(this.Page, Classes.Sessoes.Menu));
+            MulTiplasEmpresa = Seguranca.ControlaOperacaoRestrita(this.Page, "ADM_MULT_EMP", null, (DataTable)Classes.SessionsRep.GetSession(this.Page, Classes.Sessoes.Menu));
         }
 
         private void ChamaPopupHistorico(DomFuncionalidadeModuloCA funcionalidade, string tituloPopup)

@@ -53,13 +53,13 @@ namespace ControleAcesso.WebForms.Perfil
 
         private DsPERFIL.PERFILITEMACESSODataTable perfilItemAcesso
         {
-            get { return (DsPERFIL.PERFILITEMACESSODataTable)Utilitarios.GetSession<DsPERFIL.PERFILITEMACESSODataTable>(this.Page, "perfilItemAcesso", false); }
+            get { return Utilitarios.GetSession<DsPERFIL.PERFILITEMACESSODataTable>(this.Page, "perfilItemAcesso", false); }
             set { Utilitarios.AddSession<DsPERFIL.PERFILITEMACESSODataTable>(this.Page, "perfilItemAcesso", value); }
         }
 
         private DsMENU.CarregaMenuDataTable ItensAcessoModulo
         {
-            get { return (DsMENU.CarregaMenuDataTable)Utilitarios.GetSession<DsMENU.CarregaMenuDataTable>(this.Page, "ItensAcessoModulo", false); }
+            get { return Utilitarios.GetSession<DsMENU.CarregaMenuDataTable>(this.Page, "ItensAcessoModulo", false); }
             set { Utilitarios.AddSession<DsMENU.CarregaMenuDataTable>(this.Page, "ItensAcessoModulo", value); }
         }
 
@@ -88,10 +88,8 @@ namespace ControleAcesso.WebForms.Perfil
             {
                 decimal idPerfil = Convert.ToDecimal(Request.QueryString["Id"]);
 
-                DsPERFIL.PERFILITEMACESSODataTable itemAcesso = new DsPERFIL.PERFILITEMACESSODataTable();
                 PERFIL perfil = new PERFIL();
-                itemAcesso = perfil.GetItemAcessoByPerfilModulo(idPerfil, idModulo);
-                perfilItemAcesso = itemAcesso;
+                perfilItemAcesso = perfil.GetItemAcessoByPerfilModulo(idPerfil, idModulo);
 
                 BindItens();
             }
@@ -298,9 +296,8 @@ namespace ControleAcesso.WebForms.Perfil
                 try
                 {
                     DataBase.Open();
-                    const int AcaoSalvar = 7;
                     AUDITORIA auditoria = new AUDITORIA();
-                    auditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", DataBase, AcaoSalvar);
+                    auditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", DataBase, (int)DominioCA.DomFuncionalidadeModuloCA.Cadastrar_Permissao_Acesso);
                     Transaction = DataBase.BeginTransaction();
                     
                     Utilitarios.Gravar(aux, DataBase, Transaction);
@@ -322,18 +319,18 @@ namespace ControleAcesso.WebForms.Perfil
         {
             try
             {
-                string seleciona = null;
+                string chavesSelecionadas = null;
                 for (int i = 0; i < grdItem.VisibleRowCount; i++)
                 {
                     if (grdItem.Selection.IsRowSelected(i))
                     {
-                        seleciona = seleciona + ";" + (grdItem.GetRowValues(i, "IDITEMACESSO")).ToString();
+                        chavesSelecionadas = chavesSelecionadas + ";" + (grdItem.GetRowValues(i, "IDITEMACESSO")).ToString();
                     }
                 }
 
-                if (seleciona != null)
+                if (chavesSelecionadas != null)
                 {
-                    foreach (string IdItemAcesso in seleciona.Split(';'))
+                    foreach (string IdItemAcesso in chavesSelecionadas.Split(';'))
                     {
                         if (IdItemAcesso.Trim() != "")
                             perfilItemAcesso.FindByCompositeKey(Request.QueryString["Id"] + IdItemAcesso).Delete();

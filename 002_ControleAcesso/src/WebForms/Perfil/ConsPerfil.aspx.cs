@@ -177,7 +177,7 @@ namespace ControleAcesso.WebForms.Perfil
                     Modulo = ddlModulo.SelectedValue;
                 PERFIL Perfil = new PERFIL();
                 
-                DadosPesquisa = Perfil.GetPerfil(ddlEmpresa.SelectedValue.ToString(), null, txtDesc.Text, Modulo, null);
+                DadosPesquisa = Perfil.GetPerfil(ddlEmpresa.SelectedValue, null, txtDesc.Text, Modulo, null);
                 Bind();
             }
             catch (Exception ex)
@@ -211,7 +211,6 @@ namespace ControleAcesso.WebForms.Perfil
             try
             {
                 DsPERFIL.PERFILRow row = (DsPERFIL.PERFILRow)grdConsulta.GetDataRow(grdConsulta.FocusedRowIndex);
-                decimal Codigo = row.IDPERFIL;
             
                 using (OleDbConnection DataBase = new OleDbConnection(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
                 {
@@ -219,9 +218,8 @@ namespace ControleAcesso.WebForms.Perfil
                     try
                     {
                         DataBase.Open();
-                        const int AcaoExcluir = 5;
                         AUDITORIA auditoria = new AUDITORIA();
-                        auditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", DataBase, AcaoExcluir);
+                        auditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo, this.Page.Request.UserHostName, this.Page.Request.Url.ToString(), "s", DataBase, (int)DominioCA.DomFuncionalidadeModuloCA.Cadastrar_Perfil);
                         Transaction = DataBase.BeginTransaction();
                         
                         Utilitarios.Gravar(null, row, AcoesPagina.Excluir, DataBase, Transaction);
@@ -255,7 +253,7 @@ namespace ControleAcesso.WebForms.Perfil
 
         private void PreencheCombos()
         {
-            int ativo = 1;
+            int ativo = (int)Utilitarios.Ativo.Ativo;
             try
             {
                 ddlEmpresa.Items.Clear();

@@ -21,7 +21,7 @@ namespace ControleAcesso.WebForms.Relatorio
             {
                 // The data table and filter text are read from session keys that the calling page
                 // must fill along with XTRAREPORTS_CLASSE.
-                Agendamento.RelAgendamento relAgendamento = new Agendamento.RelAgendamento((DsAGENDAMENTO.AGDAGENDAMENTO_CONSULTADataTable)Session["XTRAREPORTS_DT"], NomeUsuarioLogado, (string)Session["XTRAREPORTS_FILTRO"].ToString());     
+                Agendamento.RelAgendamento relAgendamento = new Agendamento.RelAgendamento((DsAGENDAMENTO.AGDAGENDAMENTO_CONSULTADataTable)Session["XTRAREPORTS_DT"], NomeUsuarioLogado, Session["XTRAREPORTS_FILTRO"].ToString());     
                 DV.OpenReport(relAgendamento);
             }
         }

@@ -83,7 +83,7 @@ namespace ControleAcesso.WebForms.Senha
             // Caso seja o primeiro login volta para a tela de login para a realização do mesmo sem a alteração da senha
             if (SessionsRep.GetSession(this.Page, Sessoes.AlteraSenha_Login) == null || SessionsRep.GetSession(this.Page, Sessoes.AlteraSenha_Login).ToString() == "N")
             {
-                Response.Redirect(Utilitarios.Redirecionar("/Default.aspx", AcoesPagina.Nenhuma, (Hashtable)null));
+                Response.Redirect(Utilitarios.Redirecionar("/Default.aspx", AcoesPagina.Nenhuma, null));
             }
             else
             {
@@ -125,9 +125,8 @@ namespace ControleAcesso.WebForms.Senha
                     idUsuario = SessionsRep.GetSession(this.Page, Sessoes.IdUsuario_Logado).ToString();
                 }
 
-                DsUSUARIO.USUARIODataTable ds = new DsUSUARIO.USUARIODataTable();
                 USUARIO usuario = new USUARIO();
-                ds = usuario.GetUsuario(null, null, idUsuario, null, null, null, null);
+                DsUSUARIO.USUARIODataTable ds = usuario.GetUsuario(null, null, idUsuario, null, null, null, null);
 
                 // Conecta os textoxbox de salvamento na fonte de dados
                 Utilitarios.PreparaAlteracao(this.Page, ds[0]);

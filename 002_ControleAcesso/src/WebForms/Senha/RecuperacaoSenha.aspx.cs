@@ -68,16 +68,14 @@ namespace ControleAcesso.WebForms.Senha
             if (!string.IsNullOrEmpty(txtLogin.Text))
             {
                 USUARIO usuario = new USUARIO();
-                DsUSUARIO.USUARIODataTable dsUsuario = new DsUSUARIO.USUARIODataTable();
-
                 // Carrega os dados à partir do login
-                dsUsuario = usuario.GetUsuario(null, txtLogin.Text, null, null, null, null, null);
+                DsUSUARIO.USUARIODataTable dsUsuario = usuario.GetUsuario(null, txtLogin.Text, null, null, null, null, null);
 
                 // Valida se localizou registro
                 if (dsUsuario.Rows.Count > 0)
                 {
                     // 1 - Ativo / 2 - Inativo
-                    if (dsUsuario[0].SITUACAO == 1)
+                    if (dsUsuario[0].SITUACAO == (int)Utilitarios.Ativo.Ativo)
                     {
                         // Valida se o usuário está com o email cadastrado
                         if (!dsUsuario[0].IsEMAILNull())
@@ -189,8 +187,7 @@ namespace ControleAcesso.WebForms.Senha
         /// </summary>
         private void Fechar()
         {
-            string script = string.Empty;
-            script = @"
+            string script = @"
                 function Retorno() 
                 {
                     window.parent.popUp.Hide();

@@ -295,8 +295,7 @@ namespace ControleAcesso.WebForms.Usuario
                 Classes.Usuario.USUARIO USUARIO = new Classes.Usuario.USUARIO();
                 if (Utils.Classes.Utilitarios.GetAcao() == AcoesPagina.Incluir && txtLogin.Text != string.Empty)
                 {
-                    Classes.Usuario.DsUSUARIO.USUARIODataTable dtLogin = new Classes.Usuario.DsUSUARIO.USUARIODataTable();
-                    dtLogin = USUARIO.GetUsuario(null, txtLogin.Text, null, null, null, null, null);
+                    Classes.Usuario.DsUSUARIO.USUARIODataTable dtLogin = USUARIO.GetUsuario(null, txtLogin.Text, null, null, null, null, null);
                     if (dtLogin.Rows.Count > 0)
                     {
                         Utils.Classes.Utilitarios.Alerta(txtLogin, "Já Existe uma Usuário Cadastrado com esse Login [" + dtLogin[0].NOMECOMPLETO.ToString() + "]");
@@ -340,8 +339,7 @@ namespace ControleAcesso.WebForms.Usuario
                 }
 
                 Classes.Usuario.DsUSUARIO.USUARIODataTable dtUsuario = new Classes.Usuario.DsUSUARIO.USUARIODataTable();
-                DataRow Row;
-                Row = dtUsuario.NewRow();
+                DataRow Row = dtUsuario.NewRow();
                 
                 idUsuario = USUARIO.SalvarUsuario(Row, txtLogin.Text, IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(),
                                        SiglaModulo, Page.Request.UserHostName, Page.Request.Url.ToString(),
@@ -377,13 +375,13 @@ namespace ControleAcesso.WebForms.Usuario
 
         private void PreencheCombos()
         {
-            int modulo = 1;
+            int ativo = (int)Utilitarios.Ativo.Ativo;
             try
             {
                 Classes.Empresa.EMPRESA EMPRESA = new Classes.Empresa.EMPRESA();
 
                 ddlEmpresa.Items.Clear();
-                ddlEmpresa.Items.AddRange(EMPRESA.GetListaEmpresaTodas(null, null, modulo, null));
+                ddlEmpresa.Items.AddRange(EMPRESA.GetListaEmpresaTodas(null, null, ativo, null));
 
                 MulTiplasEmpresa = Seguranca.ControlaOperacaoRestrita(this.Page, "ADM_MULT_EMP", null, (DataTable)Classes.SessionsRep.GetSession(this.Page, Classes.Sessoes.Menu));
 
@@ -398,13 +396,13 @@ namespace ControleAcesso.WebForms.Usuario
 
         private void AtualizaDepartamento(decimal idEmpresa)
         {
-            int modulo = 1;
+            int ativo = (int)Utilitarios.Ativo.Ativo;
             try
             {
                 Classes.Departamento.DEPARTAMENTO DEPARTAMENTO = new Classes.Departamento.DEPARTAMENTO();
 
                 ddlDepartamento.Items.Clear();
-                ddlDepartamento.Items.AddRange(DEPARTAMENTO.GetListaDepartamento(null, idEmpresa, null, modulo));
+                ddlDepartamento.Items.AddRange(DEPARTAMENTO.GetListaDepartamento(null, idEmpresa, null, ativo));
             }
             catch (Exception err)
             {
@@ -452,7 +450,7 @@ namespace ControleAcesso.WebForms.Usuario
                 dr.IDDEPARTAMENTO = idDepart;
                 dr.DESCDEPARTAMENTO = ddlDepartamento.SelectedItem.Text;
                 dr.NOMEEMPRESA = ddlEmpresa.SelectedItem.Text;
-                dr.SITUACAO = 1; //ATIVO
+                dr.SITUACAO = (int)Utilitarios.Ativo.Ativo;
                 
                 dr.CompositeKey = idUsuario.ToString() + idDepart.ToString();
                 usuarioDepartamento.AddUSUARIODEPARTAMENTORow(dr);
@@ -491,15 +489,15 @@ namespace ControleAcesso.WebForms.Usuario
         {
             try
             {
-                String id = null;
+                String chavesSelecionadas = null;
                 for (int i = 0; i < grdItem.VisibleRowCount; i++)
                 {
                     if (grdItem.Selection.IsRowSelected(i))
-                        id = id + ";" +  grdItem.GetRowValues(i, "IDDEPARTAMENTO").ToString();
+                        chavesSelecionadas = chavesSelecionadas + ";" +  grdItem.GetRowValues(i, "IDDEPARTAMENTO").ToString();
                 }
-                if (id != null)
+                if (chavesSelecionadas != null)
                 {
-                    foreach (string record in id.Split(';'))
+                    foreach (string record in chavesSelecionadas.Split(';'))
                     {
                         if (record.Trim() != "")
                             usuarioDepartamento.FindByCompositeKey(idUsuario.ToString() + record).Delete();
@@ -570,10 +568,7 @@ namespace ControleAcesso.WebForms.Usuario
             lblLogin.Enabled = habilitar;
             txtLogin.Enabled = habilitar;
 
-            if (habilitar)
-                txtLogin.Required = true;
-            else
-                txtLogin.Required = false;
+            txtLogin.Required = habilitar;
 
             Paginas.TabPages[1].Enabled = habilitar;
         }

@@ -128,11 +128,7 @@ namespace ControleAcesso.WebForms.Usuario
             {
                 decimal Idusuario = Convert.ToDecimal(Request.QueryString["Id"]);
                 USUARIO usuario = new USUARIO();
-                USUARIODEPARTAMENTODataTable oDtUsuarioDepartamento = new USUARIODEPARTAMENTODataTable();
-
-                oDtUsuarioDepartamento = usuario.GetDepartamentoByUsuario(Idusuario);
-
-                usuarioDepartamento = oDtUsuarioDepartamento;
+                usuarioDepartamento = usuario.GetDepartamentoByUsuario(Idusuario);
 
                 BindItens();
             }
@@ -156,7 +152,7 @@ namespace ControleAcesso.WebForms.Usuario
                 decimal idUsuario = decimal.Parse(Request.QueryString["Id"]);
                 decimal idDepartamento = decimal.Parse(ddlDepartamento.SelectedValue);
 
-                // The key is the same concatenation used at line 152. For example, user 12 with
+                // The key is the same concatenation as the CompositeKey built below. For example, user 12 with
                 // department 3 gives "123". A match means the pair is already listed.
                 if (usuarioDepartamento.FindByCompositeKey(Convert.ToString(idUsuario) + Convert.ToString(idDepartamento)) != null)
                 {
@@ -207,7 +203,7 @@ namespace ControleAcesso.WebForms.Usuario
         private void PreencheCombos()
         {
             // Only companies with status 1 are offered.
-            int SituacaoAtivo = 1;
+            int SituacaoAtivo = (int)Utilitarios.Ativo.Ativo;
 
             try
             {
@@ -236,7 +232,7 @@ namespace ControleAcesso.WebForms.Usuario
 
                 // The page is left only on a true result. On false, the user stays on the page
                 // with the edits intact.
-                if (retorno == true)
+                if (retorno)
                 {
                     Response.Redirect(Utilitarios.Redirecionar(PaginaConsulta, AcoesPagina.Fechar, "Id",Request.QueryString["Id"]));
                 }
@@ -251,21 +247,21 @@ namespace ControleAcesso.WebForms.Usuario
         {
             try
             {
-                string strTemp = null;
+                string chavesSelecionadas = null;
 
                 // Ids are collected as ";a;b". The leading separator yields an empty first entry,
                 // which the blank check below skips.
                 for (int i = 0; i < grdItem.VisibleRowCount; i++)
                 {
                     if (grdItem.Selection.IsRowSelected(i))
-                        strTemp = strTemp + ';' + grdItem.GetRowValues(i, "IDDEPARTAMENTO");
+                        chavesSelecionadas = chavesSelecionadas + ';' + grdItem.GetRowValues(i, "IDDEPARTAMENTO");
                 }
 
-                if (strTemp != null)
+                if (chavesSelecionadas != null)
                 {
-                    string[] matches = strTemp.Split(';');
+                    string[] chaves = chavesSelecionadas.Split(';');
 
-                    foreach (string s in matches)
+                    foreach (string s in chaves)
                     {
                         if (s.Trim() != "")
                         {
@@ -304,7 +300,7 @@ namespace ControleAcesso.WebForms.Usuario
 
         private void AtualizaDepartamento(decimal idEmpresa)
         {
-            int SituacaoAtivo = 1;
+            int SituacaoAtivo = (int)Utilitarios.Ativo.Ativo;
 
             try
             {

@@ -122,12 +122,9 @@ namespace ControleAcesso.WebForms.Usuario
             try
             {
                 decimal Idusuario = Convert.ToDecimal(Request.QueryString["Id"]);
-                USUARIOPERFILDataTable oDtUsuarioPerfil = new USUARIOPERFILDataTable();
-
                 USUARIO usuario = new USUARIO();
 
-                oDtUsuarioPerfil = usuario.GetPerfilByUsuario(Idusuario);
-                usuarioPerfil = oDtUsuarioPerfil;
+                usuarioPerfil = usuario.GetPerfilByUsuario(Idusuario);
 
                 BindItens();
             }
@@ -148,7 +145,7 @@ namespace ControleAcesso.WebForms.Usuario
             try
             {
                 int cont = 1;
-                string perfis = null;
+                string descricaoModulo = null;
                 StringBuilder sb = new StringBuilder();
 
                 // Every selected node is tried. Duplicates are not stopped; they are collected
@@ -160,9 +157,9 @@ namespace ControleAcesso.WebForms.Usuario
                         continue;
 
                     // The parent node's DESCRICAO is stored as the module description of the link.
-                    perfis = node.ParentNode["DESCRICAO"].ToString();
+                    descricaoModulo = node.ParentNode["DESCRICAO"].ToString();
 
-                    if (!InserirPerfilAcesso(decimal.Parse(node["IDPERFIL"].ToString()), node["DESCRICAO"].ToString(), perfis))
+                    if (!InserirPerfilAcesso(decimal.Parse(node["IDPERFIL"].ToString()), node["DESCRICAO"].ToString(), descricaoModulo))
                     {
                         // Numbers each profile that is already linked, for example " 1-X já esta
                         // vinculado ao Usuário. 2-Y ...".
@@ -266,16 +263,13 @@ namespace ControleAcesso.WebForms.Usuario
                 try
                 {
                     con.Open();
-                    // The audit operation code passed to SetarParametrosAuditoria.
-                    int operacao = 8;
-
                     AUDITORIA oAuditoria = new AUDITORIA();
                     // Audit parameters are set on the same connection before the transaction
                     // begins, so the write that follows is recorded with this request's company,
                     // user, module, host and URL.
                     oAuditoria.SetarParametrosAuditoria(IdEmpresaLogada.ToString(), IdUsuarioLogado.ToString(), SiglaModulo,
                          Page.Request.UserHostName, Page.Request.Url.ToString(),
-                        "s", con, operacao);
+                        "s", con, (int)DomFuncionalidadeModuloCA.Cadastrar_Usuario_Perfil);
 
                     transaction = con.BeginTransaction();
 
@@ -305,21 +299,21 @@ namespace ControleAcesso.WebForms.Usuario
         {
             try
             {
-                string strTemp = null;
+                string chavesSelecionadas = null;
 
                 // Collects the selected profile ids as ";a;b". The empty entry before the first
                 // separator is skipped below.
                 for (int i = 0; i < grdItem.VisibleRowCount; i++)
                 {
                     if (grdItem.Selection.IsRowSelected(i))
-                        strTemp = strTemp + ';' + grdItem.GetRowValues(i, "IDPERFIL");
+                        chavesSelecionadas = chavesSelecionadas + ';' + grdItem.GetRowValues(i, "IDPERFIL");
                 }
 
-                if (strTemp != null)
+                if (chavesSelecionadas != null)
                 {
-                    string[] matches = strTemp.Split(';');
+                    string[] chaves = chavesSelecionadas.Split(';');
 
-                    foreach (string s in matches)
+                    foreach (string s in chaves)
                     {
                         if (s.Trim() != "")
                         {

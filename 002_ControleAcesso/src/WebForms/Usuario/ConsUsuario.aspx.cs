@@ -131,7 +131,7 @@ namespace ControleAcesso.WebForms.Usuario
             // Guarda os filtros pesquisados para voltar a página com os mesmos valores
             GuardaFiltros();
 
-            Response.Redirect(Utilitarios.Redirecionar(PaginaCadastro, AcoesPagina.Incluir, (Hashtable)null));
+            Response.Redirect(Utilitarios.Redirecionar(PaginaCadastro, AcoesPagina.Incluir, null));
         }
 
         protected void btnAlterar_Click(object sender, EventArgs e)
@@ -287,11 +287,9 @@ namespace ControleAcesso.WebForms.Usuario
         {
             try
             {
-                DsUSUARIO.USUARIODataTable ds = new DsUSUARIO.USUARIODataTable();
-
                 // Recupera a instância da DataTable USUARIO
                 USUARIO usuario = new USUARIO();
-                ds = usuario.GetUsuario(null, null, grdConsulta.GetDataRow(grdConsulta.FocusedRowIndex)[KeyField].ToString(), null, null, null, null);                
+                DsUSUARIO.USUARIODataTable ds = usuario.GetUsuario(null, null, grdConsulta.GetDataRow(grdConsulta.FocusedRowIndex)[KeyField].ToString(), null, null, null, null);                
 
                 using (OleDbConnection cn = new OleDbConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString))
                 {
