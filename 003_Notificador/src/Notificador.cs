@@ -24,23 +24,23 @@ namespace Notificador {
         /// means one minute. Each setting is parsed on every access: a missing key throws
         /// NullReferenceException and a non-numeric value throws FormatException.
         /// </summary>
-        private int intervaloExecucao { get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["intervaloExecucao"].Value)); } }
+        private int intervaloExecucao { get { return Convert.ToInt32(config.AppSettings.Settings["intervaloExecucao"].Value); } }
 
         private string connectionStringVTManager_OracleClient { get { return config.ConnectionStrings.ConnectionStrings["ConnectionStringOracleProvider"].ConnectionString; } }
         private string connectionStringVTManager_OraOLEDB { get { return config.ConnectionStrings.ConnectionStrings["ConnectionString"].ConnectionString; } }
 
-        private int idEmpresa { get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["idEmpresa"].Value)); } }
-        private int idUsuario { get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["idUsuario"].Value)); } }
+        private int idEmpresa { get { return Convert.ToInt32(config.AppSettings.Settings["idEmpresa"].Value); } }
+        private int idUsuario { get { return Convert.ToInt32(config.AppSettings.Settings["idUsuario"].Value); } }
 
-        private string emailLogin { get { return Convert.ToString(config.AppSettings.Settings["emailLogin"].Value); } }
-        private string emailSenha { get { return Convert.ToString(config.AppSettings.Settings["emailSenha"].Value); } }
-        private string emailSMTP { get { return Convert.ToString(config.AppSettings.Settings["emailSMTP"].Value); } }
-        private int emailPort { get { return Convert.ToInt32(Convert.ToString(config.AppSettings.Settings["emailPort"].Value)); } }
-        private bool emailEnableSSL { get { return Convert.ToBoolean(Convert.ToString(config.AppSettings.Settings["emailEnableSSL"].Value)); } }
-        private string emailNomeRemetente { get { return Convert.ToString(config.AppSettings.Settings["emailNomeRemetente"].Value); } }
-        private string emailAssunto { get { return Convert.ToString(config.AppSettings.Settings["emailAssunto"].Value); } }
-        private string emailAssuntoErro { get { return Convert.ToString(config.AppSettings.Settings["emailAssuntoErro"].Value); } }
-        private string emailDestinatarioErro { get { return Convert.ToString(config.AppSettings.Settings["emailDestinatarioErro"].Value); } }
+        private string emailLogin { get { return config.AppSettings.Settings["emailLogin"].Value; } }
+        private string emailSenha { get { return config.AppSettings.Settings["emailSenha"].Value; } }
+        private string emailSMTP { get { return config.AppSettings.Settings["emailSMTP"].Value; } }
+        private int emailPort { get { return Convert.ToInt32(config.AppSettings.Settings["emailPort"].Value); } }
+        private bool emailEnableSSL { get { return Convert.ToBoolean(config.AppSettings.Settings["emailEnableSSL"].Value); } }
+        private string emailNomeRemetente { get { return config.AppSettings.Settings["emailNomeRemetente"].Value; } }
+        private string emailAssunto { get { return config.AppSettings.Settings["emailAssunto"].Value; } }
+        private string emailAssuntoErro { get { return config.AppSettings.Settings["emailAssuntoErro"].Value; } }
+        private string emailDestinatarioErro { get { return config.AppSettings.Settings["emailDestinatarioErro"].Value; } }
 
         private string metodoErro;
         // Set by OnStop, so a run still in progress does not start the timer again.
@@ -139,19 +139,19 @@ namespace Notificador {
                 // "</p>[". For example, "Aviso[A]" becomes "<strong>Aviso</strong></p>[A]". A null
                 // msg throws, and the row stays unsent.
                 var parts = msg.Split('[');
-                var trimmed = String.Empty;
+                var formatted = String.Empty;
                 foreach (var part in parts) {
-                    if (string.IsNullOrEmpty(trimmed)) {
-                        trimmed = "<strong>" + part + "</strong>";
+                    if (string.IsNullOrEmpty(formatted)) {
+                        formatted = "<strong>" + part + "</strong>";
                     } else {
-                        trimmed = trimmed + "</p>[" + part;
+                        formatted = formatted + "</p>[" + part;
                     }
                 }
 
                 // In the date format, '/' takes the current culture's date separator, while 'às'
                 // and 'h' are literal text.
                 var body = "<p class='ecxMsoNormal'> " + nomeDestinatario + ", </p>" +
-                                "<p class='ecxMsoNormal'> " + trimmed + "</ p > " +
+                                "<p class='ecxMsoNormal'> " + formatted + "</ p > " +
                                 "<p class='ecxMsoNormal'><strong>Data e Hora do Evento: </strong><span style='COLOR: red'> &nbsp;" +
                                 "<strong>" +
                                 dataHoraGerNotificacao.ToString("dd/MM/yyyy 'às' HH:mm'h'") +
